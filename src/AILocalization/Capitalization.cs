@@ -1,0 +1,13 @@
+namespace AILocalization
+{
+    /// <summary>
+    /// Case style applied to localized text.
+    /// </summary>
+    public enum Capitalization
+    {
+        Sentence,
+        Title,
+        AllCaps,
+        AllLower
+    }
+}

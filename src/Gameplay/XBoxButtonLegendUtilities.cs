@@ -1,0 +1,36 @@
+using UnityEngine;
+
+namespace Gameplay
+{
+	public static class XBoxButtonLegendUtilities
+	{
+		/// <summary>
+		/// Display names for button functions, indexed by function number; order must match that
+		/// enum.
+		/// </summary>
+		public static string[] XBoxButtonFunctionLegendTerms = new string[]
+		{
+			"NOT USED",
+			"STEERING",
+			"CAMERA TUMBLE",
+			"HANDBRAKE",
+			"TIME SHIFT",
+			"CLUTCH",
+			"SHIFT UP",
+			"SHIFT DOWN",
+			"PAUSE",
+			"GAS",
+			"BRAKE"
+		};
+
+
+		public static bool IsBumper(this XBoxButtonLegend value)
+		{
+			return value == XBoxButtonLegend.LeftBumper || value == XBoxButtonLegend.RightBumper;
+		}
+		public static bool IsTrigger(this XBoxButtonLegend value)
+		{
+			return value == XBoxButtonLegend.LeftTrigger || value == XBoxButtonLegend.RightTrigger;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Throttle input mode.
+/// </summary>
+public enum GasMode
+{
+    KICK = 0,
+    PROGRESS
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Pre-awake hook for implementing components.
+/// </summary>
+public interface IAutoPreAwake
+{
+    void AutoPreAwake();
+}

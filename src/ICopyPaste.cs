@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Copy stores state; Paste applies it from a source object.
+/// </summary>
+public interface ICopyPaste
+{
+    void Copy();
+
+    void Paste(object source);
+}

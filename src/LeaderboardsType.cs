@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Scope of leaderboard entries to load.
+/// </summary>
+public enum LeaderboardsType
+{
+    Global,
+    Friends
+}

@@ -1,0 +1,152 @@
+using System;
+
+using UnityEngine;
+
+using Rewired;
+using Rewired.Data.Mapping;
+
+using Gameplay;
+
+public class RewiredLayouts : MonoBehaviour
+{
+    XBoxSteeringLayouts xboxSteeringLayouts;
+
+    /// <summary>
+    /// Rebuilds both layout lists from scratch. There is one pad entry and one wheel entry per
+    /// Rewired joystick layout, and the list index matches the layout index.
+    /// </summary>
+    public void Start()
+    {
+        xboxSteeringLayouts = GlobalAssets.instance.xBoxSteeringLayouts;
+        xboxSteeringLayouts.wheelLayouts.Clear(); 
+        xboxSteeringLayouts.padLayouts.Clear();
+
+        InputManager inputManager = GetComponent<InputManager>();
+
+
+        for (int i = 0; i < ReInput.mapping.JoystickLayouts.Count; ++i)
+        {
+            xboxSteeringLayouts.padLayouts.Add(new XBoxSteeringLayout());
+            // Sixteen legend slots. Mappings beyond sixteen are dropped by
+            // SetJoystickLayoutButton.
+            xboxSteeringLayouts.padLayouts[i].elements = new string[16];
+
+            // The same GUID that RewiredTemplates uses for the dual analog gamepad template.
+            Guid tempGuid = new Guid("83b427e4-086f-47f3-bb06-be266abd1ca5");
+            int id = ReInput.mapping.JoystickLayouts[i].id;
+            ControllerMap_Editor maps1 = inputManager.userData.GetJoystickMap(6, tempGuid, id);
+            // Entries from the category-7 map are appended after the category-6 entries, so
+            // elementId keeps counting across both maps.
+            ControllerMap_Editor maps2 = inputManager.userData.GetJoystickMap(7, tempGuid, 0);
+
+            int elementId = 0;
+            if (maps1 != null)
+            {
+                foreach (var element in maps1.ActionElementMaps)
+                {
+                    SetJoystickLayoutButton(elementId, element.actionId, i);
+                    elementId++;
+                }
+            }
+
+            if (maps2 != null)
+            {
+                foreach (var element in maps2.ActionElementMaps)
+                {
+                    SetJoystickLayoutButton(elementId, element.actionId, i);
+                    elementId++;
+                }
+            }
+        }
+
+
+
+        for (int i = 0; i < ReInput.mapping.JoystickLayouts.Count; ++i)
+        {
+            xboxSteeringLayouts.wheelLayouts.Add(new XBoxSteeringLayout());
+            xboxSteeringLayouts.wheelLayouts[i].elements = new string[16];
+
+            // The same GUID that RewiredTemplates uses for the racing wheel template.
+            Guid tempGuid = new Guid("104e31d8-9115-4dd5-a398-2e54d35e6c83"); 
+            int id = ReInput.mapping.JoystickLayouts[i].id;
+
+            ControllerMap_Editor maps1 = inputManager.userData.GetJoystickMap(6, tempGuid, id);
+            ControllerMap_Editor maps2 = inputManager.userData.GetJoystickMap(7, tempGuid, 0);
+
+
+            int elementId = 0;
+            if (maps1 != null)
+            {
+                foreach (var element in maps1.ActionElementMaps)
+                {
+                    SetWheelLayoutButton(elementId, element.actionId, i);
+                    elementId++;
+                }
+            }
+
+            if (maps2 != null)
+            {
+                foreach (var element in maps2.ActionElementMaps)
+                {
+                    SetWheelLayoutButton(elementId, element.actionId, i);
+                    elementId++;
+                }
+            }
+        }
+    }
+
+
+
+    /// <summary>
+    /// Writes are ignored once id reaches 16, the size of the elements array.
+    /// </summary>
+    private void SetJoystickLayoutButton(int id, int action, int layoutIndex)
+    {
+        if (id < 16)
+        {
+            xboxSteeringLayouts.padLayouts[layoutIndex].elements[id] = GetActionName(action);
+        }
+    }
+    private void SetWheelLayoutButton(int id, int action, int layoutIndex)
+    {
+        if (id < 16)
+        {
+            xboxSteeringLayouts.wheelLayouts[layoutIndex].elements[id] = GetActionName(action);
+        }
+    }
+
+    /// <summary>
+    /// Maps Rewired action ids to legend terms. Ids 61 and 58 both show Brake, and any unlisted id
+    /// shows None.
+    /// </summary>
+    private string GetActionName(int action)
+    {
+        switch (action)
+        {
+            case 25:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Throttle];
+            case 61:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Brake];
+            case 58:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Brake];
+            case 24:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Steerer];
+            case 8:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Accept];
+            case 65:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Chancel];
+            case 20:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.ShowDetails]; 
+            case 19:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Pause]; 
+            case 51:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.FrontView]; 
+            case 22:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.ReverseView]; 
+            case 23:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.HandBreak]; 
+            default:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.None];
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Delegate signature carrying a single isVisible flag.
+ */
+namespace SRDebugger
+{
+    public delegate void VisibilityChangedDelegate(bool isVisible);
+}

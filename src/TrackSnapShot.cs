@@ -1,0 +1,19 @@
+/*
+ * Component whose Start and Update are empty, so it adds no behaviour.
+ */
+using UnityEngine;
+
+public class TrackSnapShot : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	
+    }
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	    
+	}
+}

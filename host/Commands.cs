@@ -108,7 +108,11 @@ namespace DriftHost
 		{
 			Rewired.Joystick joystick;
 			if (kind == "wheel")
+			{
 				joystick = Rewired.RewiredHost.ConnectJoystick("Racing Wheel", wheelHardware, true, Rewired.RewiredHost.RacingWheelTemplate);
+				// The Logitech SDK sees the same wheel (its first slot) for force feedback.
+				LogitechGSDK.SetConnected(0, true, true);
+			}
 			else if (kind == "unknown")
 				joystick = Rewired.RewiredHost.ConnectJoystick("Unknown Joystick", Guid.Empty, false);
 			else

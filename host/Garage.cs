@@ -1,7 +1,7 @@
-// The garage (issue 8): the players' customization car prefab (RaceCar's car plus a part slot with two parts, a
-// paint slot with two paints and two engine upgrades), the garage and presets panels opened by the main menu's
-// "Garage" button with its presets, performance (engines, buying, gears, differential, steering), suspension and
-// paints panels, the menu and garage cameras, and `garage part` / `garage car`.
+// The garage (issue 8): the players' customization car prefab (RaceCar's car plus a part slot with two parts, each
+// with two paint sockets, a paint slot with two paints and two engine upgrades), the garage and presets panels opened
+// by the main menu's "Garage" button with its presets, performance (engines, buying, gears, differential, steering),
+// suspension and paints panels, the menu and garage cameras, and `garage part` / `garage car`.
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -52,12 +52,17 @@ namespace DriftHost
 				part.itemCore.MyID.OverwriteOld(name);
 				part.itemCore.itemName.termName = name;
 				part.isFree = true;
-				var spoilerPaints = new SelectionController_MaterialItem { alias = "spoiler paint" };
-				spoilerPaints.MyID.OverwriteOld("CCN1 spoiler paint");
-				spoilerPaints.collections.Add(paintCollection);
-				Default(spoilerPaints, paintCollection.items[0]);
-				part.selectionControllers_materialItem.Add(spoilerPaints);
+				// Two paint sockets: the wing and the stand it sits on.
+				foreach (string alias in new[] { "spoiler paint", "spoiler stand paint" })
+				{
+					var spoilerPaints = new SelectionController_MaterialItem { alias = alias };
+					spoilerPaints.MyID.OverwriteOld("CCN1 " + alias);
+					spoilerPaints.collections.Add(paintCollection);
+					Default(spoilerPaints, paintCollection.items[0]);
+					part.selectionControllers_materialItem.Add(spoilerPaints);
+				}
 				prefab.AddComponent<MeshTextureBinding>().alias = "spoiler paint";
+				SceneKit.Create<MeshTextureBinding>("Stand", prefab.transform).alias = "spoiler stand paint";
 				partCollection.items.Add(part);
 			}
 			parts.collections.Add(partCollection);
@@ -131,7 +136,8 @@ namespace DriftHost
 			return garage;
 		}
 
-		/// <summary>The paints panel: a chooser of paint slots, a chooser of paints for the slot, the swatch grid.</summary>
+		/// <summary>The paints panel: a chooser of paint slots, a chooser of paints for the slot, the swatch grid, the
+		/// socket list's rows (one per paint slot, clicked to pick the part to paint).</summary>
 		static PaintsPanel Paints(Transform parent)
 		{
 			var paints = UiPanel<PaintsPanel>("PaintsPanel", parent);
@@ -145,6 +151,16 @@ namespace DriftHost
 			var spawner = SceneKit.Create<SelectionIndicatorsSpawner>("Indicators", t);
 			SceneKit.Set(spawner, "m_SelectionIndicatorTemplate", SceneKit.Create<SelectionIndicator>("Indicator", spawner.transform));
 			SceneKit.Set(paints, "m_SelectionIndicatorsSpawner", spawner);
+			var sockets = UiPanel<SocketList>("SocketList", t);
+			sockets.localization = GameData.Localization;
+			Shows(paints, sockets);
+			for (int i = 1; i <= 3; i++)
+			{
+				var row = UiButton("Socket " + i, sockets.transform).gameObject.AddComponent<SocketRow>();
+				UiLabel("Name", row.transform);
+				row.tween_onHilighted = ShowTween(UiWidget<Image>("Chosen", row.transform).gameObject);
+			}
+			SceneKit.Set(paints, "socketList", sockets);
 			Smart(UiButton("PaintsBack", t, "back"), paints, GoBack());
 			return paints;
 		}

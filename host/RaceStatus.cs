@@ -1,6 +1,7 @@
 // What `show` prints of a race besides the HUD's texts: per player the race state, the car's telemetry, the drift, the
-// road as the player's screen shows it (how far the car is off the driving line, where the line goes 20 m ahead), and
-// after the finish the result that was recorded (stars, cash, reputation, bonus goals).
+// road as the player's screen shows it (how far the car is off the driving line, where the line goes 20 m ahead), a
+// wheel's force feedback effects (-1: not playing), and after the finish the result that was recorded (stars, cash,
+// reputation, bonus goals).
 using System.Globalization;
 using System.IO;
 using Gameplay;
@@ -25,6 +26,10 @@ namespace DriftHost
 					player.playerId, player.states.gameplayState, player.states.lifeState, stats.timeLeft, stats.score, stats.trackSegmentScore, stats.lap,
 					rig.speedKMPH, player.playerCar.vehicleControler.data.Get(1)[1] / 1000, rig.gearBox, stats.driftAngle, player.states.inDrift ? " (drifting)" : "", stats.driftQuality));
 				Road(output, player);
+				LogitechGSDK.WheelRecord wheel = LogitechGSDK.Wheel(0);
+				if (player.input.HasWheel && wheel.connected)
+					output.WriteLine(string.Format(c, "wheel 0 force feedback: collisions {0} (last {1}%), dirt road {2}%, slippery road {3}%",
+						wheel.frontalCollisionCount, wheel.lastFrontalCollisionPercentage, wheel.dirtRoadPercentage, wheel.slipperyRoadPercentage));
 				LevelStatistic result = player.states.levelStatisctic;
 				if (player.states.IsGameOver && result != null)
 				{

@@ -118,7 +118,7 @@ public class WheelForcesManager : MonoBehaviour
     private void UpdateForcesCount()
     {
         currentForces = WheelForceFeedback.GetCount();
-        ForcesCount.text = (currentForces != 0) ? "Forces Count: <color=green>" + 0 + "</color>" : "Forces Count: " + NO_FORCES_FOUND;
+        ForcesCount.text = (currentForces != 0) ? "Forces Count: <color=green>" + currentForces + "</color>" : "Forces Count: " + NO_FORCES_FOUND;
     }
 
     public void InitializeExistingForces()

@@ -1,6 +1,7 @@
 // Shared test set-up: each test runs with a fresh engine and its own temporary data folder.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,10 @@ namespace DriftTests
 			Environment.SetEnvironmentVariable("UNITY_STANDIN_LOG", "0");
 			Environment.SetEnvironmentVariable("STEAM_WEB_API_URL", DriftHost.Program.LocalSteamWebApi);
 			EngineHost.Reset();
+			// As in a new process, the modes read once from PlayerPrefs are read again and no online race is on.
+			foreach (Type manager in new[] { typeof(Gameplay.CareerModeManager), typeof(Gameplay.GameplayModeManager), typeof(Gameplay.RideModeManager) })
+				manager.GetField("loaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+			Gameplay.GhostController.OnlineGame = false;
 		}
 
 		/// <summary>Starts the game as the host does: fresh pads, the scenes registered, the first one loaded.</summary>

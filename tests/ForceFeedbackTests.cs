@@ -34,6 +34,7 @@ namespace DriftTests
 		public override void Dispose()
 		{
 			Directory.SetCurrentDirectory(workingFolder);
+			LogitechGSDK.SetConnected(0, false, true);
 			base.Dispose();
 		}
 
@@ -57,6 +58,48 @@ namespace DriftTests
 		}
 
 		[Fact]
+		public void LogitechWheelFeelsCollisionsDirtAndDriftDuringARace()
+		{
+			StartHost();
+			var output = new StringWriter();
+			var commands = new Commands(output);
+			// A wheel plugged in picks the level from the lobby with its submit, as a pad does.
+			foreach (string line in new[] { "connect wheel", "key Space", "frames 300", "click Play", "press UISubmit", "click Start", "frames 300" })
+				commands.Run(line);
+			Player player = GameplayController.mainPlayer;
+			LogitechGSDK.WheelRecord wheel = LogitechGSDK.Wheel(0);
+			Assert.True(player.states.inRunningGameplay);
+
+			int hits = wheel.frontalCollisionCount;
+			player.playerCar.vehicleControler.ReportImpact(new Vector3(0f, 0f, -15f), player.playerCar.rigidBody.position);
+			commands.Run("frames 1");
+			Assert.Equal(hits + 1, wheel.frontalCollisionCount);
+			Assert.Equal(80, wheel.lastFrontalCollisionPercentage);
+
+			// The stand-in's vehicle has no ground contact model: the first wheel is put on an off-road material.
+			commands.Run("axis Throttle 1");
+			commands.Run("frames 120");
+			player.playerCar.vehicleControler.wheelState[0].groundMaterial = new GroundMaterial { surfaceType = GroundSurfaceType.Offroad };
+			commands.Run("frames 1");
+			Assert.Equal((int)player.playerCar.rigInfo.speedKMPH / 2, wheel.dirtRoadPercentage);
+			Assert.True(wheel.dirtRoadPercentage > 0);
+			player.playerCar.vehicleControler.wheelState[0].groundMaterial = new GroundMaterial();
+			commands.Run("frames 1");
+			Assert.Equal(-1, wheel.dirtRoadPercentage);
+
+			commands.Run("axis Steer 1");
+			for (int i = 0; i < 300 && wheel.slipperyRoadPercentage != 30; i++)
+				commands.Run("frames 1");
+			Assert.Equal(30, wheel.slipperyRoadPercentage);
+			commands.Run("axis Steer 0");
+			commands.Run("axis Throttle 0");
+			commands.Run("frames 300");
+			Assert.Equal(-1, wheel.slipperyRoadPercentage);
+			commands.Run("show");
+			Assert.Contains("wheel 0 force feedback: collisions " + wheel.frontalCollisionCount + " (last 80%), dirt road -1%, slippery road -1%", output.ToString());
+		}
+
+		[Fact]
 		public void XboxWheelForcesLoadFromTheirFileIntoTheWheel()
 		{
 			WheelForcesManager editor = OpenEditor();
@@ -65,7 +108,7 @@ namespace DriftTests
 			Assert.Equal(2, WheelForceFeedback.GetCount());
 			Assert.Equal("Spring", WheelForceFeedback.GetName(0));
 			Assert.Equal("Damper", WheelForceFeedback.GetName(1));
-			Assert.Contains("Forces Count: <color=green>", editor.ForcesCount.text);
+			Assert.Equal("Forces Count: <color=green>2</color>", editor.ForcesCount.text);
 			Assert.Contains("NO ERROR FOUND", editor.Errors.text);
 
 			editor.DownloadForcesToWheel();

@@ -47,7 +47,7 @@ public class GarageTests : EngineTest
 	}
 
 	/// <summary>Job 25: the main camera glides from the menu view to the garage's as the garage opens; there the pad's
-	/// camera axes orbit the garage view around the car.</summary>
+	/// camera axes orbit the garage view around the car and its zoom buttons move it away.</summary>
 	[Fact]
 	public void CameraGlidesIntoTheGarageAndOrbitsOnThePad()
 	{
@@ -64,6 +64,11 @@ public class GarageTests : EngineTest
 		Assert.True(Vector3.Distance(garage.position, view) > 0.5f, garage.position.ToString());
 		Assert.Equal(Vector3.Distance(view, target), Vector3.Distance(garage.position, target), 1);
 		Assert.True(Vector3.Distance(camera.position, garage.position) < 1f, camera.position.ToString());
+		// The zoom buttons move the view away from the car until the zoom's limit (it coasts a little past it) and widen the lens.
+		float fieldOfView = Camera.main.fieldOfView;
+		Run("axis UIZoomOut 1", "frames 600", "axis UIZoomOut 0", "frames 100");
+		Assert.InRange(Vector3.Distance(garage.position, target), 10f, 11f);
+		Assert.True(Camera.main.fieldOfView > fieldOfView, Camera.main.fieldOfView.ToString());
 	}
 
 	/// <summary>Job 22: the pad's slider axis sets the rear camber and height in the suspension panel; leaving saves them.</summary>
@@ -76,13 +81,15 @@ public class GarageTests : EngineTest
 		Assert.Contains("car: camber 0.00/0.80, height 0.50/0.30", Boot("key Space", "frames 300", "click Garage", "garage car"));
 	}
 
-	/// <summary>Job 21: the paints panel picks the spoiler's paint slot and its next paint; leaving saves it.</summary>
+	/// <summary>Job 21: the paints panel's socket list picks the spoiler stand's paint socket and its next paint; leaving saves it.</summary>
 	[Fact]
 	public void PaintsPanelPaintsTheSpoilerAndKeepsIt()
 	{
-		Boot("key Space", "frames 300", "click Garage", "click Paints", "click PaintSlotNext", "click PaintNext", "click PaintsBack", "click Back");
+		string shown = Boot("key Space", "frames 300", "click Garage", "click Paints", "click PaintSlotNext", "click Socket 2", "click PaintNext", "show", "click PaintsBack", "click Back");
+		// The socket list names the part's two sockets, translated, the second picked from its row.
+		Assert.Contains("text Name: SPOILER PAINT\n      text Name: SPOILER STAND PAINT", shown.Replace("\r", ""));
 		EngineHost.Reset();
-		Assert.Contains("spoiler paint red paint", Boot("key Space", "frames 300", "click Garage", "garage car"));
+		Assert.Contains("spoiler paint white paint, spoiler stand paint red paint", Boot("key Space", "frames 300", "click Garage", "garage car"));
 	}
 }
 }

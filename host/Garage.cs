@@ -71,8 +71,8 @@ namespace DriftHost
 
 			var engines = car.GetComponent<CarCustomization>().performanceSelectionController.collections[0];
 			CarPerformanceItem stock = engines.items[0];
-			engines.items.Add(Engine(stock, "sport engine", 6000f, 1000));
-			engines.items.Add(Engine(stock, "race engine", 6000f, 900000));
+			engines.items.Add(Engine(stock, "sport engine", 380f, 1000));
+			engines.items.Add(Engine(stock, "race engine", 450f, 900000));
 			// The defaults Unity's serializer would have made (the first item of each slot).
 			CarCustomization customization = car.GetComponent<CarCustomization>();
 			Default(paints, paintCollection.items[0]);
@@ -90,14 +90,15 @@ namespace DriftHost
 				controller.ID_item = new ID_Item();
 		}
 
-		static CarPerformanceItem Engine(CarPerformanceItem stock, string name, float rpmToPower, int price)
+		/// <summary>An engine upgrade: the stock car's physics with more torque at the engine's peak.</summary>
+		static CarPerformanceItem Engine(CarPerformanceItem stock, string name, float peakRpmTorque, int price)
 		{
 			var engine = Object.Instantiate(stock);
 			engine.itemCore.MyID.OverwriteOld(name);
 			engine.itemCore.itemName.termName = name;
 			engine.isFree = false;
 			engine.price = price;
-			engine.rpmToPower = rpmToPower;
+			engine.physicPrefab = RaceCar.Physics(peakRpmTorque);
 			return engine;
 		}
 
@@ -192,7 +193,8 @@ namespace DriftHost
 			return suspension;
 		}
 
-		/// <summary>The camera flow: the main camera's dolly glides to the menu viewpoint or the garage's (SceneCameras).</summary>
+		/// <summary>The camera flow: the main camera's dolly glides to the menu viewpoint or the garage's (SceneCameras), with
+		/// the flash of a switch.</summary>
 		static void Cameras(Transform canvas)
 		{
 			var flow = SceneKit.Create<CameraFlowSystem.CameraFlowController>("Main Camera", canvas);
@@ -201,6 +203,8 @@ namespace DriftHost
 			own.dumnyCamera = false;
 			own.cameraDollProperties.transform = own.transform;
 			flow.gameObject.AddComponent<Camera>();
+			// The flash a camera switch lights (CameraFlash fades it).
+			SceneKit.Create<Light>("Flash Light", flow.transform).gameObject.AddComponent<CameraFlash>();
 			var cameras = SceneKit.Create<CameraFlowSystem.Functionality.SceneCameras>("Scene Cameras", canvas);
 			cameras.startCamerasRoot = SceneKit.Create("Start Cameras", cameras.transform).transform;
 			Transform car = SceneKit.Create("Car Target", cameras.transform).transform;
@@ -237,8 +241,9 @@ namespace DriftHost
 			SceneKit.Set(performance, "m_CarSpecChooser", chooser);
 			SceneKit.Set(performance, "m_CarSpecBuyItemPanel", buy);
 			var gears = UiPanel<Panel>("GearsPanel", t);
+			// Without a pad, a click on a gear's slider picks the gear to set (its ExtButton).
 			for (int i = 0; i < 6; i++)
-				UiWidget<SimpleSlider>("Gear " + (i + 1), gears.transform);
+				UiWidget<SimpleSlider>("Gear " + (i + 1), gears.transform).gameObject.AddComponent<ExtButton>();
 			SceneKit.Set(performance, "m_GearBoxParent", gears.transform);
 			SceneKit.Set(performance, "m_GearRatiosPanel", gears);
 			var diff = UiPanel<Panel>("DifferentialPanel", t);
@@ -272,7 +277,7 @@ namespace DriftHost
 
 		static FloatText FloatText(string name, Transform parent)
 		{
-			return UiText(name, parent).gameObject.AddComponent<FloatText>();
+			return UiWidget<FloatText>(name, parent);
 		}
 
 		static Player Driver()

@@ -98,12 +98,14 @@ namespace DriftHost
 		/// The VPP vehicle prefab with its axles' wheel colliders; the bake puts the baked wheels (named "wheel FrontLeft"
 		/// etc.) and the body under a copy of it.
 		/// </summary>
-		static VPVehicleController Physics()
+		/// <summary>The car's physics prefab, its engine giving peakRpmTorque at its peak rpm.</summary>
+		public static VPVehicleController Physics(float peakRpmTorque = 320f)
 		{
 			GameObject go = EngineHost.CreatePrefab("Car Physics");
 			go.AddComponent<Rigidbody>().mass = 1200f;
 			var vehicle = go.AddComponent<DZVehicleController>();
 			vehicle.steering.maxSteerAngle = 60f;
+			vehicle.engine.peakRpmTorque = peakRpmTorque;
 			vehicle.axles = new VPAxle[2];
 			for (int a = 0; a < 2; a++)
 			{

@@ -32,7 +32,11 @@ public class GarageTests : EngineTest
 			"garage car", "click EngineNext", "show", "click EnginePrevious", "click Differential", "axis CameraVertical 1", "frames 30", "axis CameraVertical 0",
 			"click PerformanceBack", "garage part next", "click Back", "garage car");
 		Assert.Contains("car: preset 1,", text);
-		Assert.Contains("engine sport engine", text);
+		Assert.Contains("engine sport engine (222 HP)", text);
+		// The spec read-outs follow the engine shown: the dear one's power and torque.
+		Assert.Contains("text CarName: DEFAULT CAR – RACE ENGINE", text);
+		Assert.Contains("text HP: 262,9", text);
+		Assert.Contains("text Nm: 401,3", text);
 		Assert.Contains("text TooExpensive: too expensive", text);
 		EngineHost.Reset();
 		text = Boot("key Space", "frames 300", "click Garage", "garage car");
@@ -46,7 +50,7 @@ public class GarageTests : EngineTest
 		Assert.Equal(4.9f, player.playerCar.vehicleControler.GetComponent<VPVehicleController>().differential.gearRatio, 2);
 	}
 
-	/// <summary>Job 25: the main camera glides from the menu view to the garage's as the garage opens; there the pad's
+	/// <summary>Job 25: the main camera glides from the menu view to the garage's as the garage opens, its flash fading; there the pad's
 	/// camera axes orbit the garage view around the car and its zoom buttons move it away.</summary>
 	[Fact]
 	public void CameraGlidesIntoTheGarageAndOrbitsOnThePad()
@@ -56,9 +60,12 @@ public class GarageTests : EngineTest
 		Vector3 menu = camera.position;
 		Run("click Garage", "frames 3");
 		Vector3 early = camera.position;
+		Light flash = Object.FindObjectOfType<CameraFlash>().GetComponent<Light>();
+		Assert.True(flash.intensity > 0.02f, flash.intensity.ToString());
 		Assert.True(Vector3.Distance(early, menu) > 0.1f && Vector3.Distance(early, garage.position) > 3f, early.ToString());
 		Run("frames 200");
 		Assert.True(Vector3.Distance(camera.position, garage.position) < Vector3.Distance(early, garage.position) - 2f, camera.position.ToString());
+		Assert.True(flash.intensity < 0.001f, flash.intensity.ToString());
 		Vector3 target = garage.GetComponent<CameraFlowSystem.CameraDolly>().cameraDollProperties.targetPosition, view = garage.position;
 		Run("axis CameraHorizontal 1", "frames 30", "axis CameraHorizontal 0", "frames 100");
 		Assert.True(Vector3.Distance(garage.position, view) > 0.5f, garage.position.ToString());

@@ -268,16 +268,11 @@ namespace DriftHost
 		{
 			spec.localization = GameData.Localization;
 			spec.label = UiLabel("CarName", parent);
-			spec.maxPower_KW = FloatText("kW", parent);
-			spec.maxPower_HP = FloatText("HP", parent);
-			spec.maxTorque_Nm = FloatText("Nm", parent);
-			spec.revLimiter_Rmp = FloatText("rpm", parent);
-			spec.mass_kg = FloatText("kg", parent);
-		}
-
-		static FloatText FloatText(string name, Transform parent)
-		{
-			return UiWidget<FloatText>(name, parent);
+			spec.maxPower_KW = UiWidget<FloatText>("kW", parent);
+			spec.maxPower_HP = UiWidget<FloatText>("HP", parent);
+			spec.maxTorque_Nm = UiWidget<FloatText>("Nm", parent);
+			spec.revLimiter_Rmp = UiWidget<FloatText>("rpm", parent);
+			spec.mass_kg = UiWidget<FloatText>("kg", parent);
 		}
 
 		static Player Driver()

@@ -96,9 +96,8 @@ namespace DriftHost
 
 		/// <summary>
 		/// The VPP vehicle prefab with its axles' wheel colliders; the bake puts the baked wheels (named "wheel FrontLeft"
-		/// etc.) and the body under a copy of it.
+		/// etc.) and the body under a copy of it. Its engine gives peakRpmTorque at its peak rpm (engine upgrades give more).
 		/// </summary>
-		/// <summary>The car's physics prefab, its engine giving peakRpmTorque at its peak rpm.</summary>
 		public static VPVehicleController Physics(float peakRpmTorque = 320f)
 		{
 			GameObject go = EngineHost.CreatePrefab("Car Physics");

@@ -54,10 +54,6 @@ public class DZVehicleController : VPVehicleController
     {
         this.player = player;
 
-        // Assigning through the property runs OnSettingsChanged, but player is already set so the
-        // gearbox mode is applied immediately.
-        gearsShiftingMode = (GearsShiftingMode)player.settings.gameplay.shifting.Value;
-
         vpStandardInput = GetComponent<VPStandartInput_DFII>();
         if (vpStandardInput == null)
         {
@@ -65,6 +61,10 @@ public class DZVehicleController : VPVehicleController
             return;
         }
         vpStandardInput.player = player;
+
+        // Assigning through the property runs OnSettingsChanged; player and the input are set, so
+        // the gearbox mode is applied to the input immediately.
+        gearsShiftingMode = (GearsShiftingMode)player.settings.gameplay.shifting.Value;
         if (player.input.HasJoystick || player.input.HasWheel)
         {
             vpStandardInput.OnJoystickLayoutChanged(player.settings.steering.layout.Value);

@@ -17,7 +17,7 @@ public class HintsPanel : PlayerPanel, ITranslate
     protected override void OnActivate(bool instant = true)
     {
         base.OnActivate(instant);
-        string res = HintsText[UnityEngine.Random.Range(0, HintsText.Count-1)];
+        string res = HintsText[UnityEngine.Random.Range(0, HintsText.Count)];
         Translate(res);
     }
     public void ShowAddMorePlayerHint()

@@ -84,9 +84,10 @@ public class SROptions
 
 		get
 		{
-			// Clearing the cache first makes every read rescan the scene, and the state shown is
-			// taken from the first match only.
-			PlayerCar = null;
+			// The cache is dropped only when it holds no living car (none found yet, or a new race),
+			// so hidden cars stay found; the state shown is taken from the first match only.
+			if (PlayerCar != null && PlayerCar.All(x => x == null))
+				PlayerCar = null;
 			PlayerCar = PlayerCar ?? UnityEngine.Object.FindObjectsOfType<GameObject>().Where(x => x.name == "baked car(Clone)").ToArray();
 
 			if (PlayerCar != null && PlayerCar.Length > 0)
@@ -116,14 +117,14 @@ public class SROptions
 
 	/// <summary>
 	/// level indexes the split-screen manager's QualityProfiles (0 extreme to 3 potato), and
-	/// players with no car are skipped. Every preset passes false, so motion blur is always turned
+	/// players with no camera (in the menu) are skipped. Every preset passes false, so motion blur is always turned
 	/// off.
 	/// </summary>
 	void SetupGraphics(int level, bool motionBlur)
 	{
 		foreach (var item in GameplayController.players)
 		{
-			if (item.playerCar != null)
+			if (item.playerCamera != null)
 			{
 				item.playerCamera.GetComponentInChildren<PostProcessingBehaviour>().profile = GlobalAssets.instance.splitScreenManager.QualityProfiles[level];
 				item.playerCamera.GetComponentInChildren<AmplifyMotionEffect>().enabled = motionBlur;

@@ -141,7 +141,9 @@ public class SteamPlayersController : MonoBehaviour
 
     private void LoadDeserializedDataForPlayer(byte[] buffer, int playerID)
     {
-        GameplayController.MapPlayer(playerID).preffsController.Deserialize(buffer);
+        // The first start wrote an empty file: nothing to read, the defaults stay.
+        if (buffer.Length > 0)
+            GameplayController.MapPlayer(playerID).preffsController.Deserialize(buffer);
         GameplayController.MapPlayer(playerID).SpawnCustomizationRoot();
         GameplayController.MapPlayer(playerID).settings.Load();
 

@@ -36,9 +36,14 @@ public class TorvivioMySQL : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets the server every later call of every connector talks to.
+	/// Readies the connectors; each call then talks to the server its connector's fields name at that time.
 	/// </summary>
 	public static void Initialize(string server, string database, string user, string password)
+	{
+		_connectionString = ConnectionString(server, database, user, password);
+	}
+
+	private static string ConnectionString(string server, string database, string user, string password)
 	{
 		MySqlConnectionStringBuilder builder = new MySqlConnectionStringBuilder();
 		int colon = server.LastIndexOf(':');
@@ -54,7 +59,7 @@ public class TorvivioMySQL : MonoBehaviour
 		builder.Database = database;
 		builder.UserID = user;
 		builder.Password = password;
-		_connectionString = builder.ConnectionString;
+		return builder.ConnectionString;
 	}
 
 	/// <summary>
@@ -233,13 +238,13 @@ public class TorvivioMySQL : MonoBehaviour
 	/// <summary>
 	/// An open connection, after making the table of type if it is missing.
 	/// </summary>
-	private static MySqlConnection Open(Type type)
+	private MySqlConnection Open(Type type)
 	{
 		if (!IsInitialized)
 		{
 			throw new InvalidOperationException("TorvivioMySQL.Initialize has not been called.");
 		}
-		MySqlConnection connection = new MySqlConnection(_connectionString);
+		MySqlConnection connection = new MySqlConnection(ConnectionString(ServerAddress, DatabaseName, UserName, ServerPassword));
 		connection.Open();
 		StringBuilder sql = new StringBuilder("CREATE TABLE IF NOT EXISTS `").Append(type.Name).Append("` (");
 		foreach (PropertyInfo column in Columns(type))

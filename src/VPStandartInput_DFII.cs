@@ -105,7 +105,7 @@ public class VPStandartInput_DFII : MonoBehaviour
     }
 
     /// <summary>
-    /// Listens to the gear buttons of the player's pad, once, however often it is called.
+    /// Listens to the gear and time shift buttons of the player's pad, once, however often it is called.
     /// </summary>
     public void InitializeGamePadEvents()
     {
@@ -113,6 +113,7 @@ public class VPStandartInput_DFII : MonoBehaviour
         _eventsPad = player.input;
         _eventsPad.Buttons.GearUp.AsObservable.Subscribe(OnGearUp);
         _eventsPad.Buttons.GearDown.AsObservable.Subscribe(OnGearDown);
+        _eventsPad.Buttons.TimeShift.AsObservable.Subscribe(OnTimeShift);
     }
 
     private void RemoveGamePadEvents()
@@ -121,6 +122,7 @@ public class VPStandartInput_DFII : MonoBehaviour
         {
             _eventsPad.Buttons.GearUp.AsObservable.Unsubscribe(OnGearUp);
             _eventsPad.Buttons.GearDown.AsObservable.Unsubscribe(OnGearDown);
+            _eventsPad.Buttons.TimeShift.AsObservable.Unsubscribe(OnTimeShift);
             _eventsPad = null;
         }
     }
@@ -138,6 +140,17 @@ public class VPStandartInput_DFII : MonoBehaviour
         if (pressed)
         {
             ShiftGear(_gearsSwitched ? 1 : -1);
+        }
+    }
+
+    /// <summary>
+    /// Each press switches the player's slow motion (TimeController slows time while it is on).
+    /// </summary>
+    private void OnTimeShift(bool pressed)
+    {
+        if (pressed)
+        {
+            player.states.Switch();
         }
     }
 

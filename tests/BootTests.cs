@@ -133,6 +133,9 @@ namespace DriftTests
 			bool fastTime = GlobalOptions.fastTime;
 			GlobalOptions.fastTime = false;
 			Assert.True(fastTime);
+			// A graphics preset in the menu, where no player has a race camera, is taken without a fault.
+			Run("option ExtremeGraphics");
+			Assert.DoesNotContain("failed", output.ToString());
 		}
 
 		/// <summary>As after a race: the services made with the first menu live on, and no second set is made.</summary>

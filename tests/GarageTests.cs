@@ -78,14 +78,15 @@ public class GarageTests : EngineTest
 		Assert.True(Camera.main.fieldOfView > fieldOfView, Camera.main.fieldOfView.ToString());
 	}
 
-	/// <summary>Job 22: the pad's slider axis sets the rear camber and height in the suspension panel; leaving saves them.</summary>
+	/// <summary>Job 22: the pad's slider axis sets the rear camber and height in the suspension panel; leaving saves them,
+	/// and the panel opened again after a restart starts from them.</summary>
 	[Fact]
 	public void SuspensionPanelSetsCamberAndHeightAndKeepsThem()
 	{
 		Boot("connect pad", "key Space", "frames 300", "click Garage", "click Suspension", "click Camber", "axis HorizontalSlider 1", "frames 30", "axis HorizontalSlider 0",
 			"click Height", "axis HorizontalSlider -1", "frames 20", "axis HorizontalSlider 0", "click SuspensionBack", "click Back");
 		EngineHost.Reset();
-		Assert.Contains("car: camber 0.00/0.80, height 0.50/0.30", Boot("key Space", "frames 300", "click Garage", "garage car"));
+		Assert.Contains("car: camber 0.00/0.30, height 0.50/0.30", Boot("key Space", "frames 300", "click Garage", "click Suspension", "garage car"));
 	}
 
 	/// <summary>Job 21: the paints panel's socket list picks the spoiler stand's paint socket and its next paint; leaving saves it.</summary>

@@ -1,4 +1,5 @@
 // The menus through the host: navigation, UI animation, language and hints, the career browser, the settings.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DriftHost;
@@ -106,9 +107,17 @@ namespace DriftTests
 			Assert.Contains("text Back: " + polish.Translate("back").ToUpper()[0], Show());
 			Run("click Back", "frames 30");
 			Assert.Contains("text Play: Graj", Show());
-			// A hint is one of the first three (the last is never drawn), in the new language.
-			var hint = Find<AILocalization.LocalizedText>("MenuHintsText").text.ToLower();
-			Assert.Contains(hint, new[] { "press start on another controller to join", "hold the handbrake to start a drift", "stay close to the driving line to score more points" }.Select(h => polish.Translate(h).ToLower()));
+			Assert.Contains("text playersheadline: " + polish.Translate("players in lobby").ToLower(), Show().ToLower());
+			// Opened again and again, as each return to the main menu opens it, the hints panel draws every hint in the new language.
+			var hints = Find<HintsPanel>("MenuHints");
+			var drawn = new HashSet<string>();
+			for (int i = 0; i < 40; i++)
+			{
+				hints.Deactivate(true);
+				hints.Activate(true);
+				drawn.Add(Find<AILocalization.LocalizedText>("MenuHintsText").text.ToLower());
+			}
+			Assert.Equal(hints.HintsText.Select(h => polish.Translate(h.ToLower()).ToLower()).OrderBy(h => h), drawn.OrderBy(h => h));
 		}
 
 		[Fact]

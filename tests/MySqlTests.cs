@@ -33,6 +33,10 @@ namespace DriftTests
 			tool._connector = connector;
 			tool.greetingLoggerType = new ClassTypeReference { Type = typeof(data) };
 			tool.ServerPath = Application.persistentDataPath;
+			// A wrong password fails; corrected in the inspector, the next call uses it.
+			connector.ServerPassword = "wrong";
+			ToolsTests.ContextMenu(tool, "Read");
+			connector.ServerPassword = server[3];
 			var ghost = ToolsTests.Ghost();
 			ghost.DataObject.Data.Add(new GhostData.DataElement { CorePosition = new Vector3(1f, 2f, 3f), CoreRotation = Quaternion.identity });
 			tool.AddRow();

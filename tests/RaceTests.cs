@@ -262,6 +262,46 @@ namespace DriftTests
 			Assert.Contains("race player 1: InGame", Show());
 		}
 
+		/// <summary>Job 14: in a split-screen Freestyle race (its level opened with reputation) each car starts at the level's start plus its own offset.</summary>
+		[Fact]
+		public void SplitScreenFreestyleCarsStartEachAtItsOwnOffsetFromTheLevelsStart()
+		{
+			Boot(2);
+			Run("click Debug", "click AddReputation", "press UICancel", "click Play", "click Freestyle", "click SplitScreen", "click Start");
+			StepUntilScene(LevelsManager.instance.currentLevel.sceneName, 900);
+			Run("frames 5");
+
+			Vector3[] offsets = Player(0).playerCar.startPositionOffsets;
+			Quaternion rotation = LevelsManager.instance.currentLevel.startPosition.rotation;
+			Vector3 apart = Player(1).playerCar.gameObject.transform.position - Player(0).playerCar.gameObject.transform.position;
+			Assert.True(Vector3.Distance(rotation * (offsets[1] - offsets[0]), apart) < 0.1f, apart.ToString());
+		}
+
+		/// <summary>
+		/// Jobs 6 and 13: with manual shifting chosen in the settings the pad's gear buttons shift; its time shift button
+		/// slows time in a race until it is pressed again.
+		/// </summary>
+		[Fact]
+		public void ManualGearsFollowTheGearButtonsAndTimeShiftSlowsTimeUntilPressedAgain()
+		{
+			Boot();
+			Run("click Settings", "click Gameplay", "click Shifting", "click Back", "click Play", "click Start");
+			StepUntilScene(LevelsManager.instance.currentLevel.sceneName, 900);
+			Run("frames 200", "axis Throttle 1", "frames 60");
+			var gears = new List<int> { Player().playerCar.rigInfo.gearBox };
+			foreach (string button in new[] { "Gear_Up", "Gear_Up", "Gear_Down" })
+			{
+				Run("press " + button);
+				gears.Add(Player().playerCar.rigInfo.gearBox);
+			}
+			Assert.Equal(new[] { 1, 2, 3, 2 }, gears);
+
+			Run("press Time_Shift", "frames 60");
+			Assert.Equal(0.45f, Time.timeScale, 2);
+			Run("press Time_Shift", "frames 60");
+			Assert.Equal(1f, Time.timeScale, 2);
+		}
+
 		static System.Text.RegularExpressions.Regex Regex(string pattern)
 		{
 			return new System.Text.RegularExpressions.Regex(pattern);

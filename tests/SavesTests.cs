@@ -109,6 +109,18 @@ namespace DriftTests
 			Assert.Equal(7, Player0.GetPresetPreffs(2).Int.Get("paint", 0));
 		}
 
+		/// <summary>Job 19: the first start writes an empty cloud file; the next start reads it and is like the first.</summary>
+		[Fact]
+		public void AStartAfterOneThatSavedNothingKeepsTheDefaultsAndTheGarageCar()
+		{
+			Start();
+			Assert.Equal(0, new FileInfo(Directory.GetFiles(dataFolder, "DriftData.dat", SearchOption.AllDirectories).Single()).Length);
+			Start();
+			Assert.Equal(1500, Player0.cash.value);
+			Run("click Garage", "garage car");
+			Assert.Contains("car: preset 0", output.ToString());
+		}
+
 		/// <summary>Job 19 without the Steam client: the editor path keeps the preferences as text in PlayerPrefs.</summary>
 		[Fact]
 		public void WithoutSteamTheProfileGoesToPlayerPrefsAndComesBack()

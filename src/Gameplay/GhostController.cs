@@ -275,7 +275,7 @@ namespace Gameplay
         {
             // Opponent search fills the first half of progress and the ghost download fills the
             // second half.
-            _phpBinding.FetchOponent(FacebookSocialUtil.playerId.ToString(), score, spread, levelId,
+            _phpBinding.FetchOponent(GameplayController.mainPlayer.profile.UID, score, spread, levelId,
                 trackId, (user) =>
                 {
                     if (user != null)

@@ -560,8 +560,10 @@ namespace Gameplay
                     (int) GameplayController.mainPlayer.stats.score,
                     (bool updated, string text, byte[] data) =>
                     {
-                        // The server reply text must parse as an integer id; anything else throws
-                        // inside the callback and the score upload is skipped.
+                        // A failed call (no active server) skips the score upload; a reply is the
+                        // user's integer id.
+                        if (!updated)
+                            return;
                         int val = int.Parse(text);
                         _phpConnetor.UpdateScore(val.ToString(), levelId, trackId, score, serializeData, carSettings,
                             (succeed, text2, data2) => { Debux.Log("Update Succeed?: " + succeed); });

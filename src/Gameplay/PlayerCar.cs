@@ -87,7 +87,7 @@ namespace Gameplay
 					if (GameplayController.numberOfGameplayPlayers > 1) {
 						// Multiplayer offsets are rotated into the start frame and indexed by
 						// player ID, so the offsets array needs an entry for every ID in use.
-						startPosition.position += startPosition.rotation * startPositionOffsets [player.playerId];
+						startPosition = new StartPosition (startPosition.position + startPosition.rotation * startPositionOffsets [player.playerId], startPosition.rotation);
 					}
 				}
 				else {
@@ -101,7 +101,7 @@ namespace Gameplay
 						startPosition = gameplayLevel.startPosition;
 						
 						if (GameplayController.numberOfGameplayPlayers > 1) {
-							startPosition.position += startPosition.rotation * startPositionOffsets [player.playerId];
+							startPosition = new StartPosition (startPosition.position + startPosition.rotation * startPositionOffsets [player.playerId], startPosition.rotation);
 						}
 					}
 				}

@@ -63,6 +63,7 @@ namespace LannoRen.Functionality
 		public void Translate(LocalizationController controller)
 		{
 			language = controller.language;
+			UpdateLobby();
 		}
 
 		void UpdateLobby()

@@ -52,6 +52,9 @@ namespace LannoRen.Functionality.Customization
 			PlayersControllerProxy.OnPlayerAdded += ResetSuspension;
 			PlayersControllerProxy.OnPlayerRemoved += ResetSuspension;
 			SetIndicators ();
+			// The slider starts from the chosen setting's stored value, as OnUpdate writes it back.
+			if ( player != null && player.carCustomizationInstance != null )
+				ToggleSuspensionSettings ( suspensionSettings );
 		}
 
 		/// <summary>
@@ -294,7 +297,7 @@ namespace LannoRen.Functionality.Customization
 				m_Slider.value += horiztonalInput * m_CameraSettingsSliderSpeed;
 			}
 			// Writes the slider back every frame, so the stored value follows the slider even
-			// without input.
+			// without input; OnActivate loaded the slider from it first.
 			switch ( suspensionSettings )
 			{
 			case SuspensionSettings.Camber:

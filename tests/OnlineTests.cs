@@ -76,31 +76,6 @@ namespace DriftTests
 	public class OnlineTests : OnlineTest
 	{
 		[Fact]
-		public void Job15_ATracksRunIsSavedBesideTheLevelAndRacedAgainstInGhostMode()
-		{
-			Start();
-			Level level = TracksLevel();
-			RecordRun(1500, true);
-			string file = Path.Combine(Application.persistentDataPath, level.levelName + ".gd");
-			Assert.True(File.Exists(file));
-
-			// Ghost mode: the next race loads the run and builds the ghost car from its saved settings.
-			GameplayModeManager.gameplayMode = GameplayMode.Ghost;
-			GameplayController.mainPlayer.inGame = true;
-			ScenesController.instance.LoadLevelScene();
-			Assert.True(GhostController.Enabled);
-			GhostData player = SceneKit.Get<GhostData>(GhostController.instance, "Player");
-			Transform ghostCar = player.transform.GetChild(0);
-			GhostController.instance.Prepare();
-			GhostController.instance.ShowGhost();
-			GhostController.instance.Play();
-			EngineHost.Step(60);
-			Assert.True(ghostCar.gameObject.activeSelf);
-			Assert.InRange(ghostCar.position.z, 10f, 60f);
-			Assert.True(GhostController.instance.PlayerScore > 0);
-		}
-
-		[Fact]
 		public void AGhostIsKeptOnlyWhenTheRunIsANewBest()
 		{
 			Start();

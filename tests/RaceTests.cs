@@ -217,6 +217,32 @@ namespace DriftTests
 			Assert.True(next.GetStats(player).unlocked);
 		}
 
+		/// <summary>
+		/// Job 15: a Tracks race finished from the lobby records its ghost and saves it beside the level; with the lobby's
+		/// ghost switch on, the next race on that level races against it.
+		/// </summary>
+		[Fact]
+		public void AFinishedTracksRaceSavesItsGhostWhichTheNextRaceInGhostModeRacesAgainst()
+		{
+			Boot();
+			Run("click Play", "click Tracks", "click Start");
+			Level level = LevelsManager.instance.currentLevel;
+			StepUntilScene(level.sceneName, 900);
+			Run("frames 200");
+			Drive(60 * 30);
+			Assert.Equal(GameplayState.Success, Player().states.gameplayState);
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, level.levelName + ".gd")));
+
+			Run("frames 60", "click Exit", "frames 400", "click Play", "click Tracks", "click Ghost", "click Start");
+			StepUntilScene(level.sceneName, 900);
+			Assert.Equal(GameplayMode.Ghost, GameplayModeManager.gameplayMode);
+			Assert.True(GhostController.Enabled);
+			Run("frames 200", "axis Throttle 1", "frames 60");
+			Transform ghostCar = SceneKit.Get<GhostData>(GhostController.instance, "Player").transform.GetChild(0);
+			Assert.True(ghostCar.gameObject.activeInHierarchy);
+			Assert.True(ghostCar.position.z > 5f, ghostCar.position.ToString());
+		}
+
 		[Fact]
 		public void PauseStopsTimeUntilResumeAndRestartFromThePauseMenuStartsAgain()
 		{

@@ -7,13 +7,20 @@ namespace DriftHost
 {
 	public static class Program
 	{
-		public const string LocalSteamWebApi = "http://127.0.0.1:9/ISteamUser/GetPlayerSummaries/v0002/?steamids=";
+		/// <summary>The Steam web API's player summary call, answered by the stand-in in stubs/PhpServer.</summary>
+		public const string SteamWebApiCall = "ISteamUser/GetPlayerSummaries/v0002/?steamids=";
+		/// <summary>Where README starts the server stand-in (port 8080).</summary>
+		public const string LocalSteamWebApi = "http://127.0.0.1:8080/" + SteamWebApiCall;
 
 		public static int Main(string[] args)
 		{
-			// The Steam web API is not reachable from here: unless a setting says otherwise it is asked on this machine.
+			// The Steam web API is asked of its stand-in on this machine (the server stand-in at PHP_STANDIN_URL, else at
+			// README's address) unless a setting says otherwise.
 			if (Environment.GetEnvironmentVariable("STEAM_WEB_API_URL") == null)
-				Environment.SetEnvironmentVariable("STEAM_WEB_API_URL", LocalSteamWebApi);
+			{
+				string server = Environment.GetEnvironmentVariable("PHP_STANDIN_URL");
+				Environment.SetEnvironmentVariable("STEAM_WEB_API_URL", string.IsNullOrEmpty(server) ? LocalSteamWebApi : server + SteamWebApiCall);
+			}
 			Scenes.RegisterAll();
 			UnityEngine.EngineHost.LoadFirstScene();
 			UnityEngine.EngineHost.Step(1);

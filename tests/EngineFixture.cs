@@ -13,12 +13,18 @@ namespace DriftTests
 	{
 		protected readonly string dataFolder;
 
+		/// <summary>
+		/// The port of this test run's server stand-in (PhpServerFixture starts it there): the game reads the Steam web
+		/// API's address once a process, so every test names the same one, answered only while that fixture runs.
+		/// </summary>
+		internal static readonly int ServerPort = FreePort();
+
 		protected EngineTest()
 		{
 			dataFolder = Path.Combine(Path.GetTempPath(), "drift-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", dataFolder);
 			Environment.SetEnvironmentVariable("UNITY_STANDIN_LOG", "0");
-			Environment.SetEnvironmentVariable("STEAM_WEB_API_URL", DriftHost.Program.LocalSteamWebApi);
+			Environment.SetEnvironmentVariable("STEAM_WEB_API_URL", "http://127.0.0.1:" + ServerPort + "/" + DriftHost.Program.SteamWebApiCall);
 			EngineHost.Reset();
 			// As in a new process, the modes read once from PlayerPrefs are read again and no online race is on.
 			foreach (Type manager in new[] { typeof(Gameplay.CareerModeManager), typeof(Gameplay.GameplayModeManager), typeof(Gameplay.RideModeManager) })
@@ -39,6 +45,15 @@ namespace DriftTests
 		{
 			for (int i = 0; i < maxFrames && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != scene; i++)
 				EngineHost.Step(1);
+		}
+
+		static int FreePort()
+		{
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
 		}
 
 		public virtual void Dispose()

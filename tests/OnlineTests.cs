@@ -229,5 +229,40 @@ namespace DriftTests
 			Assert.Equal(ghost, rival.Data);
 			Assert.True(GhostController.OnlineGame);
 		}
+
+		[Fact]
+		public void Job16_AFinishedTracksRaceUploadsWithTheAvatarAddressOfTheSteamWebApi()
+		{
+			Start();
+			Run("click Play", "click Tracks", "click Start");
+			Level level = LevelsManager.instance.currentLevel;
+			StepUntilScene(level.sceneName, 900);
+			Run("frames 200");
+			// Driven as README says: toward where the road goes 20 m ahead, at about 95 km/h, to the last checkpoint.
+			Gameplay.Player player = GameplayController.mainPlayer;
+			for (int f = 0; f < 60 * 40 && !player.states.IsGameOver; f += 5)
+			{
+				float offLine, road = RaceStatus.RoadAhead(player, out offLine);
+				Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "axis Steer {0:0.00}", Mathf.Clamp(road / 10f, -1f, 1f)),
+					player.playerCar.rigInfo.speedKMPH < 95f ? "axis Throttle 1" : "axis Throttle 0.2", "frames 5");
+			}
+			Assert.Contains("text Success Title: FINISHED", Show());
+			int score = level.GetStats(player).lastEntry.score;
+
+			// The server's row of the run: the score and the avatar address the Steam web API stand-in answered.
+			string found = string.Empty;
+			for (int i = 0; i < 50 && !found.Contains("|" + score + "|"); i++)
+			{
+				found = null;
+				PHPBinding.instance.FetchOponents("0", score, 0, (int)level.levelType, level.GetTrackId(), (ok, text, data) => found = text ?? string.Empty, null);
+				for (int wait = 0; wait < 200 && found == null; wait++)
+				{
+					System.Threading.Thread.Sleep(5);
+					EngineHost.Step(1);
+				}
+				found = found ?? string.Empty;
+			}
+			Assert.Contains("|" + player.profile.GameDisplayName + "|" + score + "|" + server.Url + "avatars/" + Steamworks.SteamUser.GetSteamID().m_SteamID + "_full.jpg", found);
+		}
 	}
 }

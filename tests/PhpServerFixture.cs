@@ -1,5 +1,6 @@
-// Starts the PHP server stand-in (stubs/PhpServer, built beside the tests) on a free port for one test
-// class (IClassFixture<PhpServerFixture>) and stops it afterwards. While it runs, PHP_STANDIN_URL names its address.
+// Starts the PHP server stand-in (stubs/PhpServer, built beside the tests) for one test class
+// (IClassFixture<PhpServerFixture>) and stops it afterwards. While it runs, PHP_STANDIN_URL names its address; it is
+// at the port the tests' STEAM_WEB_API_URL names (EngineTest.ServerPort), so it answers the Steam web API too.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -31,7 +32,7 @@ namespace DriftTests
 				RedirectStandardError = true
 			};
 			start.ArgumentList.Add(dll);
-			start.ArgumentList.Add("0");
+			start.ArgumentList.Add(EngineTest.ServerPort.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			var ready = new ManualResetEventSlim();
 			process = new Process { StartInfo = start };
 			// The server logs a line per request: keep reading so its output never blocks it.

@@ -69,7 +69,20 @@ namespace Rewired
 			Action<ControllerStatusChangedEventArgs> handler = ControllerConnectedEvent;
 			if (handler != null)
 			{
+				Raise(handler, joystick);
+			}
+		}
+
+		// A handler's exception is logged, as Unity logs what escapes Rewired's update, and the input goes on.
+		static void Raise(Action<ControllerStatusChangedEventArgs> handler, Joystick joystick)
+		{
+			try
+			{
 				handler(new ControllerStatusChangedEventArgs(joystick.type, joystick.id));
+			}
+			catch (Exception e)
+			{
+				UnityEngine.Debug.LogException(e);
 			}
 		}
 
@@ -78,7 +91,7 @@ namespace Rewired
 			Action<ControllerStatusChangedEventArgs> handler = ControllerDisconnectedEvent;
 			if (handler != null)
 			{
-				handler(new ControllerStatusChangedEventArgs(joystick.type, joystick.id));
+				Raise(handler, joystick);
 			}
 		}
 

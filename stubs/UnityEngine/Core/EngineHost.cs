@@ -209,7 +209,7 @@ namespace UnityEngine
 		// Like Unity, an exception thrown by a script is logged and the frame goes on.
 		internal static void LogException(Exception e)
 		{
-			Debug.LogError(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace);
+			Debug.LogException(e);
 		}
 	}
 

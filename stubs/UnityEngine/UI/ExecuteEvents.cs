@@ -54,8 +54,17 @@ namespace UnityEngine.EventSystems
 			foreach (T handler in handlers)
 			{
 				Object alive = handler as Object;
-				if (alive != null)
+				if (alive == null)
+					continue;
+				// As Unity's: a handler's exception is logged and the next handler still gets the event.
+				try
+				{
 					functor(handler, eventData);
+				}
+				catch (System.Exception e)
+				{
+					EngineHost.LogException(e);
+				}
 			}
 			return handlers.Count > 0;
 		}

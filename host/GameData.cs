@@ -58,21 +58,23 @@ namespace DriftHost
 		{
 			var manager = ScriptableObject.CreateInstance<LevelsManager>();
 			manager.name = "Levels Manager";
-			// Season 2 of each mode unlocks at 200 + 150 per level of season 1 = 500 reputation.
+			// Season 2 of each mode unlocks at 200 + 150 per level of season 1 = 500 reputation. The seasons' names and the
+			// levels' types and ids are among those the stats and achievements know (DriftStats: "Zone" or "Track" + the
+			// season's name without spaces, levels zone_<type>_<id> and track_<type>_<id>).
 			manager.zoneSeasonManager = new ZoneModeManager
 			{
 				allSeasonsIncludingDisabled = new List<ZonesSeason>
 				{
-					Season<ZonesSeason, ZoneLevel>(1, "Parking Area", Level.LevelType.ParkingAreaI),
-					Season<ZonesSeason, ZoneLevel>(2, "Fuji", Level.LevelType.Fuji)
+					Season<ZonesSeason, ZoneLevel>(1, "Parking Area I", "Parking Area", Level.LevelType.ParkingAreaI),
+					Season<ZonesSeason, ZoneLevel>(2, "Drift Zone I", "Drift Zone", Level.LevelType.DriftZoneI)
 				}
 			};
 			manager.trackSeasonManager = new TracksModeManager
 			{
 				allSeasonsIncludingDisabled = new List<TracksSeason>
 				{
-					Season<TracksSeason, TrackLevel>(1, "Parking Area", Level.LevelType.ParkingAreaI),
-					Season<TracksSeason, TrackLevel>(2, "Fuji", Level.LevelType.Fuji)
+					Season<TracksSeason, TrackLevel>(1, "Fuji", "Fuji", Level.LevelType.Fuji),
+					Season<TracksSeason, TrackLevel>(2, "Spain", "Spain", Level.LevelType.Spain)
 				}
 			};
 			// Freestyle levels never pass through Season.Load: their scene name is their own.
@@ -82,8 +84,8 @@ namespace DriftHost
 			return manager;
 		}
 
-		/// <summary>A season played in the scene of its name, with two levels.</summary>
-		static TSeason Season<TSeason, TLevel>(int priority, string name, Level.LevelType type)
+		/// <summary>A season played in the scene of its place, with two levels (ids 1 and 2).</summary>
+		static TSeason Season<TSeason, TLevel>(int priority, string name, string scene, Level.LevelType type)
 			where TSeason : Season<TLevel>, new()
 			where TLevel : Level
 		{
@@ -91,7 +93,7 @@ namespace DriftHost
 			{
 				priority = priority,
 				seasonName = name,
-				seasonSceneName = name,
+				seasonSceneName = scene,
 				levels = new List<TLevel>()
 			};
 			for (int i = 1; i <= 2; i++)

@@ -116,10 +116,10 @@ namespace DriftTests
 		{
 			Start();
 			Run("click Play");
-			Assert.Contains("text LevelName: Parking Area 1", Show());
+			Assert.Contains("text LevelName: Parking Area I 1", Show());
 			Assert.Contains("text OneStarScore: 1000", Show());
 			Run("click Next", "click Next");
-			Assert.Contains("text LevelName: Fuji 1", Show());
+			Assert.Contains("text LevelName: Drift Zone I 1", Show());
 			Assert.Contains("text Locked: LOCKED", Show());
 			Assert.Contains("text ReputationToUnlock: 0/500", Show());
 			Run("click Back", "click Debug", "click AddReputation", "press UICancel", "click Play");
@@ -127,7 +127,7 @@ namespace DriftTests
 			Assert.DoesNotContain("LOCKED", Show());
 			Assert.Contains("text OneStarScore: 2000", Show());
 			Run("click Tracks");
-			Assert.Contains("text LevelName: Parking Area 1", Show());
+			Assert.Contains("text LevelName: Fuji 1", Show());
 			Assert.Equal((int)CareerMode.Tracks, PlayerPrefs.GetInt("crrmode"));
 		}
 

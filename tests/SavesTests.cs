@@ -71,7 +71,8 @@ namespace DriftTests
 			Singleton<AchievementStatsProxy>.Instance.UpdateStarsProgressOnTrack(uid, "zone_5_1");
 			Player0.inventory.AddToInventory(Car("CCN1"));
 			Singleton<AchievementStatsProxy>.Instance.UpdateSeasonUlocked(uid, "Zone" + "Drift Zone I");
-			// Two three-star runs of season 1 as the race records them: 600 reputation opens the Fuji seasons (500).
+			// Two three-star runs of season 1 as the race records them: 600 reputation opens season 2 of each mode (500),
+			// Drift Zone I (counted once) and Spain.
 			var points = new GameObject("Points");
 			points.SetActive(false);
 			foreach (Level level in LevelsManager.instance.zoneSeasonManager.seasons[0].levels)
@@ -81,7 +82,7 @@ namespace DriftTests
 			Assert.Equal(1, Stat("all_track_stars"));
 			Assert.Equal(1, Stat("all_levels_stars"));
 			Assert.Equal(2, Stat("cars_unlocked"));
-			Assert.Equal(3, Stat("seasons_unlocked"));
+			Assert.Equal(2, Stat("seasons_unlocked"));
 			Assert.Equal(600, Stat("reputation"));
 			Assert.True(Achieved("ACH_FIRST_STEPS"));
 			Assert.False(Achieved("ACH_COLLECTOR"));

@@ -1,7 +1,7 @@
 // What `show` prints of a race besides the HUD's texts: per player the race state, the car's telemetry, the drift, the
 // road as the player's screen shows it (how far the car is off the driving line, where the line goes 20 m ahead), a
 // wheel's force feedback effects (-1: not playing), and after the finish the result that was recorded (stars, cash,
-// reputation, bonus goals).
+// reputation, bonus goals); in a race against a ghost (Ghost or Multiplayer) where the ghost car is.
 using System.Globalization;
 using System.IO;
 using Gameplay;
@@ -42,6 +42,33 @@ namespace DriftHost
 						result.lastReputationGainedInCurrentSession, bonus, result.bestEntry.score));
 				}
 			}
+			Ghost(output);
+		}
+
+		/// <summary>The ghost car while it is shown: how far it is ahead of (or behind) player 0 along the track, how far off
+		/// the driving line, its speed, the score it had there and whether it still plays.</summary>
+		static void Ghost(TextWriter output)
+		{
+			GhostController ghosts = GhostController.instance;
+			GhostData ghost = ghosts != null ? SceneKit.Get<GhostData>(ghosts, "Player") : null;
+			if (ghost == null || ghost.transform.childCount == 0 || !ghost.transform.GetChild(0).gameObject.activeInHierarchy)
+				return;
+			Vector3 car = ghost.transform.GetChild(0).position;
+			string where = string.Format(CultureInfo.InvariantCulture, "at ({0:0}, {1:0}, {2:0})", car.x, car.y, car.z);
+			TrackController track = GlobalAssets.instance.TracksContainer.Track;
+			Spline line = track != null ? track.TrackSpline : null;
+			Player player = GameplayController.mainPlayer;
+			if (line != null && line.Length > 0f && player != null && player.playerCar.gameObject)
+			{
+				float param = line.GetClosestPointParam(car, 5, 0f, 1f);
+				float ahead = (param - line.GetClosestPointParam(player.playerCar.gameObject.transform.position, 5, 0f, 1f)) * line.Length;
+				if (track.LoopTrack)
+					ahead = Mathf.Repeat(ahead + line.Length / 2f, line.Length) - line.Length / 2f;
+				where += string.Format(CultureInfo.InvariantCulture, ", {0:0} m {1} player {2} along the track, {3:0} m off the line",
+					Mathf.Abs(ahead), ahead < 0f ? "behind" : "ahead of", player.playerId, Vector3.Distance(line.GetPositionOnSpline(param), car));
+			}
+			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "ghost: {0}, {1:0} km/h, score {2}, {3}",
+				where, SceneKit.Get<float>(ghost, "_coreVelocity") * 3.6f, ghosts.PlayerScore, ghost.IsPlaying ? "playing" : "stopped"));
 		}
 
 		static void Road(TextWriter output, Player player)

@@ -47,6 +47,23 @@ namespace DriftTests
 				EngineHost.Step(1);
 		}
 
+		/// <summary>
+		/// Drives a player's car with typed axes as a player reading `show` would: steers toward where the road goes
+		/// 20 m ahead and holds the speed (95 km/h) at which a full-lock drift follows the track's curve.
+		/// </summary>
+		protected static void Drive(DriftHost.Commands commands, int frames, int player = 0)
+		{
+			var c = System.Globalization.CultureInfo.InvariantCulture;
+			Gameplay.Player driver = Gameplay.GameplayController.MapPlayer(player);
+			for (int f = 0; f < frames && !driver.states.IsGameOver; f += 5)
+			{
+				float road = DriftHost.RaceStatus.RoadAhead(driver, out _);
+				commands.Run(string.Format(c, "axis Steer {0:0.00} {1}", Mathf.Clamp(road / 10f, -1f, 1f), player));
+				commands.Run(string.Format(c, "axis Throttle {0} {1}", driver.playerCar.rigInfo.speedKMPH < 95f ? 1 : 0.2f, player));
+				commands.Run("frames 5");
+			}
+		}
+
 		static int FreePort()
 		{
 			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);

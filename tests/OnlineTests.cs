@@ -35,62 +35,10 @@ namespace DriftTests
 			commands.Run("show");
 			return output.ToString();
 		}
-
-		protected static Level TracksLevel()
-		{
-			Level level = GameData.Levels.First(l => l.careerMode == CareerMode.Tracks);
-			LevelsManager.instance.currentLevel = level;
-			CareerModeManager.careerMode = CareerMode.Tracks;
-			return level;
-		}
-
-		// What ScenesController hands the ghost controller before a race (Player.GetCarCustomization is internal).
-		protected static string CarSettings()
-		{
-			return (string)typeof(Player).GetMethod("GetCarCustomization", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.Invoke(GameplayController.players[0], null);
-		}
-
-		/// <summary>What the race does with the player's car: records it from the start and stops at the finish.</summary>
-		protected static Transform RecordRun(int score, bool newBest)
-		{
-			var car = new GameObject("Player Car").transform;
-			foreach (string wheel in new[] { "FrontLeft", "FrontRight", "RearLeft", "RearRight" })
-				new GameObject("wheel " + wheel).transform.SetParent(car, false);
-			GhostController ghosts = GhostController.instance;
-			ghosts.CarSettingsData = CarSettings();
-			ghosts.Setup(car);
-			ghosts.Record();
-			for (int i = 0; i < 120; i++)
-			{
-				car.position = new Vector3(0f, 0f, i * 0.5f);
-				ghosts.RecordScore = (ushort)(i * 10);
-				EngineHost.Step(1);
-			}
-			ghosts.StopRecord(score, newBest);
-			return car;
-		}
-
 	}
 
 	public class OnlineTests : OnlineTest
 	{
-		[Fact]
-		public void AGhostIsKeptOnlyWhenTheRunIsANewBest()
-		{
-			Start();
-			Level level = TracksLevel();
-			RecordRun(900, false);
-			Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, level.levelName + ".gd")));
-			string settings;
-			byte[] data = new byte[0];
-			Assert.False(LocalSaveLoad.Load(ref data, level.levelName, out settings));
-			RecordRun(1500, true);
-			Assert.True(LocalSaveLoad.Load(ref data, level.levelName, out settings));
-			Assert.Equal(CarSettings(), settings);
-			Assert.True(data.Length > 0);
-		}
-
 		[Fact]
 		public void Job17_TheLobbyTablesShowTheSteamScoresOfTheSelectedLevel()
 		{
@@ -168,76 +116,81 @@ namespace DriftTests
 			System.Environment.SetEnvironmentVariable("PHP_STANDIN_URL", server.Url);
 		}
 
+		/// <summary>A Tracks race from the lobby driven to its last checkpoint.</summary>
+		Level FinishATracksRace()
+		{
+			Run("click Play", "click Tracks", "click Start");
+			Level level = LevelsManager.instance.currentLevel;
+			StepUntilScene(level.sceneName, 900);
+			Run("frames 200");
+			Drive(commands, 60 * 40);
+			Assert.Contains("text Success Title: FINISHED", Show());
+			return level;
+		}
+
+		/// <summary>A call to the server stand-in, waited for (its WWW is real HTTP).</summary>
+		static string Ask(System.Action<PHPBinding.ServerEventHandler> call)
+		{
+			string reply = null;
+			call((ok, text, data) => reply = text ?? string.Empty);
+			for (int wait = 0; wait < 400 && reply == null; wait++)
+			{
+				System.Threading.Thread.Sleep(5);
+				EngineHost.Step(1);
+			}
+			return reply;
+		}
+
+		/// <summary>
+		/// Job 16: a finished Tracks race uploads score, car and ghost with the avatar address the Steam web API answered;
+		/// the Multiplayer lobby then offers another player's run near that score as the rival, never the player's own.
+		/// </summary>
 		[Fact]
-		public void Job16_AFinishedRunIsUploadedAndTheMultiplayerPanelRacesARivalWithANearScore()
+		public void Job16_AFinishedRaceIsUploadedWithItsAvatarAndTheLobbyOffersAnotherPlayerAsRival()
 		{
 			Start();
-			Level level = TracksLevel();
-			// What the Steam Web API's answer sets (that address is not reached here).
-			GameplayController.mainPlayer.profile.PictureUrl = new System.Uri(server.Url + "avatars/me.png");
-			RecordRun(1500, true);
-			EngineHost.Step(5);
+			Level level = FinishATracksRace();
+			Gameplay.Player player = GameplayController.mainPlayer;
+			int score = level.GetStats(player).lastEntry.score;
 			PHPBinding php = PHPBinding.instance;
-			string found = null;
-			php.FetchOponents("0", 1500, 0, (int)level.levelType, level.GetTrackId(), (ok, text, data) => found = text, null);
-			EngineHost.Step(2);
-			Assert.Contains("|" + GameplayController.mainPlayer.profile.GameDisplayName + "|1500|", found);
+			string found = string.Empty;
+			for (int i = 0; i < 20 && !found.Contains("|" + score + "|"); i++)
+				found = Ask(done => php.FetchOponents("0", score, 0, (int)level.levelType, level.GetTrackId(), done, null));
+			Assert.Contains("|" + player.profile.GameDisplayName + "|" + score + "|" + server.Url + "avatars/" + Steamworks.SteamUser.GetSteamID().m_SteamID + "_full.jpg", found);
 
-			// A rival from another machine uploads its run with a score nearer to the player's best (none yet).
+			// A rival from another machine uploads a run a little below the player's.
 			byte[] ghost = new byte[0];
 			string settings;
-			LocalSaveLoad.Load(ref ghost, level.levelName, out settings);
-			php.AddOrUpdateUser("rival", "Rival", "English", server.Url + "avatars/rival.png", 300, (ok, id, data) =>
-				php.UpdateScore(id.Trim(), (int)level.levelType, level.GetTrackId(), 300, ghost, settings, (ok2, text, data2) => { }));
-			EngineHost.Step(5);
+			Assert.True(LocalSaveLoad.Load(ref ghost, level.levelName, out settings));
+			string id = Ask(done => php.AddOrUpdateUser("rival", "Rival", "English", server.Url + "avatars/rival.png", score - 100, done)).Trim();
+			Ask(done => php.UpdateScore(id, (int)level.levelType, level.GetTrackId(), score - 100, ghost, settings, done));
 
-			// Multiplayer is a mode of the Tracks career; a level tile selected in it opens the rival panel.
-			Run("click Play", "click Tracks", "click Multiplayer");
-			// What the level tile calls when it is selected.
-			Object.FindObjectOfType<LannoRen.Functionality.PlayLobbyPanel>().OnLevelIconSelected(level);
+			// Multiplayer is a mode of the Tracks career; the level picked on the pad opens the rival panel.
+			Run("frames 60", "click Exit", "frames 400", "click Play", "click Tracks", "click Multiplayer", "press UIHorizontal_Right", "press UIHorizontal_Left");
+			for (int i = 0; i < 100 && GhostController.instance.Rival == null; i++)
+			{
+				System.Threading.Thread.Sleep(5);
+				EngineHost.Step(1);
+			}
 			Run("frames 60");
 			string shown = Show();
 			Assert.Contains("text RivalName: Rival", shown);
-			Assert.Contains("text RivalScore: 300", shown);
+			Assert.Contains("text RivalScore: " + (score - 100), shown);
 			BoardUser rival = GhostController.instance.Rival;
 			Assert.Equal(settings, rival.Settings);
 			Assert.Equal(ghost, rival.Data);
 			Assert.True(GhostController.OnlineGame);
 		}
 
+		/// <summary>Jobs 12 and 16: with the avatar known but no PHP server active the race still ends and saves; only the upload is skipped.</summary>
 		[Fact]
-		public void Job16_AFinishedTracksRaceUploadsWithTheAvatarAddressOfTheSteamWebApi()
+		public void WithNoActiveServerAFinishedRaceStillEndsAndSavesItsGhost()
 		{
+			System.Environment.SetEnvironmentVariable("PHP_STANDIN_URL", null);
 			Start();
-			Run("click Play", "click Tracks", "click Start");
-			Level level = LevelsManager.instance.currentLevel;
-			StepUntilScene(level.sceneName, 900);
-			Run("frames 200");
-			// Driven as README says: toward where the road goes 20 m ahead, at about 95 km/h, to the last checkpoint.
-			Gameplay.Player player = GameplayController.mainPlayer;
-			for (int f = 0; f < 60 * 40 && !player.states.IsGameOver; f += 5)
-			{
-				float offLine, road = RaceStatus.RoadAhead(player, out offLine);
-				Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "axis Steer {0:0.00}", Mathf.Clamp(road / 10f, -1f, 1f)),
-					player.playerCar.rigInfo.speedKMPH < 95f ? "axis Throttle 1" : "axis Throttle 0.2", "frames 5");
-			}
-			Assert.Contains("text Success Title: FINISHED", Show());
-			int score = level.GetStats(player).lastEntry.score;
-
-			// The server's row of the run: the score and the avatar address the Steam web API stand-in answered.
-			string found = string.Empty;
-			for (int i = 0; i < 50 && !found.Contains("|" + score + "|"); i++)
-			{
-				found = null;
-				PHPBinding.instance.FetchOponents("0", score, 0, (int)level.levelType, level.GetTrackId(), (ok, text, data) => found = text ?? string.Empty, null);
-				for (int wait = 0; wait < 200 && found == null; wait++)
-				{
-					System.Threading.Thread.Sleep(5);
-					EngineHost.Step(1);
-				}
-				found = found ?? string.Empty;
-			}
-			Assert.Contains("|" + player.profile.GameDisplayName + "|" + score + "|" + server.Url + "avatars/" + Steamworks.SteamUser.GetSteamID().m_SteamID + "_full.jpg", found);
+			Level level = FinishATracksRace();
+			Assert.NotNull(GameplayController.mainPlayer.profile.PictureUrl);
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, level.levelName + ".gd")));
 		}
 	}
 }

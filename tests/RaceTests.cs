@@ -65,19 +65,9 @@ namespace DriftTests
 			return level;
 		}
 
-		/// <summary>
-		/// Drives a player's car with typed axes as a player reading `show` would: steers toward where the road goes
-		/// 20 m ahead and holds the speed (95 km/h) at which a full-lock drift follows the track's curve.
-		/// </summary>
 		void Drive(int frames, int player = 0)
 		{
-			var c = System.Globalization.CultureInfo.InvariantCulture;
-			for (int f = 0; f < frames && !Player(player).states.IsGameOver; f += 5)
-			{
-				float road = RaceStatus.RoadAhead(Player(player), out _);
-				Run(string.Format(c, "axis Steer {0:0.00} {1}", Mathf.Clamp(road / 10f, -1f, 1f), player),
-					string.Format(c, "axis Throttle {0} {1}", Player(player).playerCar.rigInfo.speedKMPH < 95f ? 1 : 0.2f, player), "frames 5");
-			}
+			Drive(commands, frames, player);
 		}
 
 		[Fact]

@@ -14,6 +14,7 @@ using Torvivio.Controller;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using A = RewiredConsts.Action;
 using Object = UnityEngine.Object;
 
 namespace DriftHost
@@ -98,13 +99,16 @@ namespace DriftHost
 		/// <summary>Made once, kept through every scene: the menu's singletons and services.</summary>
 		static GameObject BuildServices()
 		{
-			var go = new GameObject("Game Services", typeof(SteamManager), typeof(Rewired.InputManager));
+			var go = new GameObject("Game Services", typeof(SteamManager), typeof(Rewired.InputManager), typeof(RewiredLayouts));
 			Object.DontDestroyOnLoad(go);
 			Transform t = go.transform;
+			JoystickMaps(go.GetComponent<Rewired.InputManager>().userData);
 
 			var assets = SceneKit.Create<GlobalAssets>("Global Assets", t);
 			assets.levelsManager = GameData.LevelsManager;
 			assets.gamePadFactory = GamePads(assets.transform);
+			// The legends' asset, refilled by RewiredLayouts from the input manager's joystick maps.
+			assets.xBoxSteeringLayouts = ScriptableObject.CreateInstance<XBoxSteeringLayouts>();
 			RacePrefabs.Fill(assets);
 			assets.playerCustomizationRoot = Garage.CustomizationRoot();
 			SceneKit.Create<GameplayBalance>("Gameplay Balance", t);
@@ -175,6 +179,29 @@ namespace DriftHost
 			}
 			SceneKit.Set(factory, "gamePads", pads);
 			return factory;
+		}
+
+		/// <summary>
+		/// The input manager's joystick maps the button legends come from: the Vehicle category's (6) of each joystick
+		/// layout and the GeneralPad category's (7), for the gamepad and racing wheel templates, their actions in the
+		/// order of the controls (the legend slots).
+		/// </summary>
+		static void JoystickMaps(Rewired.Data.UserData data)
+		{
+			Guid pad = Rewired.RewiredHost.DualAnalogGamepadTemplate, wheel = Rewired.RewiredHost.RacingWheelTemplate;
+			int vehicle = RewiredConsts.Category.Vehicle, general = RewiredConsts.Category.GeneralPad;
+			int standard = RewiredConsts.Layout.Joystick.Default, custom = RewiredConsts.Layout.Joystick.Custom;
+			data.joystickMaps.Add(Map(vehicle, pad, standard, A.HandBreak, A.Clutch, A.Gear_Down, A.Gear_Up, A.Time_Shift, A.CameraVertical, A.Brake, A.Throttle, A.Steer, A.CameraHorizontal));
+			data.joystickMaps.Add(Map(vehicle, pad, custom, A.HandBreak, A.Clutch, A.Time_Shift, A.CameraVertical, A.Gear_Down, A.Gear_Up, A.Brake, A.Throttle, A.Steer, A.CameraHorizontal));
+			data.joystickMaps.Add(Map(vehicle, wheel, standard, A.HandBreak, A.Clutch, A.Time_Shift, A.CameraVertical, A.Gear_Down, A.Gear_Up, A.Brake, A.Throttle, A.Steer, A.Automatic_Gear));
+			data.joystickMaps.Add(Map(vehicle, wheel, custom, A.Clutch, A.HandBreak, A.Time_Shift, A.CameraVertical, A.Gear_Down, A.Gear_Up, A.Brake, A.Throttle, A.Steer, A.Automatic_Gear));
+			data.joystickMaps.Add(Map(general, pad, standard, A.Back_Button, A.Start_Button));
+			data.joystickMaps.Add(Map(general, wheel, standard, A.Back_Button, A.Start_Button));
+		}
+
+		static Rewired.Data.Mapping.ControllerMap_Editor Map(int category, Guid template, int layout, params int[] actions)
+		{
+			return new Rewired.Data.Mapping.ControllerMap_Editor(category, template, layout, actions);
 		}
 
 		/// <summary>The menu's spots for the players' garage cars: a main one and one per player.</summary>

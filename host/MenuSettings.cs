@@ -1,6 +1,5 @@
 // The settings panel: a tab toolbar switching its sub-panels (steering with the pad, wheel and keyboard legends,
 // gameplay, camera, graphics, language), each an option list whose buttons call the sub-panel's bindings.
-using System.Collections.Generic;
 using AILocalization;
 using Gameplay;
 using LannoRen.Functionality.HUD;
@@ -83,10 +82,6 @@ namespace DriftHost
 			}
 			settings.onKeyboardDetectedPanel = keyboard;
 
-			// The pad and wheel legends read the controller layouts of the global assets.
-			var assets = Object.FindObjectOfType<GlobalAssets>();
-			if (assets != null && assets.xBoxSteeringLayouts == null)
-				assets.xBoxSteeringLayouts = SteeringLayouts();
 			return steering;
 		}
 
@@ -167,31 +162,6 @@ namespace DriftHost
 		{
 			Binding(UiToolbarButton(name, list, term), panel, panel, method);
 			return MenuLobby.Slider(name + "Slider", list.transform);
-		}
-
-		/// <summary>The controller legends of the pad and wheel layouts (16 controls each).</summary>
-		static XBoxSteeringLayouts SteeringLayouts()
-		{
-			var layouts = ScriptableObject.CreateInstance<XBoxSteeringLayouts>();
-			layouts.padLayouts = new List<XBoxSteeringLayout>
-			{
-				Layout("HANDBRAKE", "CLUTCH", "SHIFT DOWN", "SHIFT UP", "TIME SHIFT", "CAMERA TUMBLE", "BRAKE", "GAS", "STEERING", "CAMERA TUMBLE", "NOT USED", "PAUSE"),
-				Layout("HANDBRAKE", "CLUTCH", "TIME SHIFT", "CAMERA TUMBLE", "SHIFT DOWN", "SHIFT UP", "BRAKE", "GAS", "STEERING", "CAMERA TUMBLE", "NOT USED", "PAUSE")
-			};
-			layouts.wheelLayouts = new List<XBoxSteeringLayout>
-			{
-				Layout("HANDBRAKE", "CLUTCH", "TIME SHIFT", "CAMERA TUMBLE", "SHIFT DOWN", "SHIFT UP", "BRAKE", "GAS", "STEERING", "NOT USED", "NOT USED", "PAUSE"),
-				Layout("CLUTCH", "HANDBRAKE", "TIME SHIFT", "CAMERA TUMBLE", "SHIFT DOWN", "SHIFT UP", "BRAKE", "GAS", "STEERING", "NOT USED", "NOT USED", "PAUSE")
-			};
-			return layouts;
-		}
-
-		static XBoxSteeringLayout Layout(params string[] controls)
-		{
-			var elements = new string[16];
-			for (int i = 0; i < elements.Length; i++)
-				elements[i] = i < controls.Length ? controls[i] : "NOT USED";
-			return new XBoxSteeringLayout { elements = elements };
 		}
 	}
 }

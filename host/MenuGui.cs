@@ -42,7 +42,9 @@ namespace DriftHost
 			Resources(canvas);
 			Players(canvas);
 			var mainMenu = UiPanel<Panel>("MainMenu", canvas, true, PanelType.MainPanel);
+			// The debug popup is SRDebugger's panel in the menu: it closes with the panel and the panel with it.
 			var debug = UiPanel<Panel>("DebugPanel", canvas, false, PanelType.Popup);
+			debug.gameObject.AddComponent<SRDebugger.UI.DebugPanelRoot>();
 			var lobby = MenuLobby.Build(canvas, localization);
 			var settings = MenuSettings.Build(canvas);
 

@@ -1,6 +1,8 @@
-// Stand-in for SRDebugger's entry point SRDebug and its debug service: the debug panel's visibility is kept, no
-// panel is drawn. The options the panel would list are the game's own SROptions.Current.
+// Stand-in for SRDebugger's entry point SRDebug and its debug service: the debug panel's visibility is kept and its
+// root object (DebugPanelRoot, where the scene has one) shown or hidden with it; nothing is drawn. The options the
+// panel would list are the game's own SROptions.Current.
 using SRDebugger.Services;
+using SRDebugger.UI;
 
 public static class SRDebug
 {
@@ -18,11 +20,19 @@ public static class SRDebug
 		public void ShowDebugPanel(bool requireEntryCode = true)
 		{
 			IsDebugPanelVisible = true;
+			if (DebugPanelRoot.current != null)
+			{
+				DebugPanelRoot.current.gameObject.SetActive(true);
+			}
 		}
 
 		public void HideDebugPanel()
 		{
 			IsDebugPanelVisible = false;
+			if (DebugPanelRoot.current != null)
+			{
+				DebugPanelRoot.current.gameObject.SetActive(false);
+			}
 		}
 	}
 }

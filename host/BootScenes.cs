@@ -107,6 +107,7 @@ namespace DriftHost
 			var assets = SceneKit.Create<GlobalAssets>("Global Assets", t);
 			assets.levelsManager = GameData.LevelsManager;
 			assets.gamePadFactory = GamePads(assets.transform);
+			assets.wheel = SceneKit.Create<WheelProxy>("Wheel Proxy", assets.transform);
 			// The legends' asset, refilled by RewiredLayouts from the input manager's joystick maps.
 			assets.xBoxSteeringLayouts = ScriptableObject.CreateInstance<XBoxSteeringLayouts>();
 			RacePrefabs.Fill(assets);

@@ -1,4 +1,4 @@
-// The typed commands of the host: frames, press, axis, click, key, connect, disconnect, show, quit.
+// The typed commands of the host: frames, press, axis, click, pick, key, mouse, connect, disconnect, show, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -60,8 +60,14 @@ namespace DriftHost
 				case "click":
 					Click(string.Join(" ", words.Skip(1)));
 					break;
+				case "pick":
+					Pick(words[1], string.Join(" ", words.Skip(2)));
+					break;
 				case "key":
 					Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+					break;
+				case "mouse":
+					Mouse(words);
 					break;
 				case "connect":
 					Connect(words.Length > 1 ? words[1] : "pad");
@@ -103,6 +109,21 @@ namespace DriftHost
 			EngineHost.Step(SettleFrames);
 		}
 
+		/// <summary>`mouse down|up BUTTON` holds or releases a mouse button (0 left, 1 right, 2 middle); `mouse move DX DY`
+		/// moves the mouse by that much each frame (the Mouse X and Mouse Y axes) until the next `mouse move`.</summary>
+		void Mouse(string[] words)
+		{
+			if (words[1] == "move")
+			{
+				EngineHost.SetAxis("Mouse X", float.Parse(words[2], CultureInfo.InvariantCulture));
+				EngineHost.SetAxis("Mouse Y", float.Parse(words[3], CultureInfo.InvariantCulture));
+			}
+			else if (words[1] == "down" || words[1] == "up")
+				EngineHost.SetMouseButton(int.Parse(words[2], CultureInfo.InvariantCulture), words[1] == "down");
+			else
+				output.WriteLine("unknown mouse command: " + words[1]);
+		}
+
 		/// <summary>A pad, a wheel or a joystick Rewired does not know; its id is printed.</summary>
 		void Connect(string kind)
 		{
@@ -118,6 +139,20 @@ namespace DriftHost
 			else
 				joystick = Rewired.RewiredHost.ConnectJoystick("Gamepad", padHardware, true, Rewired.RewiredHost.DualAnalogGamepadTemplate);
 			output.WriteLine("joystick " + joystick.id + ": " + joystick.name);
+			EngineHost.Step(SettleFrames);
+		}
+
+		/// <summary>Chooses an option of an active dropdown, as a click on that option in its opened list does.</summary>
+		void Pick(string name, string option)
+		{
+			var dropdown = Object.FindObjectsOfType<Dropdown>().FirstOrDefault(d => d.name == name && d.IsActive() && d.IsInteractable());
+			int index = dropdown == null ? -1 : dropdown.options.FindIndex(o => o.text == option);
+			if (index < 0)
+			{
+				output.WriteLine("no active dropdown named " + name + " with the option " + option);
+				return;
+			}
+			dropdown.value = index;
 			EngineHost.Step(SettleFrames);
 		}
 

@@ -14,6 +14,12 @@ namespace DriftHost
 			// The Steam web API is not reachable from here: unless a setting says otherwise it is asked on this machine.
 			if (Environment.GetEnvironmentVariable("STEAM_WEB_API_URL") == null)
 				Environment.SetEnvironmentVariable("STEAM_WEB_API_URL", LocalSteamWebApi);
+			// The game reads and writes its force files under Assets/StreamingAssets/Platform of its working folder (the
+			// Unity project's folder): the host works in the data folder, which gets the shipped files it lacks.
+			string data = Path.GetFullPath(Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA") ?? "unity-data");
+			Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", data);
+			CopyShipped(Path.Combine("Assets", "StreamingAssets", "Platform"), data);
+			Directory.SetCurrentDirectory(data);
 			Scenes.RegisterAll();
 			UnityEngine.EngineHost.LoadFirstScene();
 			UnityEngine.EngineHost.Step(1);
@@ -25,6 +31,28 @@ namespace DriftHost
 					break;
 			}
 			return 0;
+		}
+
+		/// <summary>Copies the files of a folder of the repository (found from the working folder or the host's upwards) that the target lacks.</summary>
+		static void CopyShipped(string relative, string target)
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (var folder = new DirectoryInfo(start); folder != null; folder = folder.Parent)
+				{
+					string source = Path.Combine(folder.FullName, relative);
+					if (!Directory.Exists(source))
+						continue;
+					Directory.CreateDirectory(Path.Combine(target, relative));
+					foreach (string file in Directory.GetFiles(source))
+					{
+						string copy = Path.Combine(target, relative, Path.GetFileName(file));
+						if (!File.Exists(copy))
+							File.Copy(file, copy);
+					}
+					return;
+				}
+			}
 		}
 	}
 }

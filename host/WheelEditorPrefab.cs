@@ -1,5 +1,6 @@
 // The Xbox One wheel's force-feedback editor as its prefab (Resources "WheelEditorObject", opened by the debug panel's
-// SROptions.ForceFeedbackWheelEditor): the force slots, the equation rows, the variables and the buttons wired to them.
+// SROptions.ForceFeedbackWheelEditor): the force slots (each with its view, equation and start/stop buttons), the Add
+// dropdown, the equation rows, the variables with their Less/More buttons and the buttons wired to them.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -26,22 +27,33 @@ namespace DriftHost
 			equations.Editor = SceneKit.Create("Equation Editor", equations.transform);
 			for (int r = 0; r < EquationRows; r++)
 			{
-				Transform row = SceneKit.Create<WheelEquationRow>("Row " + r, equations.Editor.transform).transform;
+				var row = SceneKit.Create<WheelEquationRow>("Row " + r, equations.Editor.transform);
 				for (int i = 0; i < 5; i++)
-					SceneKit.Create<Dropdown>((i == 0 ? "Operation: " : "Value: ") + i, row).captionText = SceneKit.Create<Text>("Label", row);
+				{
+					var value = SceneKit.Create<Dropdown>((i == 0 ? "Operation: " : "Value: ") + i, row.transform);
+					value.captionText = SceneKit.Create<Text>("Label", row.transform);
+					EngineHost.AddPersistentListener(value.onValueChanged, row.SetEquation);
+				}
 			}
 			equations.Editor.SetActive(false);
 			equations.BackButton = SceneKit.Create<Button>("Back", equations.transform);
 			equations.ManualScreen = SceneKit.Create<Image>("Manual", equations.transform);
 
+			// Each variable has a Less and a More button per step (0.1, and 5 for "Much"); the editor wires them.
 			var variables = SceneKit.Create<WheelVariablesEditor>("Variables", root.transform);
-			variables.Less01Buttons = new Button[0];
-			variables.Less02Buttons = new Button[0];
-			variables.More01Buttons = new Button[0];
-			variables.More02Buttons = new Button[0];
+			variables.Less01Buttons = new Button[4];
+			variables.Less02Buttons = new Button[4];
+			variables.More01Buttons = new Button[4];
+			variables.More02Buttons = new Button[4];
 			variables.Variables = new Text[4];
 			for (int i = 0; i < 4; i++)
+			{
 				variables.Variables[i] = SceneKit.Create<Text>("Variable " + i, variables.transform);
+				variables.Less01Buttons[i] = SceneKit.Create<Button>("Less " + i, variables.transform);
+				variables.More01Buttons[i] = SceneKit.Create<Button>("More " + i, variables.transform);
+				variables.Less02Buttons[i] = SceneKit.Create<Button>("Much Less " + i, variables.transform);
+				variables.More02Buttons[i] = SceneKit.Create<Button>("Much More " + i, variables.transform);
+			}
 			equations.VariablesEditor = variables.gameObject;
 
 			var forces = SceneKit.Create<WheelForcesManager>("Forces", root.transform);
@@ -53,6 +65,7 @@ namespace DriftHost
 			forces.RevertButton = SceneKit.Create("Revert", root.transform);
 			forces.AddButtonExamples = SceneKit.Create<Dropdown>("Add", root.transform);
 			forces.AddButtonExamples.captionText = SceneKit.Create<Text>("Add Label", forces.AddButtonExamples.transform);
+			EngineHost.AddPersistentListener<Text>(forces.AddButtonExamples.onValueChanged, forces.AddForce, forces.AddButtonExamples.captionText);
 			forces.SaveToFileButton = Wired("Save", root.transform, forces.SaveDataToFile);
 			equations.SaveData = forces.SaveToFileButton;
 			Wired("Remove", root.transform, forces.RemoveForce);
@@ -63,8 +76,10 @@ namespace DriftHost
 			{
 				var slot = SceneKit.Create<WheelForce>("Force " + i, forces.transform);
 				slot.ForceName = SceneKit.Create<Text>("Name", slot.transform);
-				GameObject startStop = SceneKit.Create("Start Stop", slot.transform, typeof(Button));
-				SceneKit.Set(slot, "StartStopButton", startStop);
+				Wired("View " + i, slot.transform, slot.ViewForceEquationOnScreen);
+				EngineHost.AddPersistentListener<WheelForce>(SceneKit.Create<Button>("Equation " + i, slot.transform).onClick, equations.EnableEquationEditor, slot);
+				Button startStop = Wired("Start Stop " + i, slot.transform, slot.StartStopForce);
+				SceneKit.Set(slot, "StartStopButton", startStop.gameObject);
 				SceneKit.Set(slot, "StartStop", SceneKit.Create<Text>("Label", startStop.transform));
 				slot.gameObject.SetActive(false);
 			}

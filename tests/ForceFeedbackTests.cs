@@ -122,9 +122,8 @@ namespace DriftTests
 		{
 			WheelForcesManager editor = OpenEditor();
 			Assert.Equal(2, Shown(editor).Length);
+			// Picking the example in the Add dropdown adds it (the dropdown's call).
 			editor.AddButtonExamples.value = editor.AddButtonExamples.options.FindIndex(o => o.text == "Rumble");
-			editor.AddButtonExamples.RefreshShownValue();
-			editor.AddForce(editor.AddButtonExamples.captionText);
 			editor.RemoveForce();
 			editor.AddForce(editor.AddButtonExamples.captionText);
 			Click("Save");

@@ -66,10 +66,17 @@ namespace UnityEngine.UI
 			public string text { get; set; }
 		}
 
+		// Fires when the value changes (the chosen index is not passed: the calls here take no dynamic argument).
+		[System.Serializable]
+		public class DropdownEvent : Events.UnityEvent { }
+
 		readonly List<OptionData> m_Options = new List<OptionData>();
 		int m_Value;
+		DropdownEvent m_OnValueChanged = new DropdownEvent();
 
 		protected Dropdown() { }
+
+		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		// The Text that shows the chosen option.
 		public Text captionText { get; set; }
@@ -85,6 +92,7 @@ namespace UnityEngine.UI
 					return;
 				m_Value = clamped;
 				RefreshShownValue();
+				m_OnValueChanged.Invoke();
 			}
 		}
 

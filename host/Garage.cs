@@ -1,7 +1,8 @@
 // The garage (issue 8): the players' customization car prefab (RaceCar's car plus a part slot with two parts, each
-// with two paint sockets, a paint slot with two paints and two engine upgrades), the garage and presets panels opened
-// by the main menu's "Garage" button with its presets, performance (engines, buying, gears, differential, steering),
-// suspension and paints panels, the menu and garage cameras, and `garage part` / `garage car`.
+// with two paint sockets, a body slot whose panels hold the body's paint socket with two paints, and two engine
+// upgrades), the garage and presets panels opened by the main menu's "Garage" button with its presets, performance
+// (engines, buying, gears, differential, steering), suspension and paints panels, the menu and garage cameras, and
+// `garage part` / `garage car` / `garage camera`.
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -36,11 +37,27 @@ namespace DriftHost
 				paint.itemCore.MyID.OverwriteOld(name);
 				paint.itemCore.itemName.termName = name;
 				paint.binded_material = new Material(Shader.Find("Ai Vehicle/Carpaint")) { name = name };
+				// The swatch the paints panel's grid shows.
+				paint.colorSwatchSettings.color_a = paint.colorSwatchSettings.color_b = name == "red paint" ? new Color(0.8f, 0.1f, 0.1f) : Color.white;
 				paintCollection.items.Add(paint);
 			}
 			paints.collections.Add(paintCollection);
-			car.selectionControllers_materialItem.Add(paints);
-			body.gameObject.AddComponent<MeshTextureBinding>().alias = "paint";
+
+			// The body panels: the one item of the car's body slot, holding the body's paint socket.
+			var bodies = new SelectionController_MonoItem { alias = "body" };
+			bodies.MyID.OverwriteOld("CCN1 body");
+			var bodyCollection = ScriptableObject.CreateInstance<MonoItemCollection>();
+			GameObject panels = EngineHost.CreatePrefab("body panels");
+			var bodyItem = panels.AddComponent<MonoItem>();
+			bodyItem.itemCore.MyID.OverwriteOld("CCN1 body panels");
+			bodyItem.itemCore.itemName.termName = "body panels";
+			bodyItem.isFree = true;
+			Default(paints, paintCollection.items[0]);
+			bodyItem.selectionControllers_materialItem.Add(paints);
+			panels.AddComponent<MeshTextureBinding>().alias = "paint";
+			PaintAnchor(panels, "paint");
+			bodyCollection.items.Add(bodyItem);
+			bodies.collections.Add(bodyCollection);
 
 			var parts = new SelectionController_MonoItem { alias = "spoiler" };
 			parts.MyID.OverwriteOld("CCN1 spoiler");
@@ -62,12 +79,17 @@ namespace DriftHost
 					part.selectionControllers_materialItem.Add(spoilerPaints);
 				}
 				prefab.AddComponent<MeshTextureBinding>().alias = "spoiler paint";
-				SceneKit.Create<MeshTextureBinding>("Stand", prefab.transform).alias = "spoiler stand paint";
+				PaintAnchor(prefab, "spoiler paint");
+				var stand = SceneKit.Create<MeshTextureBinding>("Stand", prefab.transform);
+				stand.alias = "spoiler stand paint";
+				PaintAnchor(stand.gameObject, "spoiler stand paint");
 				partCollection.items.Add(part);
 			}
 			parts.collections.Add(partCollection);
 			car.selectionControllers_monoItem.Add(parts);
 			SceneKit.Create<Anchor3d>("Spoiler Slot", body).alias = "spoiler";
+			car.selectionControllers_monoItem.Add(bodies);
+			SceneKit.Create<Anchor3d>("Body Slot", body).alias = "body";
 
 			var engines = car.GetComponent<CarCustomization>().performanceSelectionController.collections[0];
 			CarPerformanceItem stock = engines.items[0];
@@ -75,11 +97,19 @@ namespace DriftHost
 			engines.items.Add(Engine(stock, "race engine", 450f, 900000));
 			// The defaults Unity's serializer would have made (the first item of each slot).
 			CarCustomization customization = car.GetComponent<CarCustomization>();
-			Default(paints, paintCollection.items[0]);
 			Default(parts, partCollection.items[0]);
+			Default(bodies, bodyItem);
 			Default(customization.performanceSelectionController, stock);
 			Default(customization.tireSelectionController, customization.tireSelectionController.collections[0].items[0]);
 			return root;
+		}
+
+		/// <summary>Where a paint socket sits on its part (its selection indicator points there).</summary>
+		static void PaintAnchor(GameObject part, string alias)
+		{
+			var anchor = part.AddComponent<Anchor3d>();
+			anchor.anchorType = AnchorType.PaintSelection;
+			anchor.alias = alias;
 		}
 
 		static void Default<T, TCollection>(SelectionController<T, TCollection> controller, IItemCore item) where T : Object, IItemCore where TCollection : Collection<T>
@@ -146,11 +176,14 @@ namespace DriftHost
 			SceneKit.Set(paints, "m_ControllerChooser", Chooser(paints, "PaintSlot"));
 			SceneKit.Set(paints, "m_ItemChooser", Chooser(paints, "Paint"));
 			var grid = SceneKit.Create<MaterialGrid>("MaterialGrid", t);
-			SceneKit.Set(grid, "m_CellTemplate", UiWidget<Image>("Swatch", grid.transform));
+			// The swatch template stays hidden; the grid shows copies of it.
+			var swatch = UiWidget<Image>("Swatch", grid.transform);
+			swatch.gameObject.SetActive(false);
+			SceneKit.Set(grid, "m_CellTemplate", swatch);
 			SceneKit.Set(grid, "m_Indicator", UiRect("Chosen", grid.transform));
 			SceneKit.Set(paints, "materialGrid", grid);
 			var spawner = SceneKit.Create<SelectionIndicatorsSpawner>("Indicators", t);
-			SceneKit.Set(spawner, "m_SelectionIndicatorTemplate", SceneKit.Create<SelectionIndicator>("Indicator", spawner.transform));
+			SceneKit.Set(spawner, "m_SelectionIndicatorTemplate", UiWidget<Image>("Indicator", spawner.transform).gameObject.AddComponent<SelectionIndicator>());
 			SceneKit.Set(paints, "m_SelectionIndicatorsSpawner", spawner);
 			var sockets = UiPanel<SocketList>("SocketList", t);
 			sockets.localization = GameData.Localization;
@@ -180,7 +213,11 @@ namespace DriftHost
 		{
 			var suspension = UiPanel<SuspensionPanel>("SuspensionPanel", parent);
 			Transform t = suspension.transform;
-			SceneKit.Set(suspension, "m_SelectionIndicators", new SelectionIndicator[0]);
+			// One indicator per wheel (FL, FR, RL, RR), shown over the axle being set.
+			var indicators = new SelectionIndicator[4];
+			for (int i = 0; i < indicators.Length; i++)
+				indicators[i] = UiWidget<Image>("WheelIndicator " + (i + 1), t).gameObject.AddComponent<SelectionIndicator>();
+			SceneKit.Set(suspension, "m_SelectionIndicators", indicators);
 			SceneKit.Set(suspension, "m_Slider", UiWidget<SimpleSlider>("SuspensionSlider", t));
 			suspension.horizontalInput = RewiredConsts.Action.HorizontalSlider;
 			suspension.toggleSide = RewiredConsts.Action.UISwitch;
@@ -275,13 +312,16 @@ namespace DriftHost
 			spec.mass_kg = UiWidget<FloatText>("kg", parent);
 		}
 
+		/// <summary>The player the menu is handed to (the garage's UISwitch hands it to another player).</summary>
 		static Player Driver()
 		{
-			return GameplayController.players.FirstOrDefault(p => p.playerId == 0);
+			var gui = Object.FindObjectOfType<MainMenuGUIRoot>();
+			return gui != null && gui.player != null ? gui.player : GameplayController.players.FirstOrDefault(p => p.playerId == 0);
 		}
 
 		/// <summary>
-		/// `garage part next|previous` (the game has no parts panel: the car's own part slot) and `garage car` (the car's choices).
+		/// `garage part next|previous` (the game has no parts panel: the car's own part slot), `garage car` (the car's
+		/// choices), both for the player the menu is handed to, and `garage camera` (where the main camera is).
 		/// False when the words are not this command.
 		/// </summary>
 		public static bool Run(string[] words, TextWriter output)
@@ -301,6 +341,9 @@ namespace DriftHost
 			{
 				case "part": car.monoItem.selectionControllers_monoItem[0].Select(travel); break;
 				case "car": break;
+				case "camera":
+					output.WriteLine("camera: " + Camera.main.transform.position.ToString("F2"));
+					return true;
 				default: output.WriteLine("unknown garage command: " + what); return true;
 			}
 			EngineHost.Step(Commands.SettleFrames);
@@ -316,12 +359,12 @@ namespace DriftHost
 			var suspension = car.GetComponentInChildren<SuspensionController>(true);
 			var c = CultureInfo.InvariantCulture;
 			CarPerformanceItem engine = car.performanceSelectionController.currentTemplateItem;
+			var paints = car.GetComponentsInChildren<MonoItem>().Where(m => m != car.monoItem).SelectMany(m => m.selectionControllers_materialItem).ToList();
 			output.WriteLine("car: preset " + player.currentPreset
 				+ ", part " + car.monoItem.selectionControllers_monoItem[0].currentTemplateItem.itemCore.itemName.termName
-				+ ", paint " + car.monoItem.selectionControllers_materialItem[0].currentTemplateItem.itemCore.itemName.termName
+				+ string.Concat(paints.Where(p => p.alias == "paint").Select(p => ", paint " + p.currentTemplateItem.itemCore.itemName.termName))
 				+ ", engine " + engine.itemCore.itemName.termName + " (" + CarSpecComponents.GetHP(engine).ToString("0", c) + " HP)"
-				+ string.Concat(car.GetComponentsInChildren<MonoItem>().Where(m => m != car.monoItem).SelectMany(m => m.selectionControllers_materialItem)
-					.Select(p => ", " + p.alias + " " + p.currentTemplateItem.itemCore.itemName.termName)));
+				+ string.Concat(paints.Where(p => p.alias != "paint").Select(p => ", " + p.alias + " " + p.currentTemplateItem.itemCore.itemName.termName)));
 			output.WriteLine("car: camber " + Pair(suspension, a => a.uniformCamber) + ", height " + Pair(suspension, a => a.uniformSuspensionHeight)
 				+ ", wheels " + Pair(suspension, a => a.uniformDiameter) + ", gears " + string.Join(" ", details.modifiedRatios.Select(r => r.ToString("0.00", c)))
 				+ ", diff " + details.modifiedDifferentialRatio.ToString("0.00", c) + ", steer " + details.steeringAngle.ToString("0", c) + ", cash " + player.cash.value);

@@ -1,6 +1,7 @@
-// The default car as its prefab holds it: the customizable car (body, wheel arches, suspension with four wheels, tire
-// and engine items) and the physics prefab the engine item names (the VPP vehicle with its input, warm-up, assists,
-// engine sound, exhaust and sparks). CarBakeController bakes the two into the race car.
+// The default car as its prefab holds it: the customizable car (body with its ground spacers and lights, wheel arches,
+// suspension with four wheels, shadows, tire and engine items) and the physics prefab the engine item names (the VPP
+// vehicle with its input, warm-up, assists, engine sound, exhaust and sparks). CarBakeController bakes the two into the
+// race car.
 using System.Collections.Generic;
 using Customization;
 using Customization.Car;
@@ -24,7 +25,8 @@ namespace DriftHost
 			item.isFree = true;
 			CarCustomization car = root.AddComponent<CarCustomization>();
 			root.AddComponent<PerformaceDetailsController>().MyID.OverwriteOld("CCN1 performance");
-			root.AddComponent<CarLightsController>();
+			// Head and tail lights on.
+			root.AddComponent<CarLightsController>().lightsInfo = new LightsInfo { head = 1f, tail = 1f };
 			car.performanceSelectionController.MyID.OverwriteOld("CCN1 engine");
 			car.performanceSelectionController.collections.Add(Collection<CarPerformanceItem, CarPerformanceItemCollection>(Engine()));
 			car.tireSelectionController.MyID.OverwriteOld("CCN1 tires");
@@ -33,6 +35,14 @@ namespace DriftHost
 			Transform body = Part("Body", root.transform, new Vector3(0f, 0.6f, 0f));
 			body.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.2f, 4.4f);
 			Helper("Exhaust Spawner", body, new Vector3(0.5f, -0.3f, -2.2f), CarGeometryHelperType.ExhaustSpawner, WheelPosition.RearRight);
+			// The body's lowest points (bumpers and sills) that must stay above the ground.
+			Helper("Ground Front", body, new Vector3(0f, -0.45f, 2.2f), CarGeometryHelperType.GroundSpace, WheelPosition.FrontRight);
+			Helper("Ground Rear", body, new Vector3(0f, -0.45f, -2.2f), CarGeometryHelperType.GroundSpace, WheelPosition.RearRight);
+			Helper("Ground Left", body, new Vector3(-0.9f, -0.84f, 0f), CarGeometryHelperType.GroundSpace, WheelPosition.FrontLeft);
+			Helper("Ground Right", body, new Vector3(0.9f, -0.84f, 0f), CarGeometryHelperType.GroundSpace, WheelPosition.FrontRight);
+			var lights = SceneKit.Create<CarLightsHelper>("Lights", body);
+			lights.renderers.Add(Part("Head Lights", lights.transform, new Vector3(0f, 0f, 2.2f)).GetComponent<MeshRenderer>());
+			lights.renderers.Add(Part("Tail Lights", lights.transform, new Vector3(0f, 0f, -2.2f)).GetComponent<MeshRenderer>());
 			var suspension = SceneKit.Create<SuspensionController>("Suspension", root.transform);
 			suspension.MyID.OverwriteOld("CCN1 suspension");
 			for (int i = 0; i < 4; i++)
@@ -49,8 +59,11 @@ namespace DriftHost
 			Transform shadows = SceneKit.Create("Shadows", root.transform).transform;
 			foreach (string name in new[] { "Shadow", "Shadow FL", "Shadow FR", "Shadow RL", "Shadow RR" })
 				SceneKit.Create(name, shadows);
-			foreach (string name in new[] { "Helper Front", "Helper Rear", "Helper Left", "Helper Right" })
-				SceneKit.Create(name, shadows);
+			// The body shadow's edges at scale 1: the body's ground spacers size it.
+			string[] edges = { "Helper Front", "Helper Rear", "Helper Left", "Helper Right" };
+			Vector3[] at = { new Vector3(0f, 0f, 2f), new Vector3(0f, 0f, -2f), new Vector3(1f, 0f, 0f), new Vector3(-1f, 0f, 0f) };
+			for (int i = 0; i < edges.Length; i++)
+				SceneKit.Create(edges[i], shadows).transform.localPosition = at[i];
 			return car;
 		}
 

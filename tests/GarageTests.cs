@@ -98,5 +98,15 @@ public class GarageTests : EngineTest
 		EngineHost.Reset();
 		Assert.Contains("spoiler paint white paint, spoiler stand paint red paint", Boot("key Space", "frames 300", "click Garage", "garage car"));
 	}
+
+	/// <summary>Job 21: the body's paint is a socket of the paints panel beside the spoiler's; its paint is kept.</summary>
+	[Fact]
+	public void PaintsPanelPaintsTheBodyAndKeepsIt()
+	{
+		string shown = Boot("key Space", "frames 300", "click Garage", "click Paints", "click PaintSlotNext", "click Socket 3", "click PaintNext", "show", "click PaintsBack", "click Back");
+		Assert.Contains("text Name: SPOILER STAND PAINT\n      text Name: PAINT", shown.Replace("\r", ""));
+		EngineHost.Reset();
+		Assert.Contains("paint red paint, engine", Boot("key Space", "frames 300", "click Garage", "garage car"));
+	}
 }
 }

@@ -16,8 +16,16 @@ namespace DriftHost
 				Environment.SetEnvironmentVariable("STEAM_WEB_API_URL", LocalSteamWebApi);
 			// The game reads and writes its force files under Assets/StreamingAssets/Platform of its working folder (the
 			// Unity project's folder): the host works in the data folder, which gets the shipped files it lacks.
-			string data = Path.GetFullPath(Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA") ?? "unity-data");
+			string data = Environment.GetEnvironmentVariable("UNITY_STANDIN_DATA");
+			data = Path.GetFullPath(string.IsNullOrEmpty(data) ? "unity-data" : data);
 			Environment.SetEnvironmentVariable("UNITY_STANDIN_DATA", data);
+			// The folders other settings name stay where they were given.
+			foreach (string setting in new[] { "LIVESERVICES_ROOT", "XBOXWHEEL_FORCES_DIR" })
+			{
+				string folder = Environment.GetEnvironmentVariable(setting);
+				if (!string.IsNullOrEmpty(folder))
+					Environment.SetEnvironmentVariable(setting, Path.GetFullPath(folder));
+			}
 			CopyShipped(Path.Combine("Assets", "StreamingAssets", "Platform"), data);
 			Directory.SetCurrentDirectory(data);
 			Scenes.RegisterAll();

@@ -143,6 +143,7 @@ namespace DriftHost
 			output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
 			BootScenes.Show(output);
 			RaceStatus.Show(output);
+			LevelScenes.Show(output);
 			foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
 				Show(root, 0);
 		}

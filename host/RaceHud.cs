@@ -47,6 +47,7 @@ namespace DriftHost
 			Button("Resume", pause, hud, "ResumeGameplay");
 			Button("Restart", pause, hud, "RestartGameplay");
 			Button("Exit", pause, hud, "ExitToMainMenu");
+			Button("Debug", pause, hud, "OpenDebugHandler");
 			SceneKit.Set(hud, "m_GameplayMenu", pause);
 			SceneKit.Set(hud, "m_CameraSettingsPanel", MenuKit.UiPanel<Panel>("Camera Settings", pause.transform));
 			SceneKit.Set(hud, "m_WaitingForPlayers", MenuKit.UiPanel<Panel>("Waiting For Players", t));

@@ -37,7 +37,8 @@ namespace DriftHost
 
 		/// <summary>
 		/// The chase camera of a player: the AutoCam rig following the car, the PlayerCamera pivot turned by the
-		/// camera stick, and the car camera (with the player's AudioListener and post-processing).
+		/// camera stick, and the car camera tagged MainCamera (with the player's AudioListener, post-processing, motion
+		/// blur and lens flares, the flares switched by graphics quality).
 		/// </summary>
 		static GameObject CameraRig()
 		{
@@ -45,7 +46,9 @@ namespace DriftHost
 			rig.AddComponent<AutoCam>();
 			var pivot = SceneKit.Create<PlayerCamera>("Pivot", rig.transform);
 			pivot.transform.localPosition = new Vector3(0f, 0f, 0.4f);
-			GameObject camera = SceneKit.Create("Car Camera", pivot.transform, typeof(Camera), typeof(AudioListener), typeof(PostProcessingBehaviour));
+			GameObject camera = SceneKit.Create("Car Camera", pivot.transform, typeof(Camera), typeof(AudioListener), typeof(PostProcessingBehaviour),
+				typeof(AmplifyMotionEffect), typeof(FlareLayer), typeof(PerformaceControllers.OverlayScreenEffectPerformaceController));
+			camera.tag = "MainCamera";
 			pivot.carCamera = camera.GetComponent<Camera>();
 			return rig;
 		}

@@ -8,7 +8,6 @@ using DriftHost;
 using Gameplay;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using VehiclePhysics;
 using Xunit;
 
 namespace DriftTests
@@ -76,15 +75,9 @@ namespace DriftTests
 			Assert.Equal(hits + 1, wheel.frontalCollisionCount);
 			Assert.Equal(80, wheel.lastFrontalCollisionPercentage);
 
-			// The stand-in's vehicle has no ground contact model: the first wheel is put on an off-road material.
+			// The dirt road effect comes from the level's off-road patch (RaceTests drives onto it).
 			commands.Run("axis Throttle 1");
 			commands.Run("frames 120");
-			player.playerCar.vehicleControler.wheelState[0].groundMaterial = new GroundMaterial { surfaceType = GroundSurfaceType.Offroad };
-			commands.Run("frames 1");
-			Assert.Equal((int)player.playerCar.rigInfo.speedKMPH / 2, wheel.dirtRoadPercentage);
-			Assert.True(wheel.dirtRoadPercentage > 0);
-			player.playerCar.vehicleControler.wheelState[0].groundMaterial = new GroundMaterial();
-			commands.Run("frames 1");
 			Assert.Equal(-1, wheel.dirtRoadPercentage);
 
 			commands.Run("axis Steer 1");

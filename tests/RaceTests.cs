@@ -262,6 +262,36 @@ namespace DriftTests
 			Assert.Contains("race player 1: InGame", Show());
 		}
 
+		[Fact]
+		public void DrivingStraightOnCrossesTheDirtIntoTheWallWithItsSparksAndTheWheelsDirtRoadAndCollisionEffects()
+		{
+			Boot();
+			Run("click Play", "click Start");
+			StepUntilScene("Parking Area", 900);
+			Run("connect wheel");
+			LogitechGSDK.WheelRecord wheel = LogitechGSDK.Wheel(0);
+			ParticleSystem sparks = Object.FindObjectOfType<SparkPatticleEmitter>().GetComponent<ParticleSystem>();
+			try
+			{
+				Run("frames 200", "axis Throttle 1");
+				for (int i = 0; i < 60 && wheel.dirtRoadPercentage <= 0; i++)
+					Run("frames 5");
+				Assert.Contains("dirt road " + wheel.dirtRoadPercentage + "%", Show());
+				Assert.True(wheel.dirtRoadPercentage > 30 && sparks.particleCount == 0, wheel.dirtRoadPercentage + "% dirt road");
+
+				int hits = wheel.frontalCollisionCount;
+				for (int i = 0; i < 60 && wheel.frontalCollisionCount == hits; i++)
+					Run("frames 5");
+				Assert.True(sparks.particleCount > 0);
+				Assert.Contains("wheel 0 force feedback: collisions " + (hits + 1) + " (last 80%), dirt road -1%", Show());
+				Assert.Equal(0f, Player().playerCar.rigInfo.speedKMPH, 0);
+			}
+			finally
+			{
+				LogitechGSDK.SetConnected(0, false, true);
+			}
+		}
+
 		static System.Text.RegularExpressions.Regex Regex(string pattern)
 		{
 			return new System.Text.RegularExpressions.Regex(pattern);

@@ -2,7 +2,9 @@
 // steer, throttle, brake, handbrake, clutch and gear from the data bus Input channel, moves its Rigidbody and transform
 // with a bicycle model (engine torque through the gears, brakes and drag along the way, yaw from the steer angle and the
 // speed, and a slip angle that builds up when steering hard or pulling the handbrake at speed), and writes speed, engine
-// rpm, engine load and gear to the Vehicle channel.
+// rpm, engine load and gear to the Vehicle channel. The body (its box collider) stops at the other colliders it meets,
+// reporting the impact (onImpact) with the velocity stopped; each wheel takes the ground material of the collider under
+// it (the scene's VPGroundMaterialManager entry for that collider's PhysicMaterial, else its first entry).
 //   Input slots (fixed-point, 10000 = 1): 0 steer -1..1, 1 throttle, 2 brake, 3 handbrake, 4 clutch (>= 0.5 opens it);
 //   5 gear (-1 reverse, 0 neutral, 1..n); 6 automatic selector (4 = D).
 //   Vehicle slots: 0 speed m/s x1000 (negative backwards), 1 engine rpm x1000, 6 engine load 0..1 x1000, 11 gear.
@@ -49,12 +51,15 @@ public class VPVehicleController : VehicleBase
 	const float DefaultMass = 1200f;
 	const float DefaultWheelRadius = 0.35f;
 	const float DefaultWheelbase = 2.6f;
+	const float ImpactThreshold = 1f;       // m/s: slower contacts are not reported
+	const float GroundReach = 0.3f;         // m below the wheel's travel that still counts as ground
 
 	Rigidbody m_rigidbody;
 	Vector3 m_velocity;
 	float m_rpm;
 	int m_gear;
 	int m_autoGear = 1;
+	VPGroundMaterialManager m_groundMaterials;
 
 	public virtual void OnEnable()
 	{
@@ -172,7 +177,10 @@ public class VPVehicleController : VehicleBase
 		float turn = Mathf.DeltaAngle(heading, travel + slip);
 		transform.rotation = Quaternion.AngleAxis(turn, Vector3.up) * transform.rotation;
 		m_velocity = Quaternion.Euler(0f, travel, 0f) * Vector3.forward * v;
-		transform.position += m_velocity * dt;
+		transform.position += Collide(dt);
+		if (Mathf.Abs(v) > 0f)
+			v = Mathf.Sign(v) * m_velocity.magnitude;
+		Ground();
 		if (m_rigidbody != null)
 		{
 			m_rigidbody.velocity = m_velocity;
@@ -184,6 +192,70 @@ public class VPVehicleController : VehicleBase
 		vehicle[OutEngineRpm] = (int)(m_rpm * 1000f);
 		vehicle[OutEngineLoad] = (int)(load * 1000f);
 		vehicle[OutGear] = m_gear;
+	}
+
+	// The move of this step, up to the first collider the body meets ahead: there the velocity into the surface stops
+	// and, when faster than ImpactThreshold, is reported as the impact at the hit point.
+	Vector3 Collide(float dt)
+	{
+		Vector3 move = m_velocity * dt;
+		float length = move.magnitude;
+		BoxCollider body = GetComponentInChildren<BoxCollider>();
+		if (length < 1e-5f || body == null)
+			return move;
+		Vector3 direction = move / length;
+		Vector3 center = body.transform.TransformPoint(body.center);
+		// From the body's centre to its surface along the move, and the side rays half a width out.
+		Vector3 local = body.transform.InverseTransformDirection(direction);
+		Vector3 size = Vector3.Scale(body.size, body.transform.lossyScale);
+		float reach = float.PositiveInfinity;
+		for (int i = 0; i < 3; i++)
+		{
+			if (Mathf.Abs(local[i]) > 1e-4f)
+				reach = Mathf.Min(reach, 0.5f * Mathf.Abs(size[i]) / Mathf.Abs(local[i]));
+		}
+		Vector3 side = body.transform.right * (0.4f * Mathf.Abs(size.x));
+		RaycastHit nearest = default(RaycastHit);
+		bool found = false;
+		foreach (Vector3 origin in new[] { center, center - side, center + side })
+		{
+			RaycastHit hit;
+			if (Physics.Raycast(origin, direction, out hit, reach + length) && !hit.collider.transform.IsChildOf(transform) && (!found || hit.distance < nearest.distance))
+			{
+				nearest = hit;
+				found = true;
+			}
+		}
+		if (!found)
+			return move;
+		Vector3 normal = new Vector3(nearest.normal.x, 0f, nearest.normal.z).normalized;
+		float into = -Vector3.Dot(m_velocity, normal);
+		if (into <= 0f)
+			return move;
+		m_velocity += normal * into;
+		if (into > ImpactThreshold)
+			ReportImpact(-normal * into, nearest.point);
+		return direction * Mathf.Max(0f, nearest.distance - reach);
+	}
+
+	// Each wheel is grounded on the collider below it, with that collider's ground material.
+	void Ground()
+	{
+		if (!m_groundMaterials)
+			m_groundMaterials = FindObjectOfType<VPGroundMaterialManager>();
+		for (int a = 0; a < axles.Length; a++)
+		{
+			for (int side = 0; side < 2; side++)
+			{
+				VPWheelCollider wheel = side == 0 ? axles[a].leftWheel : axles[a].rightWheel;
+				WheelState state = 2 * a + side < wheelState.Length ? wheelState[2 * a + side] : null;
+				if (wheel == null || state == null)
+					continue;
+				RaycastHit hit;
+				state.grounded = Physics.Raycast(wheel.transform.TransformPoint(wheel.center), Vector3.down, out hit, wheel.radius + wheel.suspensionDistance + GroundReach);
+				state.groundMaterial = state.grounded && m_groundMaterials ? m_groundMaterials.GetGroundMaterial(hit.collider.sharedMaterial) : null;
+			}
+		}
 	}
 
 	// Puts the vehicle at rest at the given pose.

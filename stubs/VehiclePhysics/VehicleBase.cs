@@ -38,8 +38,8 @@ namespace VehiclePhysics
 			get { return transform; }
 		}
 
-		// Host API (not Vehicle Physics Pro's): the engine stand-in has no collisions, so the host or a test reports a
-		// contact here, in world space; it is recorded in local space and onImpact is raised.
+		// A contact of the body, in world space (the vehicle reports its own): it is recorded in local space and onImpact
+		// is raised.
 		public void ReportImpact(Vector3 worldVelocity, Vector3 worldPosition)
 		{
 			if (disableContactProcessing)

@@ -1,4 +1,7 @@
-// Stand-in for UnityEngine's ParticleSystem: a state holder (playing or not, particles emitted); nothing moves.
+// Stand-in for UnityEngine's ParticleSystem: a state holder (playing or not, particles emitted); nothing moves. Each
+// emission is printed to standard output ("particles: <object> emits <count> at <position>").
+using System;
+
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
@@ -11,6 +14,10 @@ namespace UnityEngine
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Emit(int count) { particleCount += count; }
+		public void Emit(int count)
+		{
+			particleCount += count;
+			Console.WriteLine("particles: " + name + " emits " + count + " at " + transform.position);
+		}
 	}
 }

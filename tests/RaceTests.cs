@@ -348,6 +348,22 @@ namespace DriftTests
 			}
 		}
 
+		/// <summary>Job 27: the pause menu's debug panel hides the race's car and shows it again, and sets a graphics preset.</summary>
+		[Fact]
+		public void TheDebugPanelInARaceHidesAndShowsTheCarAndSetsAGraphicsPreset()
+		{
+			Boot();
+			Run("click Play", "click Start");
+			StepUntilScene(LevelsManager.instance.currentLevel.sceneName, 900);
+			Run("frames 200", "press Start_Button", "click Debug", "option HidePlayerCars true", "option HidePlayerCars");
+			Assert.False(Player().playerCar.gameObject.activeSelf);
+			Assert.EndsWith("option HidePlayerCars = True\n", output.ToString().Replace("\r", ""));
+			Run("option HidePlayerCars true", "option ExtremeGraphics");
+			Assert.True(Player().playerCar.gameObject.activeSelf);
+			Assert.DoesNotContain("failed", output.ToString());
+			Assert.Contains("camera player 0: post-processing", Show());
+		}
+
 		static System.Text.RegularExpressions.Regex Regex(string pattern)
 		{
 			return new System.Text.RegularExpressions.Regex(pattern);

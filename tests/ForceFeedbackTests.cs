@@ -57,7 +57,7 @@ namespace DriftTests
 		}
 
 		[Fact]
-		public void LogitechWheelFeelsCollisionsDirtAndDriftDuringARace()
+		public void LogitechWheelFeelsTheDriftAndNoDirtOnAsphaltDuringARace()
 		{
 			StartHost();
 			var output = new StringWriter();
@@ -69,13 +69,7 @@ namespace DriftTests
 			LogitechGSDK.WheelRecord wheel = LogitechGSDK.Wheel(0);
 			Assert.True(player.states.inRunningGameplay);
 
-			int hits = wheel.frontalCollisionCount;
-			player.playerCar.vehicleControler.ReportImpact(new Vector3(0f, 0f, -15f), player.playerCar.rigidBody.position);
-			commands.Run("frames 1");
-			Assert.Equal(hits + 1, wheel.frontalCollisionCount);
-			Assert.Equal(80, wheel.lastFrontalCollisionPercentage);
-
-			// The dirt road effect comes from the level's off-road patch (RaceTests drives onto it).
+			// Collisions and the dirt road effect come from the level's wall and off-road patch (RaceTests drives into them).
 			commands.Run("axis Throttle 1");
 			commands.Run("frames 120");
 			Assert.Equal(-1, wheel.dirtRoadPercentage);
@@ -89,7 +83,7 @@ namespace DriftTests
 			commands.Run("frames 300");
 			Assert.Equal(-1, wheel.slipperyRoadPercentage);
 			commands.Run("show");
-			Assert.Contains("wheel 0 force feedback: collisions " + wheel.frontalCollisionCount + " (last 80%), dirt road -1%, slippery road -1%", output.ToString());
+			Assert.Contains("wheel 0 force feedback: collisions " + wheel.frontalCollisionCount + " (last " + wheel.lastFrontalCollisionPercentage + "%), dirt road -1%, slippery road -1%", output.ToString());
 		}
 
 		[Fact]

@@ -89,25 +89,16 @@ public class GarageTests : EngineTest
 		Assert.Contains("car: camber 0.00/0.30, height 0.50/0.30", Boot("key Space", "frames 300", "click Garage", "click Suspension", "garage car"));
 	}
 
-	/// <summary>Job 21: the paints panel's socket list picks the spoiler stand's paint socket and its next paint; leaving saves it.</summary>
+	/// <summary>Job 21: the paints panel's socket list, the spoiler's two sockets and the body's, picks a socket from its
+	/// row and its next paint; leaving saves them.</summary>
 	[Fact]
-	public void PaintsPanelPaintsTheSpoilerAndKeepsIt()
+	public void PaintsPanelPaintsTheSpoilerStandAndTheBodyAndKeepsThem()
 	{
-		string shown = Boot("key Space", "frames 300", "click Garage", "click Paints", "click PaintSlotNext", "click Socket 2", "click PaintNext", "show", "click PaintsBack", "click Back");
-		// The socket list names the part's two sockets, translated, the second picked from its row.
-		Assert.Contains("text Name: SPOILER PAINT\n      text Name: SPOILER STAND PAINT", shown.Replace("\r", ""));
+		string shown = Boot("key Space", "frames 300", "click Garage", "click Paints", "click PaintSlotNext", "show", "click Socket 2", "click PaintNext",
+			"click Socket 3", "click PaintNext", "click PaintsBack", "click Back");
+		Assert.Contains("text Name: SPOILER PAINT\n      text Name: SPOILER STAND PAINT\n      text Name: PAINT", shown.Replace("\r", ""));
 		EngineHost.Reset();
-		Assert.Contains("spoiler paint white paint, spoiler stand paint red paint", Boot("key Space", "frames 300", "click Garage", "garage car"));
-	}
-
-	/// <summary>Job 21: the body's paint is a socket of the paints panel beside the spoiler's; its paint is kept.</summary>
-	[Fact]
-	public void PaintsPanelPaintsTheBodyAndKeepsIt()
-	{
-		string shown = Boot("key Space", "frames 300", "click Garage", "click Paints", "click PaintSlotNext", "click Socket 3", "click PaintNext", "show", "click PaintsBack", "click Back");
-		Assert.Contains("text Name: SPOILER STAND PAINT\n      text Name: PAINT", shown.Replace("\r", ""));
-		EngineHost.Reset();
-		Assert.Contains("paint red paint, engine", Boot("key Space", "frames 300", "click Garage", "garage car"));
+		Assert.Contains("paint red paint, engine stock engine (187 HP), spoiler paint white paint, spoiler stand paint red paint", Boot("key Space", "frames 300", "click Garage", "garage car"));
 	}
 }
 }

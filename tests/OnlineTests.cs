@@ -128,16 +128,22 @@ namespace DriftTests
 			return level;
 		}
 
-		/// <summary>A call to the server stand-in, waited for (its WWW is real HTTP).</summary>
-		static string Ask(System.Action<PHPBinding.ServerEventHandler> call)
+		/// <summary>Steps frames, giving the server stand-in time (the game's WWW is real HTTP), until done or maxFrames.</summary>
+		static void StepWhileWaiting(System.Func<bool> done, int maxFrames)
 		{
-			string reply = null;
-			call((ok, text, data) => reply = text ?? string.Empty);
-			for (int wait = 0; wait < 400 && reply == null; wait++)
+			for (int wait = 0; wait < maxFrames && !done(); wait++)
 			{
 				System.Threading.Thread.Sleep(5);
 				EngineHost.Step(1);
 			}
+		}
+
+		/// <summary>A call to the server stand-in, waited for.</summary>
+		static string Ask(System.Action<PHPBinding.ServerEventHandler> call)
+		{
+			string reply = null;
+			call((ok, text, data) => reply = text ?? string.Empty);
+			StepWhileWaiting(() => reply != null, 400);
 			return reply;
 		}
 
@@ -167,11 +173,7 @@ namespace DriftTests
 
 			// Multiplayer is a mode of the Tracks career; the level picked on the pad opens the rival panel.
 			Run("frames 60", "click Exit", "frames 400", "click Play", "click Tracks", "click Multiplayer", "press UIHorizontal_Right", "press UIHorizontal_Left");
-			for (int i = 0; i < 100 && GhostController.instance.Rival == null; i++)
-			{
-				System.Threading.Thread.Sleep(5);
-				EngineHost.Step(1);
-			}
+			StepWhileWaiting(() => GhostController.instance.Rival != null, 100);
 			Run("frames 60");
 			string shown = Show();
 			Assert.Contains("text RivalName: Rival", shown);

@@ -60,6 +60,7 @@ public class VPVehicleController : VehicleBase
 	int m_gear;
 	int m_autoGear = 1;
 	VPGroundMaterialManager m_groundMaterials;
+	BoxCollider m_body;
 
 	public virtual void OnEnable()
 	{
@@ -200,7 +201,9 @@ public class VPVehicleController : VehicleBase
 	{
 		Vector3 move = m_velocity * dt;
 		float length = move.magnitude;
-		BoxCollider body = GetComponentInChildren<BoxCollider>();
+		if (!m_body)
+			m_body = GetComponentInChildren<BoxCollider>();
+		BoxCollider body = m_body;
 		if (length < 1e-5f || body == null)
 			return move;
 		Vector3 direction = move / length;

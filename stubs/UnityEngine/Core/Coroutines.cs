@@ -119,7 +119,7 @@ namespace UnityEngine
 				}
 				catch (Exception e)
 				{
-					EngineHost.LogException(e);
+					Debug.LogException(e);
 					Stop(co);
 					return;
 				}

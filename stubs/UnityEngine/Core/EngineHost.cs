@@ -76,7 +76,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				LogException(e);
+				Debug.LogException(e);
 			}
 		}
 
@@ -204,12 +204,6 @@ namespace UnityEngine
 			SceneManager.Reset();
 			Time.Reset();
 			playing = true;
-		}
-
-		// Like Unity, an exception thrown by a script is logged and the frame goes on.
-		internal static void LogException(Exception e)
-		{
-			Debug.LogException(e);
 		}
 	}
 

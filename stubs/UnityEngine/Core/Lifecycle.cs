@@ -58,7 +58,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				EngineHost.LogException(e);
+				Debug.LogException(e);
 				return null;
 			}
 		}

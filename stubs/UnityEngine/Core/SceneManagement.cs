@@ -154,7 +154,7 @@ namespace UnityEngine.SceneManagement
 			}
 			catch (Exception e)
 			{
-				EngineHost.LogException(e);
+				Debug.LogException(e);
 			}
 			finally
 			{

@@ -204,7 +204,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				EngineHost.LogException(e);
+				Debug.LogException(e);
 			}
 		}
 

@@ -14,7 +14,8 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write("[Warning] ", message, context); }
 		public static void LogError(object message) { Write("[Error] ", message, null); }
 		public static void LogError(object message, Object context) { Write("[Error] ", message, context); }
-		// As Unity's: the exception's type and message, then its stack trace.
+		// As Unity's: the exception's type and message, then its stack trace (the stand-in logs so each exception a script
+		// throws, and the frame goes on).
 		public static void LogException(Exception exception) { Write("[Error] ", exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace, null); }
 
 		static void Write(string prefix, object message, Object context)

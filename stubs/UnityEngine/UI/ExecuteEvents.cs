@@ -63,7 +63,7 @@ namespace UnityEngine.EventSystems
 				}
 				catch (System.Exception e)
 				{
-					EngineHost.LogException(e);
+					Debug.LogException(e);
 				}
 			}
 			return handlers.Count > 0;

@@ -203,6 +203,10 @@ namespace DriftHost
 			var slider = transform.GetComponent<SimpleSlider>();
 			if (slider != null && slider.floatText == null)
 				output.WriteLine(indent + "slider " + transform.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+			// A picture the game set at run time (an avatar downloaded or read from Steam).
+			var picture = transform.GetComponent<Image>();
+			if (picture != null && picture.overrideSprite != null)
+				output.WriteLine(indent + "picture " + transform.name + ": " + picture.overrideSprite.rect.width + "x" + picture.overrideSprite.rect.height);
 			var stars = transform.GetComponent<StarBar>();
 			if (stars != null)
 				output.WriteLine(indent + "stars " + transform.name + ": " + (stars.ratio * 3f).ToString("0.#", CultureInfo.InvariantCulture) + "/3");

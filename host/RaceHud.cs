@@ -12,6 +12,7 @@ using LannoRen.Layout;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Functionality = LannoRen.Layout.SmartExtButton.Functionality;
 using Object = UnityEngine.Object;
 
 namespace DriftHost
@@ -47,7 +48,13 @@ namespace DriftHost
 			Button("Resume", pause, hud, "ResumeGameplay");
 			Button("Restart", pause, hud, "RestartGameplay");
 			Button("Exit", pause, hud, "ExitToMainMenu");
-			Button("Debug", pause, hud, "OpenDebugHandler");
+			// The debug popup is SRDebugger's panel, as in the menu: the pause menu's Debug opens it beside the pause menu.
+			var debug = MenuKit.UiPanel<Panel>("DebugPanel", t, false, PanelType.Popup);
+			debug.gameObject.AddComponent<SRDebugger.UI.DebugPanelRoot>();
+			Button("Debug", pause, hud, "OpenDebugHandler", MenuKit.Open(debug));
+			pause.buttons[pause.buttons.Count - 1].closeNeighbours = false;
+			pause.buttons[pause.buttons.Count - 1].pushBackAction = false;
+			MenuKit.Smart(MenuKit.UiButton("Close", debug.transform, "back"), debug, MenuKit.GoBack());
 			SceneKit.Set(hud, "m_GameplayMenu", pause);
 			SceneKit.Set(hud, "m_CameraSettingsPanel", MenuKit.UiPanel<Panel>("Camera Settings", pause.transform));
 			SceneKit.Set(hud, "m_WaitingForPlayers", MenuKit.UiPanel<Panel>("Waiting For Players", t));
@@ -229,11 +236,11 @@ namespace DriftHost
 		/// A button of a panel whose click calls a [SmartEventBinding] method, bound persistently (a prefab's copies keep
 		/// the binding, pointing at their own target).
 		/// </summary>
-		public static ExtButton Button(string name, Panel owner, Component target, string method)
+		public static ExtButton Button(string name, Panel owner, Component target, string method, params Functionality[] functionalities)
 		{
 			ExtButton button = MenuKit.UiButton(name, owner.transform);
 			MenuKit.UiText(name + " Label", button.transform, name.ToUpperInvariant());
-			SmartExtButton smart = MenuKit.Smart(button, owner);
+			SmartExtButton smart = MenuKit.Smart(button, owner, functionalities);
 			MethodInfo info = null;
 			for (Type type = target.GetType(); info == null; type = type.BaseType)
 				info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);

@@ -30,7 +30,7 @@ namespace DriftHost
 				var row = SceneKit.Create<WheelEquationRow>("Row " + r, equations.Editor.transform);
 				for (int i = 0; i < 5; i++)
 				{
-					var value = SceneKit.Create<Dropdown>((i == 0 ? "Operation: " : "Value: ") + i, row.transform);
+					var value = SceneKit.Create<Dropdown>("Row" + r + (i == 0 ? "Operation" : "Value" + i), row.transform);
 					value.captionText = SceneKit.Create<Text>("Label", row.transform);
 					EngineHost.AddPersistentListener(value.onValueChanged, row.SetEquation);
 				}

@@ -61,7 +61,7 @@ namespace DriftTests
 			for (int f = 0; f < frames && !driver.states.IsGameOver; f += 5)
 			{
 				float road = DriftHost.RaceStatus.RoadAhead(driver, out _);
-				commands.Run(string.Format(c, "axis Steer {0:0.00} {1}", Mathf.Clamp(road / 10f, -1f, 1f), player));
+				commands.Run(string.Format(c, "axis Steer {0:0.00} {1}", Mathf.Clamp(road / 5f, -1f, 1f), player));
 				commands.Run(string.Format(c, "axis Throttle {0} {1}", driver.playerCar.rigInfo.speedKMPH < 95f ? 1 : 0.2f, player));
 				commands.Run("frames 5");
 			}

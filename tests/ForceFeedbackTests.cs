@@ -131,19 +131,18 @@ namespace DriftTests
 			Assert.False(WheelEditor.WheelEditorEnabled);
 		}
 
-		/// <summary>A force's rows go into the dropdowns and come back unchanged, under the slot's name.</summary>
+		/// <summary>A dropdown of an equation row, picked from the host, changes that row of the force; Save writes it.</summary>
 		[Fact]
-		public void EquationEditorKeepsAForcesEquationThroughEditing()
+		public void APickedEquationRowChangesTheForceThatSaveWrites()
 		{
-			WheelForcesManager editor = OpenEditor();
-			WheelForce spring = editor.Forces[0];
+			StartHost();
+			var commands = new Commands(new StringWriter());
+			foreach (string line in new[] { "key Space", "frames 300", "click Debug", "option ForceFeedbackWheelEditor", "click Equation 0",
+				"pick Row0Operation ADD", "pick Row1Value2 TIME", "click Back", "click Save" })
+				commands.Run(line);
 
-			editor.equationsEditor.EnableEquationEditor(spring);
-			foreach (var row in editor.equationsEditor.GetComponentsInChildren<WheelEquationRow>(true))
-				row.SetEquation();
-			editor.equationsEditor.DisableEquationEditor();
-
-			Assert.Equal("[Force# 0:" + Environment.NewLine + "MUL POSITION 0.5 " + Environment.NewLine + "]", spring.ForceEquation);
+			string saved = File.ReadAllText(Path.Combine("Assets", "StreamingAssets", "Platform", "Forces0.txt"), System.Text.Encoding.Unicode);
+			Assert.Contains("[Force# 0:" + Environment.NewLine + "ADD POSITION 0.5 " + Environment.NewLine + "TIME " + Environment.NewLine + "]", saved);
 		}
 
 	}

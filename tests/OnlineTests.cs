@@ -149,7 +149,7 @@ namespace DriftTests
 
 		/// <summary>
 		/// Job 16: a finished Tracks race uploads score, car and ghost with the avatar address the Steam web API answered;
-		/// the Multiplayer lobby then offers another player's run near that score as the rival, never the player's own.
+		/// the Multiplayer lobby then offers another player's run near that score as the rival, never the player's own, with his picture.
 		/// </summary>
 		[Fact]
 		public void Job16_AFinishedRaceIsUploadedWithItsAvatarAndTheLobbyOffersAnotherPlayerAsRival()
@@ -182,6 +182,9 @@ namespace DriftTests
 			Assert.Equal(settings, rival.Settings);
 			Assert.Equal(ghost, rival.Data);
 			Assert.True(GhostController.OnlineGame);
+			// The rival's picture, downloaded from the address it uploaded (the server's blank placeholder).
+			StepWhileWaiting(() => rival.Sprite != null, 100);
+			Assert.Contains("picture RivalAvatar: 184x184", Show());
 		}
 
 		/// <summary>Jobs 12 and 16: with the avatar known but no PHP server active the race still ends and saves; only the upload is skipped.</summary>

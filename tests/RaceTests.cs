@@ -348,7 +348,7 @@ namespace DriftTests
 			}
 		}
 
-		/// <summary>Job 27: the pause menu's debug panel hides the race's car and shows it again, and sets a graphics preset.</summary>
+		/// <summary>Job 27: the pause menu's debug panel hides the race's car and shows it again, sets a graphics preset and closes.</summary>
 		[Fact]
 		public void TheDebugPanelInARaceHidesAndShowsTheCarAndSetsAGraphicsPreset()
 		{
@@ -362,6 +362,14 @@ namespace DriftTests
 			Assert.True(Player().playerCar.gameObject.activeSelf);
 			Assert.DoesNotContain("failed", output.ToString());
 			Assert.Contains("camera player 0: post-processing", Show());
+			// Its Close, or the pad's back, closes it and leaves the pause menu.
+			foreach (string close in new[] { "click Close", "press UICancel" })
+			{
+				Run("click Debug", close);
+				string shown = Show();
+				Assert.DoesNotContain("debug panel: open", shown);
+				Assert.Contains("panel Pause Menu", shown);
+			}
 		}
 
 		static System.Text.RegularExpressions.Regex Regex(string pattern)

@@ -90,6 +90,26 @@ namespace DriftTests
 			Assert.True(Player0.preffsController.Bool.Get("DriftStats.Levels.ThreeStars.zone_5_1", false));
 		}
 
+		/// <summary>Job 18: a level's three-star mark, saved at the race's end, counts with the next level's after a restart.</summary>
+		[Fact]
+		public void AThreeStarMarkSavedAtTheRacesEndCountsWithTheNextLevelsAfterARestart()
+		{
+			Start();
+			Run("click Play", "click Tracks", "click Start");
+			StepUntilScene("Fuji", 900);
+			Run("frames 200");
+			Drive(commands, 60 * 40);
+			Assert.Equal(3, LevelsManager.instance.currentLevel.GetStats(Player0).lastEntry.star);
+
+			Start();
+			Run("click Play", "click Tracks", "click Next", "click Start");
+			StepUntilScene("Fuji", 900);
+			Run("frames 200");
+			Drive(commands, 60 * 40);
+			Assert.Equal(2, Stat("all_levels_stars"));
+			Assert.True(Achieved("ACH_FIRST_STEPS"));
+		}
+
 		/// <summary>Job 19: cash, reputation, inventory and a preset saved on leaving the settings come back after a restart.</summary>
 		[Fact]
 		public void CashReputationInventoryAndPresetsComeBackFromSteamCloudOnTheNextStart()

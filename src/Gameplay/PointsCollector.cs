@@ -401,7 +401,6 @@ namespace Gameplay
 
             levelStatistic.Save();
             _player.inventory.Save();
-            GameplayController.SavePreffsToStorage();
 
             #region ACHIEVEMENTS
 
@@ -425,6 +424,7 @@ namespace Gameplay
 
             Singleton<AchievementStatsProxy>.Instance.UpdateEndRoundStats( _player.profile.UID, levelName, ( uint )score, ( uint )time, ( uint )laps, ( uint )engineHP, trackFinished, carID, currentTrackStarsGot, bestTime, totalDistance );
             #endregion
+            GameplayController.SavePreffsToStorage();
 
             // trigger everything that needs to happen at the end
             Stop();

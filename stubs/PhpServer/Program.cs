@@ -1,6 +1,6 @@
 // Stand-in for the web server in front of the game's PHP scripts: an HTTP listener on 127.0.0.1 that reads each
 // POSTed form (url-encoded, or multipart with the RideData file) and hands it to the script stand-ins in DriftServer,
-// and answers the Steam web API's player summary (SteamWebApi).
+// and answers the Steam web API's player summary and the avatars it names (SteamWebApi).
 // Port: the first argument, else the environment variable PHP_STANDIN_PORT, else 0 (a free port). The first line
 // printed is "PhpServer listening on http://127.0.0.1:<port>/"; it runs until it is killed.
 using System;
@@ -91,6 +91,10 @@ namespace PhpServer
 			else if (request.Url.AbsolutePath == SteamWebApi.PlayerSummaries && request.HttpMethod == "GET")
 			{
 				reply = SteamWebApi.PlayerSummariesReply(request.Url);
+			}
+			else if (path.Length == 2 && path[0] == "avatars" && request.HttpMethod == "GET")
+			{
+				reply = SteamWebApi.AvatarReply();
 			}
 			else
 			{

@@ -1,7 +1,8 @@
 // The gameplay GUI prefab (GlobalAssets.GUIRootForGameplayPrefab), one copy per player: HUDController on a canvas with
 // its UI camera, the dashboard (HUDScreen with Tachometer, DriftLifeBar and live ranks), the checkpoint arrow
-// (HUDProjected), the warm-up countdown, the pause menu (GameplayMenu), the end-of-race panel (EndGamePanel with
-// SummaryRanks and the bonus goals) and the overlays, their buttons bound as the prefab's data binds them.
+// (HUDProjected), the warm-up countdown, the pause menu (GameplayMenu) with the debug popup, the end-of-race panel
+// (EndGamePanel with SummaryRanks and the bonus goals) and the overlays, their buttons bound as the prefab's data binds
+// them.
 using System;
 using System.Reflection;
 using LannoRen.AiTweens;

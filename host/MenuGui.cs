@@ -42,26 +42,21 @@ namespace DriftHost
 			Resources(canvas);
 			Players(canvas);
 			var mainMenu = UiPanel<Panel>("MainMenu", canvas, true, PanelType.MainPanel);
-			// The debug popup is SRDebugger's panel in the menu: it closes with the panel and the panel with it.
-			var debug = UiPanel<Panel>("DebugPanel", canvas, false, PanelType.Popup);
-			debug.gameObject.AddComponent<SRDebugger.UI.DebugPanelRoot>();
 			var lobby = MenuLobby.Build(canvas, localization);
 			var settings = MenuSettings.Build(canvas);
 
 			var buttons = UiToolbar("MainButtons", mainMenu.transform, Action.UIVertical_Up, Action.UIVertical_Down);
 			Smart(UiToolbarButton("Play", buttons, "play"), mainMenu, Open(lobby));
 			Smart(UiToolbarButton("Settings", buttons, "settings"), mainMenu, Open(settings));
-			var debugButton = Smart(UiToolbarButton("Debug", buttons, "Debug"), mainMenu, Open(debug));
-			debugButton.closeNeighbours = false;
-			debugButton.pushBackAction = false;
+			var debugButton = Smart(UiToolbarButton("Debug", buttons, "Debug"), mainMenu);
 			Bind(debugButton.smartEvent, guiRoot, "OpenDebugHandler");
+			var debug = DebugPopup(canvas, debugButton);
 			Binding(UiToolbarButton("Exit", buttons, "exit"), mainMenu, guiRoot, "Exit");
 
 			// The cheats are bindings of the root itself; it keeps their entries in its own hidden list.
 			var rootButtons = SceneKit.Get<List<SmartExtButton>>(guiRoot, "buttons");
 			rootButtons.Add(Binding(UiButton("AddCash", debug.transform, "+50000 cash"), null, guiRoot, "AddCach"));
 			rootButtons.Add(Binding(UiButton("AddReputation", debug.transform, "+500 reputation"), null, guiRoot, "AddReputation"));
-			Smart(UiButton("Close", debug.transform, "back"), debug, GoBack());
 
 			// A random hint shows half a second after the main menu opens.
 			var hints = Hints("MenuHints", mainMenu.transform, localization);

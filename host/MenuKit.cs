@@ -52,6 +52,21 @@ namespace DriftHost
 			return panel;
 		}
 
+		/// <summary>
+		/// SRDebugger's debug popup (its DebugPanelRoot: it closes with the panel and the panel with it) with its Close,
+		/// which goes back; the button given opens it beside its own panel.
+		/// </summary>
+		public static Panel DebugPopup(Transform parent, SmartExtButton opener)
+		{
+			var debug = UiPanel<Panel>("DebugPanel", parent, false, PanelType.Popup);
+			debug.gameObject.AddComponent<SRDebugger.UI.DebugPanelRoot>();
+			Smart(UiButton("Close", debug.transform, "back"), debug, GoBack());
+			opener.functionalities.Add(Open(debug));
+			opener.closeNeighbours = false;
+			opener.pushBackAction = false;
+			return debug;
+		}
+
 		/// <summary>Child panels that open and close with parent (after delay seconds).</summary>
 		public static void Shows(Panel parent, Panel child, float delay = 0f)
 		{

@@ -13,7 +13,6 @@ using LannoRen.Layout;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Functionality = LannoRen.Layout.SmartExtButton.Functionality;
 using Object = UnityEngine.Object;
 
 namespace DriftHost
@@ -49,13 +48,8 @@ namespace DriftHost
 			Button("Resume", pause, hud, "ResumeGameplay");
 			Button("Restart", pause, hud, "RestartGameplay");
 			Button("Exit", pause, hud, "ExitToMainMenu");
-			// The debug popup is SRDebugger's panel, as in the menu: the pause menu's Debug opens it beside the pause menu.
-			var debug = MenuKit.UiPanel<Panel>("DebugPanel", t, false, PanelType.Popup);
-			debug.gameObject.AddComponent<SRDebugger.UI.DebugPanelRoot>();
-			Button("Debug", pause, hud, "OpenDebugHandler", MenuKit.Open(debug));
-			pause.buttons[pause.buttons.Count - 1].closeNeighbours = false;
-			pause.buttons[pause.buttons.Count - 1].pushBackAction = false;
-			MenuKit.Smart(MenuKit.UiButton("Close", debug.transform, "back"), debug, MenuKit.GoBack());
+			// The debug popup is SRDebugger's panel, as in the menu.
+			MenuKit.DebugPopup(t, Button("Debug", pause, hud, "OpenDebugHandler"));
 			SceneKit.Set(hud, "m_GameplayMenu", pause);
 			SceneKit.Set(hud, "m_CameraSettingsPanel", MenuKit.UiPanel<Panel>("Camera Settings", pause.transform));
 			SceneKit.Set(hud, "m_WaitingForPlayers", MenuKit.UiPanel<Panel>("Waiting For Players", t));
@@ -237,16 +231,16 @@ namespace DriftHost
 		/// A button of a panel whose click calls a [SmartEventBinding] method, bound persistently (a prefab's copies keep
 		/// the binding, pointing at their own target).
 		/// </summary>
-		public static ExtButton Button(string name, Panel owner, Component target, string method, params Functionality[] functionalities)
+		public static SmartExtButton Button(string name, Panel owner, Component target, string method)
 		{
 			ExtButton button = MenuKit.UiButton(name, owner.transform);
 			MenuKit.UiText(name + " Label", button.transform, name.ToUpperInvariant());
-			SmartExtButton smart = MenuKit.Smart(button, owner, functionalities);
+			SmartExtButton smart = MenuKit.Smart(button, owner);
 			MethodInfo info = null;
 			for (Type type = target.GetType(); info == null; type = type.BaseType)
 				info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 			EngineHost.AddPersistentListener(smart.smartEvent, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, info));
-			return button;
+			return smart;
 		}
 	}
 }

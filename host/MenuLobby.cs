@@ -209,9 +209,15 @@ namespace DriftHost
 			SceneKit.Set(multi, "m_OponentScore", UiText("RivalScore", t));
 			SceneKit.Set(multi, "m_OponentName", UiText("RivalName", t));
 			SceneKit.Set(multi, "m_OponentAvatar", UiWidget<Image>("RivalAvatar", t));
-			SceneKit.Set(multi, "m_PanelOnLoaded", UiPanel<Panel>("RivalFound", t));
-			SceneKit.Set(multi, "m_PanelOnLoading", UiPanel<Panel>("SearchingRival", t));
-			SceneKit.Set(multi, "m_PanelOnFaild", UiPanel<Panel>("NoRival", t));
+			var found = UiPanel<Panel>("RivalFound", t);
+			var searching = UiPanel<Panel>("SearchingRival", t);
+			var none = UiPanel<Panel>("NoRival", t);
+			// A search's answer closes its searching panel (GhostMultiplayerPanel.OnLoaded, which would, has no caller).
+			found.customChildPanels.Add(new ChildPanel(searching) { invert = true, deactivate = false });
+			none.customChildPanels.Add(new ChildPanel(searching) { invert = true, deactivate = false });
+			SceneKit.Set(multi, "m_PanelOnLoaded", found);
+			SceneKit.Set(multi, "m_PanelOnLoading", searching);
+			SceneKit.Set(multi, "m_PanelOnFaild", none);
 			SceneKit.Set(multi, "m_LockedPanel", UiPanel<Panel>("RivalLocked", t));
 		}
 

@@ -45,6 +45,7 @@ namespace DriftHost
 			SceneKit.Set(hud, "m_HudRanks", Ranks(screen.transform));
 
 			var pause = MenuKit.UiPanel<GameplayMenu>("Pause Menu", t);
+			pause.blockBack = true; // only ActivateHUD's pad or wheel back resumes; a plain back would leave the race paused
 			Button("Resume", pause, hud, "ResumeGameplay");
 			Button("Restart", pause, hud, "RestartGameplay");
 			Button("Exit", pause, hud, "ExitToMainMenu");

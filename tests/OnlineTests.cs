@@ -184,7 +184,9 @@ namespace DriftTests
 			Assert.True(GhostController.OnlineGame);
 			// The rival's picture, downloaded from the address it uploaded (the server's blank placeholder).
 			StepWhileWaiting(() => rival.Sprite != null, 100);
-			Assert.Contains("picture RivalAvatar: 184x184", Show());
+			shown = Show();
+			Assert.Contains("picture RivalAvatar: 184x184", shown);
+			Assert.DoesNotContain("panel SearchingRival", shown);
 		}
 
 		/// <summary>Jobs 12 and 16: with the avatar known but no PHP server active the race still ends and saves; only the upload is skipped.</summary>

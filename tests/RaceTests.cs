@@ -245,9 +245,10 @@ namespace DriftTests
 			Assert.Contains("panel Pause Menu", Show());
 			float timeLeft = player.stats.timeLeft;
 			Vector3 position = player.playerCar.gameObject.transform.position;
-			Run("frames 120");
+			Run("press UICancel", "frames 120");
 			Assert.Equal(timeLeft, player.stats.timeLeft);
 			Assert.Equal(position, player.playerCar.gameObject.transform.position);
+			Assert.Contains("panel Pause Menu", Show()); // back without a pad leaves the pause menu open
 
 			Run("click Resume", "frames 40");
 			Assert.Equal(1f, Time.timeScale);

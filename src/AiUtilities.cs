@@ -86,7 +86,7 @@ public static class AiUtilities
             return;
 
         var index = list.IndexOf(objectToMove);
-        if (index +1 < list.Count)
+        if (index >= 0 && index +1 < list.Count)
         {
             T tempObject = objectToMove;
             T tempPrev = list[index + 1];

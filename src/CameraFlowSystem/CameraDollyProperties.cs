@@ -70,7 +70,7 @@ namespace CameraFlowSystem
         {
             get
             {
-                return (this.position - this.target);
+                return (this.position - this.targetPosition);
             }
         }
 

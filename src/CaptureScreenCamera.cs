@@ -13,8 +13,7 @@ public class CaptureScreenCamera : SingletonBehaviour<CaptureScreenCamera>
 
 	void Start()
 	{
-		// Sized to the screen at start; the render texture is not resized later, only the readback
-		// texture.
+		// Sized to the screen at start; both textures are resized later if the screen size changes.
 		rt = new RenderTexture(Screen.width, Screen.height, 24);
 		rt.Create();
 		grabTexture = new Texture2D(Screen.width, Screen.height);
@@ -30,6 +29,12 @@ public class CaptureScreenCamera : SingletonBehaviour<CaptureScreenCamera>
 		    grabTexture.height != Screen.height)
 		{
 			grabTexture.Resize(Screen.width, Screen.height);
+			_camera.targetTexture = null;
+			rt.Release();
+			Destroy(rt);
+			rt = new RenderTexture(Screen.width, Screen.height, 24);
+			rt.Create();
+			_camera.targetTexture = rt;
 		}
 		// The coroutine reads back at end of frame, after the camera has rendered into rt.
 		StartCoroutine(RenderFrame());

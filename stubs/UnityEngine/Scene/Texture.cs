@@ -229,6 +229,9 @@ namespace UnityEngine
 		}
 
 		public bool Create() { return true; }
+
+		// No hardware resources stand behind it.
+		public void Release() { }
 	}
 
 	public class Cubemap : Texture

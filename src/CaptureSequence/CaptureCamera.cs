@@ -193,7 +193,13 @@ namespace CaptureSequence
                     CaptureFrame(currentFrame);
                 }
             }
+            RenderTexture usedTexture = cam.targetTexture;
             cam.targetTexture = null;
+            if (usedTexture != null)
+            {
+                usedTexture.Release();
+                DestroyImmediate(usedTexture);
+            }
         }
 
         /// <summary>
@@ -281,6 +287,7 @@ namespace CaptureSequence
             RenderTexture.active = currentActiveRT;
 
             var Bytes = Image.EncodeToPNG();
+            DestroyImmediate(Image);
             string path = @"//nas.example/public/rendery/";
             string newPrefix = prefix;
             if (string.IsNullOrEmpty(newPrefix))

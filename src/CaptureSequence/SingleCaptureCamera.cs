@@ -16,9 +16,10 @@ namespace CaptureSequence
             Camera cam = gameObject.GetComponent<Camera>();
 
             RenderTexture currentActiveRT = RenderTexture.active;
+            RenderTexture previousTarget = cam.targetTexture;
 
             cam.targetTexture = new RenderTexture(3840, 2160, 32);
-            // Each call creates a new render texture and leaves it assigned to the camera.
+            // Each call creates a new render texture, released once the frame is written.
             cam.targetTexture.antiAliasing = 4;
 
             RenderTexture.active = cam.targetTexture;
@@ -34,7 +35,11 @@ namespace CaptureSequence
             string path = @"G:/render/";
             File.WriteAllBytes(path + fileName + ".png", Bytes);
             Debug.Log("captured");
-            DestroyImmediate(currentActiveRT);
+            RenderTexture captureRT = cam.targetTexture;
+            cam.targetTexture = previousTarget;
+            captureRT.Release();
+            DestroyImmediate(captureRT);
+            DestroyImmediate(Image);
         }
     }
 }

@@ -47,13 +47,16 @@ namespace Customization
                     // "wheelfrontleft", then "wheelleft", then "wheel". Words are removed as
                     // substrings anywhere in the name, with case sensitivity.
                     m_internalAlias = m_internalAlias.Replace("_", string.Empty);
-                    m_internalAlias = m_internalAlias.Replace("front", string.Empty);
-                    m_internalAlias = m_internalAlias.Replace("bottom", string.Empty);
-                    m_internalAlias = m_internalAlias.Replace("top", string.Empty);
-                    m_internalAlias = m_internalAlias.Replace("left", string.Empty);
-                    m_internalAlias = m_internalAlias.Replace("right", string.Empty);
-                    m_internalAlias = m_internalAlias.Replace("middle", string.Empty);
-                    m_internalAlias = m_internalAlias.Replace("center", string.Empty);
+                    if (!this.m_leaveCoordinates)
+                    {
+                        m_internalAlias = m_internalAlias.Replace("front", string.Empty);
+                        m_internalAlias = m_internalAlias.Replace("bottom", string.Empty);
+                        m_internalAlias = m_internalAlias.Replace("top", string.Empty);
+                        m_internalAlias = m_internalAlias.Replace("left", string.Empty);
+                        m_internalAlias = m_internalAlias.Replace("right", string.Empty);
+                        m_internalAlias = m_internalAlias.Replace("middle", string.Empty);
+                        m_internalAlias = m_internalAlias.Replace("center", string.Empty);
+                    }
                     this.m_alias = m_internalAlias;
                 }
                 return this.m_alias;

@@ -342,8 +342,8 @@ namespace Customization.Car
 				if (boxCollider != null) {
 					BoxCollider target = colliderRoot.gameObject.AddComponent<BoxCollider>();
 					
-					// Shared material and shape values are copied; the rest of the settings, such
-					// as trigger or convex, keep Unity defaults.
+					// Shared material and shape values are copied, plus convex for mesh copies; the
+					// rest of the settings, such as trigger, keep Unity defaults.
 					target.sharedMaterial = collider.sharedMaterial;
 					target.size           = boxCollider.size;
 					target.center         = boxCollider.center;
@@ -366,6 +366,7 @@ namespace Customization.Car
 					
 					target.sharedMaterial = collider.sharedMaterial;
 					target.sharedMesh     = meshCollider.sharedMesh;
+					target.convex         = meshCollider.convex;
 
 					colliderRoot.name = "mesh";
 				}

@@ -141,6 +141,7 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
+		public bool convex { get; set; }
 
 		// Front faces only (Unity's clockwise winding), as Unity's raycasts do.
 		internal override bool Cast(Ray ray, float maxDistance, out RaycastHit hit)

@@ -37,7 +37,7 @@ namespace Customization.Car
 
                 foreach (var renderer in renderers )
                 {
-                    if (renderer.material.shader.name != "Ai Vehicle/Tire")
+                    if (renderer.sharedMaterial.shader.name != "Ai Vehicle/Tire")
                     {
                         var mpb = new MaterialPropertyBlock();
                         // Reading the existing block first keeps values that other code placed on

@@ -681,6 +681,11 @@ namespace Customization.Car
             {
                 if (tireMesh.mesh == null || tireMesh.mesh.vertexCount!= vertices.Length)
                 {
+                    Mesh previousMesh = tireMesh.mesh;
+                    if (previousMesh != null)
+                    {
+                        Destroy(previousMesh);
+                    }
                     tireMesh.mesh = new Mesh();
                 }
                 tireMesh.mesh.vertices = vertices;

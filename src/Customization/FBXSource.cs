@@ -53,7 +53,8 @@ namespace Customization
 
         public void Copy()
         {
-            clippboard = this;
+            clippboard = new FBXSource();
+            ObjectCopier.CopyPrimitveTypes(this, clippboard);
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Customization
 		public Material binded_material;
 
 		/// <summary>
-		/// Shared by every MaterialItem; Paste reads from whichever one last called Copy.
+		/// Shared by every MaterialItem; Paste reads the snapshot taken by the last Copy.
 		/// </summary>
 		static public MaterialItem clippboard = null;
 
@@ -56,7 +56,8 @@ namespace Customization
 
 		public void Copy()
 		{
-			clippboard = this;
+			clippboard = CreateInstance<MaterialItem>();
+			clippboard.binded_material = new Material(binded_material);
 		}
 
 		/// <summary>

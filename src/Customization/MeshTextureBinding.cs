@@ -275,6 +275,7 @@ namespace Customization
         [NonSerialized] private MonoItem m_parentMonoItem;
         [NonSerialized] private bool m_parentMonoItem_init;
         private List<MonoItem> m_parentsMonoItem;
+        [NonSerialized] private List<MonoItem> m_boundParentsMonoItem;
         /// <summary>
         /// Looked up once and cached; reset when the transform parent changes.
         /// </summary>
@@ -458,7 +459,8 @@ namespace Customization
 
         public void BindPaintSelectors()
         {
-            foreach (MonoItem monoItem in parentsMonoItem)
+            m_boundParentsMonoItem = parentsMonoItem;
+            foreach (MonoItem monoItem in m_boundParentsMonoItem)
             {
                 foreach (var selectionCntroller in monoItem.selectionControllers_materialItem)
                 {
@@ -474,7 +476,7 @@ namespace Customization
 
         public void UnBindSelectors()
         {
-            foreach (MonoItem monoItem in parentsMonoItem)
+            foreach (MonoItem monoItem in m_boundParentsMonoItem ?? parentsMonoItem)
             {
                 foreach (var selectionCntroller in monoItem.selectionControllers_materialItem)
                 {

@@ -324,6 +324,7 @@ namespace Customization
 
             // With zero items Fit returns -1, and currentTemplateItem then resolves to null.
             currentTravelId = Fit(currentTravelId);
+            cache_currentTemplateItem = default(Collectable); //cache reset
 
 
             if (enableOnSelectedCallbacks)

@@ -142,7 +142,7 @@ using Rewired;
 						var count = GameplayController.players.Count;
 						var joysticksCount = ReInput.controllers.joystickCount;
 						// With 4 players and 2 joysticks, IDs 2 and 3 are removed.
-						for(int i = joysticksCount; i < count; i++)
+						for(int i = Math.Max(joysticksCount, 1); i < count; i++)
 						{
 							PlayersControllerProxy.Instance.RemovePlayer((ulong) i);
 						}

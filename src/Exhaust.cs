@@ -34,9 +34,9 @@ public class Exhaust : MonoBehaviour {
         {
             if (particle.gameObject.activeSelf)
             {
-				// Scale is multiplied by a frame-time factor, so a visible particle shrinks almost
-				// to nothing within a frame.
-				particle.gameObject.transform.localScale *= 0.99f * Time.deltaTime;
+				// Scale is multiplied by a constant factor each frame, so a visible particle shrinks
+				// gradually.
+				particle.gameObject.transform.localScale *= 0.99f;
 				if (Camera.main != null)
                 {
                     particle.gameObject.transform.LookAt(Camera.main.transform);

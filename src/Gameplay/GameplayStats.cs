@@ -82,7 +82,7 @@ namespace Gameplay
                 // Any angle above the balance limit is zeroed rather than clamped, so an
                 // out-of-range reading adds nothing; values inside the limit, including negative
                 // ones, are stored as their absolute value.
-                if (value > SingletonBehaviour<GameplayBalance>.instance.maxDriftAngle)
+                if (Mathf.Abs(value) > SingletonBehaviour<GameplayBalance>.instance.maxDriftAngle)
                 {
                     m_driftAngle = 0;
                 }

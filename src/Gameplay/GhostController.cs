@@ -293,7 +293,7 @@ namespace Gameplay
                                     callback(true, user, trackId);
                                 else
                                     callback(false, null, trackId);
-                            }, ratio => onUpdate(0.5f + 0.5f * ratio));
+                            }, ratio => onUpdate(0.5f + ratio));
 
                         Debux.Log("#PHP# " + user.PictureUrl);
                     }

@@ -241,6 +241,7 @@ namespace Gameplay
         {
             IsPlaying = true;
 
+            EditorDataOffset = 0;
             InterpolateMotion(0);
             _prevCorePosition = CoreBody.position;
         }
@@ -453,12 +454,11 @@ namespace Gameplay
 
                 _rightWheelAngle = synctowheelangle2;
 
-                // Only a positive delta is applied, so the accumulated rotation only ever turns
-                // one way.
-                if (wheelAngleDelta > 0)
+                // Any non-zero delta is applied, so the accumulated rotation turns both ways.
+                if (wheelAngleDelta != 0)
                     _leftWheelRotation *= Quaternion.Euler(0, wheelAngleDelta, 0);
 
-                if (wheelAngleDelta2 > 0)
+                if (wheelAngleDelta2 != 0)
                     _righWheeltRotation *= Quaternion.Euler(0, wheelAngleDelta2, 0);
 
                 BakeData.WRot_LeftFront = _leftWheelRotation;

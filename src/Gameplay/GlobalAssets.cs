@@ -51,7 +51,7 @@ namespace Gameplay
 			get {
 				// Created lazily under this object on first access; stays null if
 				// trackManagerPrefab is unset.
-				_trackContainer = _trackContainer ?? InstantiateGameplayObject(trackManagerPrefab, this.gameObject).GetComponent<TrackManager>();
+				_trackContainer = _trackContainer ?? InstantiateGameplayObject(trackManagerPrefab, this.gameObject)?.GetComponent<TrackManager>();
 				return _trackContainer;
 			}
 

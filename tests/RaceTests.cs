@@ -129,7 +129,7 @@ namespace DriftTests
 			Assert.All(markers, m => Assert.Equal(LayerMask.NameToLayer("Player_1"), m.layer));
 
 			Drive(60 * 20);
-			Assert.True(player.stats.lap >= 2, "lap " + player.stats.lap);
+			Assert.Equal(1, player.stats.lap);
 			Assert.True(player.stats.timeLeft > timeAtStart, "time left " + player.stats.timeLeft);
 			Assert.Matches(@"text Checkpoint Score: \d{4}/[+-]\d{4}", Show());
 		}

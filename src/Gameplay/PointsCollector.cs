@@ -202,7 +202,8 @@ namespace Gameplay
 
         private void OnDisable()
         {
-            GhostController.instance.CancelGhost();
+            if( GhostController.instance != null )
+                GhostController.instance.CancelGhost();
         }
 
         void SetupDelegates()
@@ -290,7 +291,7 @@ namespace Gameplay
                 // In circuit mode the current segment score is compared with the best score stored
                 // for the same checkpoint, or with 0 once the player passes more checkpoints than
                 // were stored.
-                var score = _checkPointPassed < _topResults.Length ? _topResults[ _checkPointPassed ] : 0;
+                var score = _scoresOnCheckpoints.Count < _topResults.Length ? _topResults[ _scoresOnCheckpoints.Count ] : 0;
                 int scoreToShow = (int)( stats.trackSegmentScore - score );
                 _player.playerUI.checkpointIndicator.UpodateScore( scoreToShow, score );
                 LannoRen.Functionality.HUDController.ReportPlayerProgress( _player.playerId, (int)stats.score, false );
@@ -731,9 +732,9 @@ namespace Gameplay
 
                 stats.trackPointHarvestInfo.Inicialize( track.Track.GetTrackPoints( index + 1 ) );
 
-                // A new lap is counted when the checkpoint index is a multiple of the checkpoint
-                // count. That includes index 0, so the first checkpoint already counts as a lap.
-                if( index % track.Track.CheckPoints.Count == 0 ) //new lap
+                // A new lap is counted when the next checkpoint index is a multiple of the
+                // checkpoint count, i.e. on the last checkpoint of each lap.
+                if( ( index + 1 ) % track.Track.CheckPoints.Count == 0 ) //new lap
                 {
                     _player.stats.lap++;
 
@@ -800,8 +801,9 @@ namespace Gameplay
 
             _trackPointsPassed++;
 
-            // The score is cast to ushort, so values outside 0..65535 wrap.
-            SingletonBehaviour<GhostController>.instance.RecordScore = (ushort)stats.score;
+            // The score is clamped to 0..65535 before it is cast to ushort.
+            if( SingletonBehaviour<GhostController>.instance != null )
+                SingletonBehaviour<GhostController>.instance.RecordScore = (ushort)Mathf.Clamp( stats.score, 0f, ushort.MaxValue );
             _myTrackScore.Add( (int)stats.trackSegmentScore );
             AverageDistancePerCheckpoint(distanceFromTrack);
             AverageDistancePerRace(distanceFromTrack);
@@ -1198,6 +1200,12 @@ namespace Gameplay
             AverageSpeedMPH = 0;
             LapsCounter = 0;
             prevGameplayTime = 0f;
+            totalDistance = 0f;
+            bestTime = 0f;
+            driftingLeftTimeCounter = 0f;
+            driftingRightTimeCounter = 0f;
+            driftingLeftTimeCounterTemp = 0f;
+            driftingRightTimeCounterTemp = 0f;
         }
     }
 }

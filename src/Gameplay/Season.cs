@@ -99,6 +99,9 @@ namespace Gameplay
 		[NonSerialized]
 		public string lastPathUsed;
 
+		[NonSerialized]
+		private int? _keyId;
+
 		public int id;
 
 		/// <summary>
@@ -140,9 +143,11 @@ namespace Gameplay
 
 			}
 
-			// The pref key is built from the current id, so the key read depends on id's value
-			// before the call.
-			this.id = UnityEngine.PlayerPrefs.GetInt(path + ".choosen[" + this.id + "]", 0);
+			// The pref key is built from id's value before the first load or save, so it stays
+			// the same after the choice changes.
+			if (_keyId == null)
+				_keyId = this.id;
+			this.id = UnityEngine.PlayerPrefs.GetInt(path + ".choosen[" + _keyId + "]", 0);
 
 			if (this.id < 0)
 				id = 0;
@@ -155,7 +160,9 @@ namespace Gameplay
 		}
 		public void Save(string path)
 		{
-			UnityEngine.PlayerPrefs.SetInt(path + ".choosen[" + this.id + "]", this.id);
+			if (_keyId == null)
+				_keyId = this.id;
+			UnityEngine.PlayerPrefs.SetInt(path + ".choosen[" + _keyId + "]", this.id);
 			lastPathUsed = path;
 		}
 

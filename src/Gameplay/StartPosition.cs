@@ -55,9 +55,8 @@ namespace Gameplay
 			if (Physics.Raycast(originVec, -Vector3.up, out hit))
 			{
 				Vector3 desirePoint = hit.point;
-				Quaternion desireRotation = Quaternion.LookRotation(Vector3.forward, hit.normal);
 				// Keep our own heading (y) while pitch and roll come from the ground normal.
-				desireRotation.eulerAngles = new Vector3(desireRotation.eulerAngles.x, this.rotation.eulerAngles.y, desireRotation.eulerAngles.z);
+				Quaternion desireRotation = Quaternion.FromToRotation(Vector3.up, hit.normal) * Quaternion.Euler(0f, this.rotation.eulerAngles.y, 0f);
 
 				if (this.position != desirePoint)
 					this.position = desirePoint;

@@ -90,12 +90,17 @@ namespace Gameplay {
 			}
 		}
 
+		bool lastPauseWasSummary = false;
+
 		void Update() {
 			if (Application.isPlaying) {
 
 				float tweenSpeed = 0;
 
-				if (state == TimeState.SUMMARYPAUSE) {
+				if (freezedTime == true)
+					lastPauseWasSummary = (state == TimeState.SUMMARYPAUSE);
+
+				if (state == TimeState.SUMMARYPAUSE || lastPauseWasSummary) {
 					// Rates are per real second: summary pause eases in at 0.5/s and out at 0.4/s,
 					// a normal pause eases in at 5/s and out at 2/s.
 					tweenSpeed = (freezedTime == false ? summaryPause_tween_out : 0.5f);
@@ -105,6 +110,8 @@ namespace Gameplay {
 				tweenSpeed *= Time.unscaledDeltaTime;
 
 				Time.timeScale = Mathf.MoveTowards(Time.timeScale, targetTimeScale, tweenSpeed);
+				if (freezedTime == false && Time.timeScale == targetTimeScale)
+					lastPauseWasSummary = false;
 				// Audio eases four times faster than time, and goes to silence while frozen.
 				audioScale = Mathf.MoveTowards(audioScale, (freezedTime == true ? 0f : Time.timeScale), tweenSpeed * 4);
 			}

@@ -694,6 +694,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			onFinish(true, www.text, www.bytes);
 		}
+		www.Dispose();
 	}
 
 	private IEnumerator SendData(WWW www, Action<float> onUpdate, Action<bool, Texture2D> onFinish)
@@ -715,6 +716,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			onFinish(true, www.texture);
 		}
+		www.Dispose();
 	}
 
 	/// <summary>
@@ -764,6 +766,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			onFinish(true, www.url);
 		}
+		www.Dispose();
 	}
 
 	private bool CheckIfServerIsActive(PHPBinding.ServerEventHandler callback)

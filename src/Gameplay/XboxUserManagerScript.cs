@@ -69,6 +69,7 @@ namespace Gameplay
         public void ReinitializeUserManager()
         {
             DestroyUserManager();
+            initialized = false;
             UsersManager.Create(0);
      
             
@@ -141,7 +142,10 @@ namespace Gameplay
 
         void OnAsyncImageLoaded(uint hresult, System.IntPtr texture, int userId)
         {
-            Debux.Log("Local user texture loaded successfuly");
+            if ((hresult & 0x80000000) != 0)
+                Debug.LogError("Local user texture failed to load: 0x" + hresult.ToString("X8"));
+            else
+                Debux.Log("Local user texture loaded successfuly");
         }
 
         void GetLocalPlayerInfo(User user)
@@ -183,6 +187,7 @@ namespace Gameplay
         {
             yield return download;
             download.LoadImageIntoTexture(gamerPic);
+            download.Dispose();
         }
 
         public void GetXboxUserProfileAsync(int requestingUserId, string requestedUserXUI)

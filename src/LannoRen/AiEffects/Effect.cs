@@ -447,6 +447,8 @@ namespace LannoRen.AiEffects
                 helper.RemoveVertical(value - m_length, value, m_inverted, m_loop, true);
             else
                 helper.RemoveHorizontal(value - m_length, value, m_inverted, m_loop, true);
+
+            helper.GetModifiedVertices(ref verts, Vector4.zero);
         }
     }
 

@@ -130,9 +130,9 @@ namespace LannoRen.AiTweens {
                             case CompareOption.NOTEQUAL:
                             return value_int == compValue_int;
                             case CompareOption.LESS:
-                            return value_int > compValue_int;
+                            return value_int >= compValue_int;
                             case CompareOption.GREATER:
-                            return value_int < compValue_int;
+                            return value_int <= compValue_int;
                         }
                     } else if (type == typeof(float)) {
                         switch (compareOption) {
@@ -141,9 +141,9 @@ namespace LannoRen.AiTweens {
                             case CompareOption.NOTEQUAL:
                             return value_float == compValue_float;
                             case CompareOption.LESS:
-                            return value_float > compValue_float;
+                            return value_float >= compValue_float;
                             case CompareOption.GREATER:
-                            return value_float < compValue_float;
+                            return value_float <= compValue_float;
                         }
                     } else if (type == typeof(string)) {
                         switch (compareOption) {

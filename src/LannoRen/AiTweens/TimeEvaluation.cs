@@ -153,7 +153,7 @@ namespace LannoRen.AiTweens
                   if (lastPlayedDirection == PlayDirection.Forward)
                         value = forwardTiming.valueOverTime(time);
                   if (lastPlayedDirection == PlayDirection.Backward)
-                        value = backwardTiming.valueOverTime(time);
+                        value = GetTiming(PlayDirection.Backward).valueOverTime(time);
             }
     
             return value;

@@ -52,7 +52,7 @@ namespace LannoRen.AiTweens
 
                     for (int i = 1; i < number_of_samples - 1; i++)
                     {
-                        float t = duration_prePause + duration_animation * i / (number_of_samples + 1);
+                        float t = duration_prePause + duration_animation * i / (number_of_samples - 1);
                         float v = valueOverTime(t);
                         m_samples[i] = new Sample
                         {
@@ -215,11 +215,11 @@ namespace LannoRen.AiTweens
             {
                 if (flickering && !skipFlickering)
                 {
-                    return flickeringSettings.Evaluate(evalTime, EvaluateTimeCurve((time - duration_prePause) / duration_animation));
+                    return flickeringSettings.Evaluate(evalTime, EvaluateTimeCurve(evalTime));
                 }
-                return EvaluateTimeCurve((time - duration_prePause) / duration_animation);
+                return EvaluateTimeCurve(evalTime);
             }
-            return EvaluateTimeCurve((time - duration_prePause) / duration_animation);
+            return EvaluateTimeCurve(evalTime);
 
         }
 

@@ -169,12 +169,12 @@ namespace LannoRen.AiTweens
                         }
                         else
                         {
-                            result = true;
+                            result = false;
                             flag2 = true;
                         }
                     }
-                    // Every branch sets result to true, so a child is always visited; only flag2
-                    // changes behaviour, sending it straight to recursion and skipping its delay.
+                    // A child that waits for a parent still running is not visited; flag2 would
+                    // send a child straight to recursion, skipping its delay.
                     if (result)
                     {
                         if (!flag2 && (!node2.forwardConnection.delayStarted))

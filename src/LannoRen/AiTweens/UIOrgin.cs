@@ -280,7 +280,18 @@ namespace LannoRen.AiTweens
 
 		protected override void OnDestroy()
 		{
+			ReleaseModifiedMaterial();
 			base.OnDestroy();
+		}
+		private void ReleaseModifiedMaterial()
+		{
+			if(m_ModifiedMaterial==null)
+				return;
+			if(Application.isPlaying)
+				Destroy(m_ModifiedMaterial);
+			else
+				DestroyImmediate(m_ModifiedMaterial);
+			m_ModifiedMaterial=null;
 		}
 		protected override void OnRectTransformDimensionsChange()
 		{
@@ -380,7 +391,7 @@ namespace LannoRen.AiTweens
 			if(GetComponent<Image>()!=null)
 				type=Type.Image;
 			else
-			if(GetComponent<Font>()!=null)
+			if(GetComponent<Text>()!=null)
 				type=Type.Font;
 		}
 		protected override void OnEnable()
@@ -437,6 +448,8 @@ namespace LannoRen.AiTweens
 
 		}
 		private float seed = -5f;
+		[System.NonSerialized]
+		private Material m_ModifiedMaterial;
 		#endregion
 
 		public Material GetModifiedMaterial(Material baseMaterial)
@@ -449,7 +462,9 @@ namespace LannoRen.AiTweens
 				seed = UnityEngine.Random.value; // also can add time.
 			}
 			// A new material is created on every call.
+			ReleaseModifiedMaterial();
 			Material m = new Material(baseMaterial);
+			m_ModifiedMaterial=m;
 			m.SetFloat("_Seed", seed);
 			
 

@@ -126,7 +126,8 @@ public class SROptions
 		{
 			if (item.playerCamera != null)
 			{
-				item.playerCamera.GetComponentInChildren<PostProcessingBehaviour>().profile = GlobalAssets.instance.splitScreenManager.QualityProfiles[level];
+				if (item.playerCamera.GetComponentInChildren<PostProcessingBehaviour>() != null)
+					item.playerCamera.GetComponentInChildren<PostProcessingBehaviour>().profile = GlobalAssets.instance.splitScreenManager.QualityProfiles[level];
 				item.playerCamera.GetComponentInChildren<AmplifyMotionEffect>().enabled = motionBlur;
 			}
 		}

@@ -93,6 +93,9 @@ public class SplitScreenManager : MonoBehaviour
 
         for (int i = 0; i < m_activePlayers; i++)
         {
+            if (m_cameras[i].GetComponent<PostProcessingBehaviour>() == null)
+                continue;
+
             // QualityProfiles is indexed by player count minus one, so it needs at least as many
             // entries as players. The profile asset is shared, so the toggles below change it for
             // every camera using it.

@@ -31,7 +31,8 @@ namespace LannoRen.Functionality
 			if ( postProcess == null && player != null && player.playerCamera != null && player.playerCamera.carCamera )
 			{
 				postProcess = player.playerCamera.carCamera.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour> ();
-				postProcess.useBlur = true;
+				if ( postProcess != null )
+					postProcess.useBlur = true;
 			}
 		}
 	}

@@ -169,6 +169,7 @@ namespace LannoRen.Functionality.Customization
         /// Index of the gear slider that is being edited. It stays within 0..gearsCount-1.
         /// </summary>
         private int currentGearRatio;
+        private bool gearTouchListenersAdded;
         [NonSerialized]
         private string lastLanguageName = string.Empty;
         [Header("Gear Box"), SerializeField]
@@ -216,7 +217,7 @@ namespace LannoRen.Functionality.Customization
             {
                 this.performaceDetailsController.ResetSteeringAngle();
             }
-            // ReadValues adds OnCarSpecsSelected again. OnDeactivate removes only one copy.
+            // ReadValues keeps a single OnCarSpecsSelected subscription, which OnDeactivate removes.
             this.ReadValues();
         }
 
@@ -247,6 +248,7 @@ namespace LannoRen.Functionality.Customization
             this.m_SteeringRangeSlider.minValue = 30f;
             this.m_SteeringRangeSlider.value = this.performaceDetailsController.steeringAngle;
             this.m_CarSpecChooser.moveController = this.carCustomization.performanceSelectionController;
+            this.m_CarSpecChooser.onSelect -= new Action<object>(this.OnCarSpecsSelected);
             this.m_CarSpecChooser.onSelect += new Action<object>(this.OnCarSpecsSelected);
         }
 
@@ -277,15 +279,16 @@ namespace LannoRen.Functionality.Customization
                     this.m_CarSpecBuyItemPanel.Activate<CarPerformanceItem>(itemUtility, false);
                 });
             };
-            if (this.useSliderAsTouchPad)
+            if (this.useSliderAsTouchPad && !this.gearTouchListenersAdded)
             {
+                this.gearTouchListenersAdded = true;
                 int index = 0;
                 foreach (SimpleSlider slider in this.gearBoxSliders)
                 {
                     // Copy for the closure. Without it every listener would capture the final
                     // index.
                     int iLocal = index;
-                    // Listeners are added on every activation and never removed, so they pile up.
+                    // Listeners are added once and kept for later activations.
                     slider.GetComponent<ExtButton>().onClick.AddListener(delegate {
                         this.currentGearRatio = iLocal;
                         for (int j = 0; j < this.gearBoxSliders.Length; j++)

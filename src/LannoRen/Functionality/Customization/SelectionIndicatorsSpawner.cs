@@ -23,11 +23,13 @@ namespace LannoRen.Functionality.Customization
 		}
 
 		/// <summary>
-		/// Forgets the markers without destroying or hiding their objects, so later deploys create
+		/// Destroys the markers' objects and forgets them, so later deploys create
 		/// new ones for the same anchors.
 		/// </summary>
 		public void RemoveIcons()
 		{
+			foreach (var selectionIndicator in selectionIndicators.Values)
+				Destroy(selectionIndicator.gameObject);
 			selectionIndicators.Clear();
 		}
 

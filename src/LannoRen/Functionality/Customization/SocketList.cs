@@ -61,6 +61,7 @@ namespace LannoRen.Functionality.Customization
                 if (collection != null)
                 {
                     List<SelectionController_MaterialItem> list = traveler.getList();
+                    this.socketHilightId = -1;
                     for (int i = 0; i < this.socketRows.Count; i++)
                     {
                         if (i < this.socketRows.Count)
@@ -73,8 +74,8 @@ namespace LannoRen.Functionality.Customization
                                 this.socketRows[i].tween_onHilighted.Toggle(isCurrent, false);
                                 if (isCurrent)
                                 {
-                                    // socketHilightId is only set here and never cleared, so a
-                                    // stale id can remain when no item is current.
+                                    // socketHilightId is reset before the loop and set here
+                                    // only for the current row.
                                     this.socketHilightId = i;
                                 }
                             }
@@ -99,6 +100,7 @@ namespace LannoRen.Functionality.Customization
                 if (collection != null)
                 {
                     List<SelectionController_MonoItem> list = traveler.getList();
+                    this.socketHilightId = -1;
                     for (int i = 0; i < this.socketRows.Count; i++)
                     {
                         if (i < this.socketRows.Count)

@@ -225,6 +225,9 @@ namespace LannoRen.Functionality.Customization
 		[SmartEventBinding]
 		void ToggleAxis ()
 		{
+			if ( !IsActivated || player == null || player.carCustomizationInstance == null )
+				return;
+
 			// Reloads the slider for the newly selected axle and keeps the same setting.
 			rear = !rear;
 			ToggleSuspensionSettings ( suspensionSettings );
@@ -236,6 +239,9 @@ namespace LannoRen.Functionality.Customization
 		{
 			// Needs a non-null carCustomizationInstance. OnUpdate checks this before it calls
 			// here.
+			if ( !IsActivated || player == null || player.carCustomizationInstance == null )
+				return;
+
 			player.carCustomizationInstance.suspensionController.SetDefaults ();
 			ToggleSuspensionSettings ( suspensionSettings );
 		}

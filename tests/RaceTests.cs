@@ -131,7 +131,9 @@ namespace DriftTests
 			Drive(60 * 20);
 			Assert.Equal(1, player.stats.lap);
 			Assert.True(player.stats.timeLeft > timeAtStart, "time left " + player.stats.timeLeft);
-			Assert.Matches(@"text Checkpoint Score: \d{4}/[+-]\d{4}", Show());
+			string show = Show();
+			Assert.Matches(@"text Checkpoint Score: \d{4}/[+-]\d{4}", show);
+			Assert.Contains("stars Stars: 2/3", show);
 		}
 
 		[Fact]

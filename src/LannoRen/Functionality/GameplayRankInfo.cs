@@ -53,7 +53,8 @@ namespace LannoRen.Functionality
                     m_StarBar.gameObject.SetActive(true);
                 }
                 // Stored to skip resetting the bar ratio when the star count has not changed.
-                var stars = (int)data.GetStarsRatio();
+                // A StarRank gives a fraction of three, the other ranks whole stars, as SummaryRanks reads them.
+                var stars = data is StarRank ? (int)(data.GetStarsRatio() * 3) : (int)data.GetStarsRatio();
                 if (m_Stars != stars)
                 {
                     m_Stars = stars;

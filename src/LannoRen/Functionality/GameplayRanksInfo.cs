@@ -86,8 +86,8 @@ namespace LannoRen.Functionality
         public int Score { get; set; }
         public float GetStarsRatio()
         {
-            // Gives a fraction of three, e.g. 2 gives 0.667; GameplayRankInfo casts this to int,
-            // so only the three-star row shows a star.
+            // Gives a fraction of three, e.g. 2 gives 0.667, which GameplayRankInfo and SummaryRanks
+            // scale by three.
             return this._stars / (float)3;
         }
 

@@ -218,7 +218,7 @@ namespace LannoRen.Functionality
             if (user.Picture != null)
             {
                 m_OponentAvatar.overrideSprite = Sprite.Create(user.Picture, new Rect(0.0f, 0.0f, user.Picture.width, user.Picture.height), new Vector2(0.5f, 0.5f));
-                m_PanelOnLoaded.Activate(false);
+                OnLoaded();
             }
 
             {
@@ -258,7 +258,7 @@ namespace LannoRen.Functionality
             if (user.Picture != null)
             {
                 m_OponentAvatar.overrideSprite = Sprite.Create(user.Picture, new Rect(0.0f, 0.0f, user.Picture.width, user.Picture.height), new Vector2(0.5f, 0.5f));
-                m_PanelOnLoaded.Activate(false);
+                OnLoaded();
             }
         }
 
@@ -280,6 +280,7 @@ namespace LannoRen.Functionality
         void OnFailed()
         {
             m_PanelOnFaild.Activate(false);
+            m_PanelOnLoading.Deactivate(false);
         }
 
         /// <summary>

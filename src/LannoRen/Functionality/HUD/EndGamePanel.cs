@@ -191,7 +191,7 @@ namespace LannoRen.Functionality.HUD
 
             // Rises by 0.25 per unscaled second, so a full count-up takes about four seconds.
             countingTime = countingTime + 0.25f * GlobalTimer.smoothUnscaledDeltaTime;
-            countingTime = Mathf.Clamp01(time);
+            countingTime = Mathf.Clamp01(countingTime);
         }
 
 

@@ -10,6 +10,7 @@ namespace LannoRen.Functionality.HUD
 	public class HUDProjected : PlayerPanel
 	{
 		public CheckpointIndicator m_checkpointIndicator;
+		private Player m_subscribedPlayer;
 
 		protected override void OnUpdate()
 		{
@@ -24,10 +25,19 @@ namespace LannoRen.Functionality.HUD
 		protected override void OnPlayerSet()
 		{
 			base.OnPlayerSet();
+			if (m_subscribedPlayer != null)
+				m_subscribedPlayer.stats.checkpointInfo.onNew -= SetupCheckPointIndicator;
+			m_subscribedPlayer = player;
 			// Remove before add so the handler is attached once even when the player is set again.
 			player.stats.checkpointInfo.onNew -= SetupCheckPointIndicator;
 			player.stats.checkpointInfo.onNew += SetupCheckPointIndicator;
 			m_checkpointIndicator.player = player;
+		}
+
+		void OnDestroy()
+		{
+			if (m_subscribedPlayer != null)
+				m_subscribedPlayer.stats.checkpointInfo.onNew -= SetupCheckPointIndicator;
 		}
 
 		protected override void OnActivate(bool instant = true)

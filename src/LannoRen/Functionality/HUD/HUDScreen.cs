@@ -16,6 +16,7 @@ namespace LannoRen.Functionality.HUD
     {
         #region Private
         private Tachometer m_tachometer;
+        private System.Action m_unsubscribePlayer;
         #endregion
 
         #region Fields
@@ -173,6 +174,16 @@ namespace LannoRen.Functionality.HUD
         protected override void OnPlayerSet()
         {
             base.OnPlayerSet();
+            if (m_unsubscribePlayer != null)
+                m_unsubscribePlayer();
+            var subscribedPlayer = player;
+            m_unsubscribePlayer = () =>
+            {
+                subscribedPlayer.stats.onNewLastTrackPointScore -= SetTrackPointScore;
+                subscribedPlayer.stats.trackPointHarvestInfo.onInicialize -= InicializeTrackPointBar;
+                subscribedPlayer.stats.trackPointHarvestInfo.onRecord -= RecordNewTrackPoint;
+                subscribedPlayer.states.onGameplayStateChanged -= OnGameplayStateChanged;
+            };
             // Unsubscribe before subscribing so a repeated player assignment never leaves
             // duplicate handlers.
             player.stats.onNewLastTrackPointScore -= SetTrackPointScore;
@@ -183,6 +194,15 @@ namespace LannoRen.Functionality.HUD
             player.stats.trackPointHarvestInfo.onRecord += RecordNewTrackPoint;
             player.states.onGameplayStateChanged -= OnGameplayStateChanged;
             player.states.onGameplayStateChanged += OnGameplayStateChanged;
+        }
+
+        void OnDestroy()
+        {
+            if (m_unsubscribePlayer != null)
+            {
+                m_unsubscribePlayer();
+                m_unsubscribePlayer = null;
+            }
         }
 
         protected override void OnDeactivate(bool instant = true)

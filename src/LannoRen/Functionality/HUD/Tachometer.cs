@@ -57,9 +57,9 @@ namespace LannoRen.Functionality.HUD
         {
             set
             {
-                // Fraction of the rev range clamped to 0–1; dividing by maxVal + 1 avoids zero
-                // when maxVal is 0.
-                var percent = Mathf.Clamp01(((float)value - minVal) / ((float)maxVal + 1));
+                // Fraction of the rev range clamped to 0–1; dividing by at least 1 avoids zero
+                // when maxVal equals minVal.
+                var percent = Mathf.Clamp01(((float)value - minVal) / Mathf.Max(1f, (float)maxVal - minVal));
                 // Needle sweeps from minAngle to 360 minus maxAngle; with both at 60 that spans
                 // 60–300 degrees.
                 var tmp = Mathf.Lerp(minAngle, 360 - maxAngle, percent);

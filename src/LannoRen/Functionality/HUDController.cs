@@ -523,7 +523,7 @@ namespace LannoRen.Functionality
 			{
 				m_HudRanks.BindData();
 
-				if (m_player.states.IsGameOver)
+				if (m_player != null && m_player.states.IsGameOver)
 				{
 				 	m_SummaryRanks.UpdateData(GameplayRanksInfo.Data);
 				}
@@ -591,7 +591,7 @@ namespace LannoRen.Functionality
 
 				// The countdown shows only while the player's warm-up is running and they are
 				// playing.
-				bool st = player.states.isWarmaping && player.states.isCurrentlyPlaying;
+				bool st = player != null && player.states.isWarmaping && player.states.isCurrentlyPlaying;
 
 				m_WarmUpPanel.SetActivateWithRedundantCheck(st);
 

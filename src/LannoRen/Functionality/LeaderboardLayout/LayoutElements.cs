@@ -46,23 +46,22 @@ namespace LannoRen.Functionality.LeaderboardLayout
 
         public Components components
         {
-            // Resolves all eight typed components in one pass on first read, so each of those
-            // eight cell fields must be assigned before any value is written, even for a column
-            // the filter hides.
+            // Resolves all eight typed components in one pass on first read; a cell field that is
+            // not assigned leaves its typed component null.
             get
             {
                 if (m_components == null)
                 {
                     m_components = new Components();
 
-                    m_components.position = position.GetComponent<Text>();
-                    m_components.avatar = avatar.GetComponent<Image>();
-                    m_components.playerName = playerName.GetComponent<Text>();
-                    m_components.laps = laps.GetComponent<Text>();
-                    m_components.time = time.GetComponent<LannoRen.Layout.FloatMonospaceText>();
-                    m_components.engine = engine.GetComponent<LannoRen.Layout.FloatMonospaceText>();
-                    m_components.score = score.GetComponent<Text>();
-                    m_components.starBar = starBar.GetComponent<LannoRen.Layout.StarBar>();
+                    m_components.position = position != null ? position.GetComponent<Text>() : null;
+                    m_components.avatar = avatar != null ? avatar.GetComponent<Image>() : null;
+                    m_components.playerName = playerName != null ? playerName.GetComponent<Text>() : null;
+                    m_components.laps = laps != null ? laps.GetComponent<Text>() : null;
+                    m_components.time = time != null ? time.GetComponent<LannoRen.Layout.FloatMonospaceText>() : null;
+                    m_components.engine = engine != null ? engine.GetComponent<LannoRen.Layout.FloatMonospaceText>() : null;
+                    m_components.score = score != null ? score.GetComponent<Text>() : null;
+                    m_components.starBar = starBar != null ? starBar.GetComponent<LannoRen.Layout.StarBar>() : null;
                     m_components.notApplicable = notApplicable;
                     m_components.loading = loading;
                 }

@@ -161,9 +161,17 @@ namespace LannoRen.Functionality.LeaderboardLayout
             {
                 _head = GameObject.Instantiate(headPrefab, transform, false) as Head;
             }
+            else
+            {
+                _head = null;
+            }
             if (useMeRow)
             {
                 _myRow = GameObject.Instantiate(rowPrefab, transform, false) as Row;
+            }
+            else
+            {
+                _myRow = null;
             }
 
             _rows = new List<Row>();

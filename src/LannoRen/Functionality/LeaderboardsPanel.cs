@@ -21,7 +21,7 @@ namespace LannoRen.Functionality
         public int startFillingTableFromRank;
         private Gameplay.Level currentLevel;
         /// <summary>
-        /// 1-based rank shown in the first table row; reset to 1 on every activate and deactivate.
+        /// 1-based rank shown in the first table row; reset to 1 on every activate, deactivate and reload.
         /// </summary>
         private int currentFirstRowPosition = 1;
 
@@ -54,6 +54,7 @@ namespace LannoRen.Functionality
             // first player's. With no players left nothing is requested.
             if((Gameplay.GameplayController.players.Count == 0 || Gameplay.GameplayController.players[0].profile.ID != id) && Gameplay.GameplayController.players.Count > 0)
             {
+                this.currentFirstRowPosition = 1;
                 // The shared container is cleared first so results for the old player set are not
                 // mixed with the new listing.
                 SingletonBehaviour<XboxDataPlatformAndLiveServices>.instance.leaderboardContainer.ResetDataInContainer();
@@ -108,6 +109,7 @@ namespace LannoRen.Functionality
             this.SetNotAplicable();
             this.currentLevel = level;
             this.startFillingTableFromRank = 0;
+            this.currentFirstRowPosition = 1;
             this.m_isLoading = true;
             this.m_isDataAvailable = false;
             // Registers this panel as the live-services target for its type; a later LoadData on

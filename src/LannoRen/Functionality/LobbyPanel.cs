@@ -32,6 +32,9 @@ namespace LannoRen.Functionality
 
 		string language = string.Empty;
 
+		Sprite m_blankSprite;
+		Sprite[] m_rowSprites;
+
 		protected override void OnEnable()
 		{
 			base.OnEnable();
@@ -71,8 +74,8 @@ namespace LannoRen.Functionality
 			if (!Application.isPlaying)
 				return;
 
-			// Nothing is drawn until Translate has supplied a language; a player change before
-			// that leaves the rows stale.
+			// Nothing is drawn until Translate has supplied a language; Translate then redraws
+			// the rows.
 			if (string.IsNullOrEmpty(language))
 				return;
 
@@ -110,14 +113,21 @@ namespace LannoRen.Functionality
 					if (GameplayController.MapPlayer(i).profile.IsEmpty)
 					{
 						rows[i].name.text = "No Profile Player";
-						// A blank 64×64 texture is created on every refresh for players without a
-						// profile.
-						rows[i].avatar.sprite = new Texture2D(64, 64).CreateSpriteFromTexture();
+						// A blank 64×64 texture is created once and shared by rows for players
+						// without a profile.
+						if (m_blankSprite == null)
+							m_blankSprite = new Texture2D(64, 64).CreateSpriteFromTexture();
+						rows[i].avatar.sprite = m_blankSprite;
 					}
 					else
 					{
 						rows[i].name.text = GameplayController.MapPlayer(i).playerId + ". " + GameplayController.MapPlayer(i).profile.GameDisplayName;
-						rows[i].avatar.sprite = GameplayController.MapPlayer(i).profile.PlayerPicture.CreateSpriteFromTexture();
+						if (m_rowSprites == null)
+							m_rowSprites = new Sprite[rows.Length];
+						if (m_rowSprites[i] != null)
+							Destroy(m_rowSprites[i]);
+						m_rowSprites[i] = GameplayController.MapPlayer(i).profile.PlayerPicture.CreateSpriteFromTexture();
+						rows[i].avatar.sprite = m_rowSprites[i];
 					}
 				}
 			}

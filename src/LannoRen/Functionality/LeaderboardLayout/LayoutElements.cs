@@ -43,6 +43,7 @@ namespace LannoRen.Functionality.LeaderboardLayout
         /// Fill forces outside play mode.
         /// </summary>
         Components m_components;
+        Sprite m_avatarSprite;
 
         public Components components
         {
@@ -230,7 +231,9 @@ namespace LannoRen.Functionality.LeaderboardLayout
             // previous sprite stays.
             if (options.avatar && entry.additionalData.avatar != null && avatar != null)
             {
-                components.avatar.sprite = entry.additionalData.avatar.CreateSpriteFromTexture();
+                if (m_avatarSprite != null) UnityEngine.Object.Destroy(m_avatarSprite);
+                m_avatarSprite = entry.additionalData.avatar.CreateSpriteFromTexture();
+                components.avatar.sprite = m_avatarSprite;
             }
 
             if (options.coinBonus)

@@ -53,12 +53,12 @@ namespace LannoRen.Functionality
 
 		public PlayerInputType playerInputType {
 			get {
-				// A wheel takes priority over a pad, and keyboard is the fallback. This path needs
-				// a non-null player.
+				// A wheel takes priority over a pad, and keyboard is the fallback. Without a
+				// player, keyboard is reported.
 				if ( testModeInputType == PlayerInputType.None ) {
 					bool hasWheel = false, HasJoystick = false;
-					hasWheel = player.input.HasWheel;
-					HasJoystick = player.input.HasJoystick;
+					hasWheel = player != null && player.input.HasWheel;
+					HasJoystick = player != null && player.input.HasJoystick;
 					if ( hasWheel )
 						return PlayerInputType.Wheel;
 					else if ( HasJoystick )

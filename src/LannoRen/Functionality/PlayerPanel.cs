@@ -42,6 +42,13 @@ namespace LannoRen.Functionality
 		/// </summary>
 		protected override void OnTransformParentChanged()
 		{
+			base.OnTransformParentChanged();
+			if (this.m_PlayerGUIRoot != null)
+			{
+				this.m_PlayerGUIRoot.onPlayerSet -= this.OnPlayerSet;
+				this.m_PlayerGUIRoot.onPlayerDispose -= this.OnPlayerDispose;
+				this.m_PlayerGUIRoot.onPlayerInputChanged -= this.OnPlayerInputChagned;
+			}
 			this.m_PlayerGUIRoot = null;
 			this.RegisterToGUIRoot();
 		}

@@ -31,6 +31,13 @@ namespace LannoRen.Functionality
 			SetCashText();
 			SetReputationText();
 			SetPlayerAvatar();
+			if (IsActivated)
+			{
+				player.cash.onModify -= SetCashText;
+				player.cash.onModify += SetCashText;
+				player.reputation.onModify -= SetReputationText;
+				player.reputation.onModify += SetReputationText;
+			}
 		}
 
 		/// <summary>

@@ -28,11 +28,14 @@ namespace LannoRen.Functionality
 		}
 
 		/// <summary>
-		/// Unlike the sibling panels there is no null check; player and level must both be set
-		/// before this runs.
+		/// Like the sibling panels it does nothing until player and level are both set.
 		/// </summary>
 		private void OnLevelSet()
 		{
+			if (player == null || m_level == null)
+			{
+				return;
+			}
 			// 50 reputation against 200 to unlock gives a slider of 0.25 and the text "50/200".
 			m_Slider.value = (float)player.reputation.value / (float)m_level.reputationToUnlock;
 			m_ReputationText.text = (player.reputation.value.ToString() + "/" + m_level.reputationToUnlock);

@@ -32,7 +32,7 @@ namespace LannoRen.Layout
 
         public int CompareActivateDelay(ChildPanel other)
         {
-            return activateDelay.CompareTo(other.totalActivationDelay);
+            return totalActivationDelay.CompareTo(other.totalActivationDelay);
         }
 
         public int CompareDeactivateDelay(ChildPanel other)

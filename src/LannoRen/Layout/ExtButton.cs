@@ -553,7 +553,7 @@ namespace LannoRen.Layout
 				if(tween_onHilighted != null)
 					tween_onHilighted.Animate(PlayDirection.Backward);
 				if(tween_onDisabled != null)
-					tween_onDisabled.Animate(PlayDirection.Forward);
+					tween_onDisabled.Animate(PlayDirection.Backward);
 				break;
 			}
 

@@ -102,6 +102,7 @@ namespace LannoRen.Layout
             m_leadingZeroLastIndex = 0;
             if (m_type == Type.Float)
             {
+                base.UpdateText();
                 if (m_colorizeLeadingZeros)
                 {                    
                     // Counts leading '0' characters in text, stepping over a leading minus.
@@ -117,7 +118,6 @@ namespace LannoRen.Layout
                     if (m_leadingZeroLastIndex == 1 && text[0] == '-')
                         m_leadingZeroLastIndex = 0;
                 }
-                base.UpdateText();
             }
             else
             {
@@ -201,7 +201,10 @@ namespace LannoRen.Layout
         public void ModifyMesh(Mesh mesh)
         {
             using (var helper = new VertexHelper(mesh))
+            {
                 ModifyMesh(helper);
+                helper.FillMesh(mesh);
+            }
         }
 
         /// <summary>

@@ -57,7 +57,10 @@ namespace LannoRen.Layout
         public void ModifyMesh(Mesh mesh)
         {
             using (var helper = new VertexHelper(mesh))
+            {
                 ModifyMesh(helper);
+                helper.FillMesh(mesh);
+            }
         }
 
         public void ModifyMesh(VertexHelper vh)

@@ -131,7 +131,7 @@ namespace LannoRen.Layout {
 		/// Wraps the single panel in a list and hands it to OpenPanels.
 		/// </summary>
 		public static void OpenSinglePanel (Panel panel, List<Panel> m_panelToQuit, bool closeNeighbours = true, bool pushBack = true) {
-			OpenPanels(new List<Panel>(1) { panel }, m_panelToQuit, true, true);
+			OpenPanels(new List<Panel>(1) { panel }, m_panelToQuit, closeNeighbours, pushBack);
 		}
 
 		/// <summary>

@@ -196,6 +196,7 @@ namespace LannoRen.Layout
 		}
 		
 		protected override void OnEnable() {
+			base.OnEnable();
 			// Every enable restarts the animation at half scale.
 			time = 0.5f;
 		}

@@ -72,6 +72,7 @@ namespace LannoRen.Layout {
 		/// </summary>
 		public static void UnMapGUIControllerInstance (GUIRoot root) {
 			if (instances.ContainsKey(root)) {
+				instances[root].ReleaseLoaders();
 				instances.Remove(root);
 			}
 		}

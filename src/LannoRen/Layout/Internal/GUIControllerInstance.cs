@@ -153,11 +153,8 @@ namespace LannoRen.Layout.Internal
                     foreach (var panel in loadingPanels)
                     {
                         panel.ActivateWithAwareOfType();
-                        panel.onDeactivateCalled +=
-                        instant =>
-                        {
-                            InitOpenAllMainPanels();
-                        };
+                        panel.onDeactivateCalled -= OnLoaderDeactivated;
+                        panel.onDeactivateCalled += OnLoaderDeactivated;
                     }
                 }
                 else
@@ -167,9 +164,36 @@ namespace LannoRen.Layout.Internal
             }
         }
 
+        private void OnLoaderDeactivated(bool instant)
+        {
+            InitOpenAllMainPanels();
+        }
+
         /// <summary>
-        /// Puts a descendant before its ancestor: -1 when a is inside b, 1 when b is inside a, 0
-        /// for unrelated panels, whose order is left to List.Sort.
+        /// Unsubscribes from the loaders when the root is unmapped; the next instance subscribes again.
+        /// </summary>
+        public void ReleaseLoaders()
+        {
+            foreach (var panel in loadingPanels)
+            {
+                panel.onDeactivateCalled -= OnLoaderDeactivated;
+            }
+        }
+
+        private static int Depth(Transform t)
+        {
+            int d = 0;
+            while (t.parent != null)
+            {
+                t = t.parent;
+                d++;
+            }
+            return d;
+        }
+
+        /// <summary>
+        /// Puts a descendant before its ancestor: -1 when a is inside b, 1 when b is inside a, and
+        /// unrelated panels are ordered by hierarchy depth, deeper first.
         /// </summary>
         private int PanelComparasion(Panel a, Panel b)
         {
@@ -181,7 +205,7 @@ namespace LannoRen.Layout.Internal
             {
                 return 1;
             }
-            return 0;
+            return Depth(b.transform).CompareTo(Depth(a.transform));
         }
         /// <summary>
         /// Syncs both lists to panel.IsActivated: an activated panel is added once (duplicates are
@@ -421,6 +445,7 @@ namespace LannoRen.Layout.Internal
                 if (pushBack)
                 {
                     var panelBackAction = new BackAction { quitPanelsAction = quitAction, activatePanelsAction = activateAction};
+                    if (isPanelsToOpenSet)
                     foreach (var p in panels)
                     {
                         // The opened panels form the entry's deactivation stack, so when Back

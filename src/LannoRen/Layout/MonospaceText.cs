@@ -88,13 +88,16 @@ namespace LannoRen.Layout
             // in text.
             var lines = cachedTextGenerator.lines;
 
-            // Going backwards keeps earlier indices valid; each step replaces the character just
-            // before a line start with '\n'. Example: "ab cd" wrapped at index 3 becomes "ab
-            // \ncd", then "ab\ncd", so Split yields the generated lines.
+            // Going backwards keeps earlier indices valid; each step inserts '\n' at a line start
+            // and drops the whitespace character just before it, if there is one. Example: "ab cd"
+            // wrapped at index 3 becomes "ab \ncd", then "ab\ncd", so Split yields the generated lines.
+            var lineBreakReplaced = new bool[lines.Count];
             for (var i = lines.Count - 1; i > 0; i--)
             {
+                lineBreakReplaced[i] = char.IsWhiteSpace(text[lines[i].startCharIdx - 1]);
                 text = text.Insert(lines[i].startCharIdx, "\n");
-                text = text.Remove(lines[i].startCharIdx - 1, 1);
+                if (lineBreakReplaced[i])
+                    text = text.Remove(lines[i].startCharIdx - 1, 1);
             }
             var lineStrings = text.Split('\n');
             float textWidth;
@@ -226,8 +229,9 @@ namespace LannoRen.Layout
                     realLength++;
                 }
 
-                // Skips one quad after each line, for the character that the line split replaced.
-                count += 6;
+                // Skips one quad after a line whose break replaced a character, for that character.
+                if (k + 1 >= lineBreakReplaced.Length || lineBreakReplaced[k + 1])
+                    count += 6;
             }
         }
 

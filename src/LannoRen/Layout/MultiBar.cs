@@ -18,7 +18,7 @@ namespace LannoRen.Layout
 
         /// <summary>
         /// Returns the padded drawing area as (left, bottom, right, top) in local coordinates.
-        /// Padding is first turned into fractions of sizeDelta, then applied to the pixel-adjusted
+        /// Padding is first turned into fractions of the rect size, then applied to the pixel-adjusted
         /// rect. Example: width 200, left padding 20 gives 0.1; with rect x -100 and width 200 the
         /// left border is -80. A zero width or height gives non-finite borders.
         /// </summary>
@@ -26,7 +26,7 @@ namespace LannoRen.Layout
         {
             var paddingToVec = new Vector4(m_Padding.left, m_Padding.bottom, m_Padding.right, m_Padding.top);
 
-            var sizeVecSize = new Vector2(rectTransform.sizeDelta.x, rectTransform.sizeDelta.y);
+            var sizeVecSize = new Vector2(rectTransform.rect.width, rectTransform.rect.height);
             var pixelAdjusted = GetPixelAdjustedRect();
 
 
@@ -88,6 +88,10 @@ namespace LannoRen.Layout
             if (id < m_numberOfColumns)
             {
                 m_indicatorPos = id + 1;
+                if (heightsRatio.Count != m_numberOfColumns)
+                {
+                    FillHeightsRatio();
+                }
                 heightsRatio[id] = ratio;
                 SetAllDirty();
             }
@@ -145,9 +149,9 @@ namespace LannoRen.Layout
             toFill.Clear();
 
             // m_baseHeight is in rect units and is converted to drawing units, so a column at
-            // ratio 0 still shows a stub. Example: sizeDelta.y 100 with no padding over a drawing
+            // ratio 0 still shows a stub. Example: rect height 100 with no padding over a drawing
             // height of 50 turns 2 into 1.
-            float baseHeightAdd = m_baseHeight * (rectTransform.sizeDelta.y - m_Padding.top - m_Padding.bottom) / (v.w - v.y);
+            float baseHeightAdd = m_baseHeight * (rectTransform.rect.height - m_Padding.top - m_Padding.bottom) / (v.w - v.y);
 
             if (m_numberOfColumns > 0)
             {

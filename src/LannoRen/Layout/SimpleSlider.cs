@@ -93,7 +93,7 @@ namespace LannoRen.Layout
         {
             var paddingToVec = new Vector4(m_Padding.left, m_Padding.bottom, m_Padding.right, m_Padding.top);
 
-            var sizeVecSize = new Vector2(rectTransform.sizeDelta.x, rectTransform.sizeDelta.y);
+            var sizeVecSize = new Vector2(rectTransform.rect.width, rectTransform.rect.height);
 
             var pixelAdjusted = GetPixelAdjustedRect();
 
@@ -132,7 +132,7 @@ namespace LannoRen.Layout
             {
                 // Thickness is converted from rect units to drawing units, the same way MultiBar
                 // converts its base height.
-                float thikAdd = thikness * (rectTransform.sizeDelta.y - m_Padding.top - m_Padding.bottom) / (v.w - v.y);
+                float thikAdd = thikness * (rectTransform.rect.height - m_Padding.top - m_Padding.bottom) / (v.w - v.y);
 
                 float left = v.x;
                 float right = v.z;
@@ -175,7 +175,7 @@ namespace LannoRen.Layout
             if (!horizontal)
             {
                 // Vertical thickness is scaled by width instead of height.
-                float thikAdd = thikness * (rectTransform.sizeDelta.x - m_Padding.right - m_Padding.left) / (v.z - v.x);
+                float thikAdd = thikness * (rectTransform.rect.width - m_Padding.right - m_Padding.left) / (v.z - v.x);
 
                 float left = v.x;
                 float right = v.z;
@@ -238,14 +238,14 @@ namespace LannoRen.Layout
                         if (horizontal)
                         {
                             point.x -= m_Padding.left;
-                            point.x /= (rectTransform.sizeDelta.x - m_Padding.horizontal);
+                            point.x /= (rectTransform.rect.width - m_Padding.horizontal);
                             point += rectTransform.pivot;
                             return point.x;
                         }
                         else
                         {
-                            point.y += m_Padding.top;
-                            point.y /= (rectTransform.sizeDelta.y - m_Padding.vertical);
+                            point.y -= m_Padding.bottom;
+                            point.y /= (rectTransform.rect.height - m_Padding.vertical);
                             point += rectTransform.pivot;
                             return point.y;
                         }

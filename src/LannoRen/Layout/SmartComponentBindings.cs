@@ -155,6 +155,8 @@ namespace LannoRen.Layout
 			}
 
             if (this.back) { GUIController.Back(extButton); }
+
+            if (this.quitApp) { Application.Quit(); }
 		}
 
         public void PerformToggle(bool on)
@@ -170,6 +172,7 @@ namespace LannoRen.Layout
         {
 			this.useOpenClose = false;
 			this.back = false;
+			this.quitApp = false;
 			this.panelsToToggle.Clear();
 			this.panelsToOpen.Clear();
 			this.panelsToQuit.Clear();
@@ -206,10 +209,10 @@ namespace LannoRen.Layout
                     this.extButton.onSelected = this.toggleSmartEvent;
                 }
 
-                // Registers for clicks only when the button opens, closes or goes back; the
+                // Registers for clicks only when the button opens, closes, goes back or quits; the
                 // Contains check stops a double entry.
                 if ((this.panelsToOpen.Count > 0 || this.panelsToQuit.Count > 0
-                    || this.back) && !this.extButton.smartExtButtons.Contains(this))
+                    || this.back || this.quitApp) && !this.extButton.smartExtButtons.Contains(this))
                 {
                     this.extButton.smartExtButtons.Add(this);
                 }

@@ -88,7 +88,7 @@ namespace LannoRen.Layout
             set
             {
                 m_FillColor = value;
-                SetMaterialDirty();
+                SetVerticesDirty();
             }
         }
 
@@ -97,7 +97,7 @@ namespace LannoRen.Layout
             set
             {
                 m_EmptyColor = value;
-                SetMaterialDirty();
+                SetVerticesDirty();
             }
         }
 
@@ -234,13 +234,13 @@ namespace LannoRen.Layout
         }
         /// <summary>
         /// Returns xMin, yMin, xMax, yMax in local space. Each padding value is divided by the
-        /// rounded sizeDelta and applied to the pixel-adjusted rect. For example, a width of 200
+        /// rounded rect size and applied to the pixel-adjusted rect. For example, a width of 200
         /// with 10 on each side gives factors 0.05 and 0.95, which inset both ends by 5%.
         /// </summary>
         private Vector4 ComputeDrawingDimensions()
         {
             var padding = new Vector4(m_Padding.left, m_Padding.bottom, m_Padding.right, m_Padding.top);
-            var rectTransformSizeDelta = new Vector2(rectTransform.sizeDelta.x, rectTransform.sizeDelta.y);
+            var rectTransformSizeDelta = new Vector2(rectTransform.rect.width, rectTransform.rect.height);
 
             var pixelAdjustedRect = GetPixelAdjustedRect();
 

@@ -75,7 +75,7 @@ namespace LannoRen.Layout
         [SmartEventBinding]
         void Next()
         {
-            if (!IsActive()) { return; }
+            if (!IsActive() || elements.Count == 0) { return; }
             var gotLastSelected = false;
             IToolbarChild nextElement = null;
             // Picks the element after the current one; if the current one is last or not found,
@@ -102,7 +102,7 @@ namespace LannoRen.Layout
         [SmartEventBinding]
         void Previous()
         {
-            if (!IsActive()) { return; }
+            if (!IsActive() || elements.Count == 0) { return; }
             var gotLastSelected = false;
             IToolbarChild nextElement = null;
             // Mirror of Next: walks backwards and wraps to the last element.
@@ -178,7 +178,7 @@ namespace LannoRen.Layout
                 // A remembered selection that has since been made inactive is dropped so the
                 // default gets used instead.
                 if (lastSelectedbutton != null &&
-                    !(lastSelectedbutton as Component).gameObject.activeSelf)
+                    ((lastSelectedbutton as Component) == null || !(lastSelectedbutton as Component).gameObject.activeSelf))
                 {
                     lastSelectedbutton = null;
                 }

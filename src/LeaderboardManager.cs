@@ -18,8 +18,8 @@ class LeaderboardManager : SingletonBehaviour<LeaderboardManager>
 
 	public void FetchGlobalLeaderboard(int offset, int count, System.Action<LeaderboardData> callback)
 	{
-		// The key holds offset and count only; locale and friend ids are not part of any key, so
-		// different locales or friend lists share one cached entry.
+		// The key holds offset and count only; local and friend keys also hold the locale or
+		// friend ids, so each locale or friend list gets its own cached entry.
 		string key = "g_" + offset + "_" + count;
 
 		if (!leaderboardCache.ContainsKey(key) || (leaderboardCache[key].validityEndTime < System.DateTime.UtcNow))
@@ -37,7 +37,7 @@ class LeaderboardManager : SingletonBehaviour<LeaderboardManager>
 
 	public void FetchLocalLeaderboard(int offset, int count, string locale, System.Action<LeaderboardData> callback)
 	{
-		string key = "l_" + offset + "_" + count;
+		string key = "l_" + offset + "_" + count + "_" + locale;
 
 		if (!leaderboardCache.ContainsKey(key) || (leaderboardCache[key].validityEndTime < System.DateTime.UtcNow))
 		{
@@ -73,7 +73,7 @@ class LeaderboardManager : SingletonBehaviour<LeaderboardManager>
 
 	public void FetchLocalLeaderboardForLevel(int offset, int count, int levelId, int trackId, string locale, System.Action<LeaderboardData> callback)
 	{
-		string key = "ll_" + offset + "_" + count + "_" + levelId + "_" + trackId;
+		string key = "ll_" + offset + "_" + count + "_" + levelId + "_" + trackId + "_" + locale;
 
 		if (!leaderboardCache.ContainsKey(key) || (leaderboardCache[key].validityEndTime < System.DateTime.UtcNow))
 		{
@@ -90,7 +90,7 @@ class LeaderboardManager : SingletonBehaviour<LeaderboardManager>
 
 	public void FetchFriendsLeaderboardForLevel(int offset, int count, int levelId, int trackId, string friendIds, System.Action<LeaderboardData> callback)
 	{
-		string key = "f_" + offset + "_" + count + "_" + levelId + "_" + trackId;
+		string key = "f_" + offset + "_" + count + "_" + levelId + "_" + trackId + "_" + friendIds;
 
 		if (!leaderboardCache.ContainsKey(key) || (leaderboardCache[key].validityEndTime < System.DateTime.UtcNow))
 		{
@@ -108,7 +108,7 @@ class LeaderboardManager : SingletonBehaviour<LeaderboardManager>
 
 	public void FetchFriendsLeaderboard(int offset, int count, string friendIds, System.Action<LeaderboardData> callback)
 	{
-		string key = "fl_" + offset + "_" + count;
+		string key = "fl_" + offset + "_" + count + "_" + friendIds;
 
 		if (!leaderboardCache.ContainsKey(key) || (leaderboardCache[key].validityEndTime < System.DateTime.UtcNow))
 		{

@@ -135,7 +135,12 @@ public class LeaderboardsProxy : SingletonBehaviour<LeaderboardsProxy>
 	/// </summary>
 	private bool IsAdditionalDataNeeded(ref int index)
 	{
-		// This assumes the cache is non-empty and sorted ascending by GlobalRank.
+		// This assumes the cache is sorted ascending by GlobalRank. An empty cache needs no paging.
+		if (_cachedEntries.Length == 0)
+		{
+			return false;
+		}
+
 		int minGlobalRankIndex = _cachedEntries[0].GlobalRank;
 		int maxGlobalRankIndex = _cachedEntries[_cachedEntries.Length - 1].GlobalRank;
 

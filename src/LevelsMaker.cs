@@ -34,7 +34,7 @@ public class LevelsMaker : MonoBehaviour
         //disable other levels
         for (int i = 0; i < levelControllers.Count; i++)
         {
-            var condition = levelControllers[i].level.levelPreffName == levelPreffName;
+            var condition = levelControllers[i].level != null && levelControllers[i].level.levelPreffName == levelPreffName;
             if (!condition)
             {
                 levelControllers[i].gameObject.SetActive(false);
@@ -43,7 +43,7 @@ public class LevelsMaker : MonoBehaviour
         //now enable only the desired level
         for (int i = 0; i < levelControllers.Count; i++)
         {
-            var condition = levelControllers[i].level.levelPreffName == levelPreffName;
+            var condition = levelControllers[i].level != null && levelControllers[i].level.levelPreffName == levelPreffName;
             if (condition)
             {
                 levelControllers[i].gameObject.SetActive(true);
@@ -72,10 +72,12 @@ public class LevelsMaker : MonoBehaviour
             case CareerMode.CircuitDriftTutorial:
                 name = "zone tutorial";
                 break;
+            default:
+                name = string.Empty;
+                break;
         }
 
-        // Only reached for a mode outside the switch, and only if the previous name was empty;
-        // otherwise the old name is kept and the season is appended to it again.
+        // Reached for a mode outside the switch, which leaves the name empty.
         if (string.IsNullOrEmpty(name))
             name = "INVALID MODE, SELECT CAREER MODE!!!";
         name += " – " + seasonName;

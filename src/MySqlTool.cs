@@ -58,8 +58,8 @@ public class MySqlTool : MonoBehaviour {
 	[ContextMenu("Read")]
 	public void Read()
 	{
-		CheckStatus();
 			_connector = _connector ?? GetComponent<TorvivioMySQL> ();
+		CheckStatus();
 
 		// Remove entries
 		ItemsInTable = ItemsInTable
@@ -84,6 +84,7 @@ public class MySqlTool : MonoBehaviour {
 	{
 
 		string classToBuild =  ServerPath + "/interface.php";
+		_connector = _connector ?? GetComponent<TorvivioMySQL> ();
 
 		Debux.Log("Creating Classfile: " + classToBuild);
 		
@@ -92,7 +93,7 @@ public class MySqlTool : MonoBehaviour {
 			sw.WriteLine("<?php");
 			sw.WriteLine("if(isset ($_POST['name']) && isset ($_POST['score']) && isset ($_POST['hash']))");
 			sw.WriteLine("{		");
-			sw.WriteLine("	$database = mysql_connect('{0}', '{1}', '{2}') or die('Could not connect: ' . mysql_error());","arg1", "arg2", "arg3");
+			sw.WriteLine("	$database = mysql_connect('{0}', '{1}', '{2}') or die('Could not connect: ' . mysql_error());", _connector.ServerAddress, _connector.UserName, _connector.ServerPassword);
 			sw.WriteLine("	mysql_select_db('openfire_scores') or die('Could not select database');");
 			sw.WriteLine("");
 			sw.WriteLine("	// Strings must be escaped to prevent SQL injection attack. ");
@@ -103,7 +104,7 @@ public class MySqlTool : MonoBehaviour {
 			sw.WriteLine("	$secretKey=\"123456789\"; # Change this value to match the value stored in the client javascript below");
 			sw.WriteLine("");
 			sw.WriteLine("	$real_hash = md5($name . $score . $secretKey); ");
-			sw.WriteLine("	echo $real_hash;");
+			sw.WriteLine("");
 			sw.WriteLine("	if($real_hash == $hash) { ");
 			sw.WriteLine("	// Send variables for the MySQL database class. ");
 			sw.WriteLine("	$query = \"insert into scores values (NULL, '$name', '$score');\"; ");

@@ -106,6 +106,10 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 	public void AddOrUpdateUser(string fbid, string userName, string country, string pictureUrl, int score, PHPBinding.ServerEventHandler callback)
 	{
 		this.Country = LanguageHelper.GetLocaleCode();
+		if (string.IsNullOrEmpty(country))
+		{
+			country = this.Country;
+		}
 		string text = this.Md5Sum(fbid + userName + country + "123456789");
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("FBId", fbid);
@@ -357,7 +361,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			Debux.Log("GetLevelGhost: " + succeed);
 			Debux.Log("GetLevelGhost content: " + text2);
-			Debux.Log("GetLevelGhost: " + data.Length);
+			Debux.Log("GetLevelGhost: " + (data != null ? data.Length : 0));
 
 			dataCallback(data);
 		});
@@ -378,7 +382,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			Debux.Log("GetLevelGhost: " + succeed);
 			Debux.Log("GetLevelGhost content: " + text2);
-			Debux.Log("GetLevelGhost: " + data.Length);
+			Debux.Log("GetLevelGhost: " + (data != null ? data.Length : 0));
 			onFinish(succeed, text2);
 		});
 	}
@@ -398,7 +402,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 			{
 			Debux.Log("GetLevelGhost: " + succeed);
 			Debux.Log("GetLevelGhost content: " + text2);
-				if (string.IsNullOrEmpty(text2))
+				if (!succeed || data == null || string.IsNullOrEmpty(text2) || text2.IndexOf('*') < 0)
 				{
 					onFinish(false, string.Empty, null);
 				}
@@ -537,13 +541,17 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			Debux.Log("GetLevelGhost: " + succeed);
 			Debux.Log("GetLevelGhost content: " + text2);
-			Debux.Log("GetLevelGhost: " + data.Length);
-			if(text2.Length > 0)
+			Debux.Log("GetLevelGhost: " + (data != null ? data.Length : 0));
+			if(succeed && data != null && text2.IndexOf('*') >= 0)
 			{
 				int num = text2.IndexOf('*') + 1;
 				byte[] array = new byte[data.Length - num];
 				Array.Copy(data, num, array, 0, data.Length - num);
 				onFinish(succeed, text2.Substring(0, num - 1), array);
+			}
+			else
+			{
+				onFinish(false, text2, null);
 			}
 		});
 	}
@@ -572,7 +580,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			Debux.Log ("Update duel: " + succeed);
 			Debux.Log ("Update duel: " + text2);
-			Debux.Log ("Update duel: " + data.Length);
+			Debux.Log ("Update duel: " + (data != null ? data.Length : 0));
 		});
 	}
 

@@ -212,7 +212,7 @@ public partial class PreffsController
                     res[i] = defaultValue[i];
                 }
 
-                Set(key+"_farray", res);
+                Set(key, res);
 
                 return res;
             }else{

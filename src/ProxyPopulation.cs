@@ -140,13 +140,16 @@ using PerformaceControllers;
 	        }
 
 	        //random to generate random value from 0 to 1 float 
-	        Random.seed = 123;
+	        Random.State previousState = Random.state;
+	        Random.InitState(seed);
 	        for (int i = 0; i < populationCount; i++)
 	        {
 	            // Each member shows with a probability of precent/100; at 50, about half are
 	            // visible.
 	            active[i] = Random.value < precent / 100;
 	        }
+
+	        Random.state = previousState;
 
 	        CropFromActiveList();
 	        _lastprecent = precent;

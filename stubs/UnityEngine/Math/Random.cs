@@ -10,6 +10,28 @@ namespace UnityEngine
 
 		private static int s_Seed = DefaultSeed;
 		private static System.Random s_Rng = new System.Random(DefaultSeed);
+		private static long s_Draws;
+
+		// The seed and how many numbers were drawn since: restoring it replays the draws.
+		[Serializable]
+		public struct State
+		{
+			internal int seed;
+			internal long draws;
+		}
+
+		public static State state
+		{
+			get { return new State { seed = s_Seed, draws = s_Draws }; }
+			set
+			{
+				InitState(value.seed);
+				for (; s_Draws < value.draws; s_Draws++)
+				{
+					s_Rng.Next();
+				}
+			}
+		}
 
 		[Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
 		public static int seed
@@ -22,12 +44,13 @@ namespace UnityEngine
 		{
 			s_Seed = seed;
 			s_Rng = new System.Random(seed);
+			s_Draws = 0;
 		}
 
 		// 0..1, both ends included.
 		public static float value
 		{
-			get { return s_Rng.Next(0, ValueSteps + 1) / (float)ValueSteps; }
+			get { s_Draws++; return s_Rng.Next(0, ValueSteps + 1) / (float)ValueSteps; }
 		}
 
 		// Both ends included.
@@ -52,6 +75,7 @@ namespace UnityEngine
 
 		private static long NextLong(long range)
 		{
+			s_Draws++;
 			if (range <= int.MaxValue)
 			{
 				return s_Rng.Next((int)range);

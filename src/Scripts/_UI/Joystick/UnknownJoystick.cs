@@ -14,15 +14,15 @@ namespace Scripts._UI.Joystick
 
         private List<int> usupportedList = new List<int>();
 
-        private void Awake()
+        private void OnEnable()
         {
             Rewired.ReInput.ControllerConnectedEvent += OnControllerConnected;
             Rewired.ReInput.ControllerDisconnectedEvent += OnControllerDisconnected;
         }
 
         /// <summary>
-        /// Handlers are added in Awake but removed in OnDisable, so re-enabling the object does not
-        /// add them back.
+        /// Handlers are added in OnEnable and removed in OnDisable, so re-enabling the object adds
+        /// them back.
         /// </summary>
         private void OnDisable()
         {

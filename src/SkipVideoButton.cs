@@ -28,9 +28,8 @@ public class SkipVideoButton : MonoBehaviour {
 
 	private void Update()
 	{
-		// The keyboard path needs a button, but the Rewired path calls ExternPress even when
-		// button is null.
-		if ((button != null && (Input.GetKeyDown (KeyCode.Space) || Input.GetKeyDown(KeyCode.Escape))) || ReInput.players.Players[0].GetButtonDown("SkipVideo"))
+		// Both the keyboard path and the Rewired path need a button.
+		if (button != null && (Input.GetKeyDown (KeyCode.Space) || Input.GetKeyDown(KeyCode.Escape) || ReInput.players.Players[0].GetButtonDown("SkipVideo")))
 		{
 			button.ExternPress();
 		}

@@ -28,12 +28,17 @@ public class SparkEmitter : MonoBehaviour {
 			return;
 		}
 
-		// Contact processing must be enabled or onImpact is not raised. OnEnable subscribes with
-		// no matching unsubscribe, so toggling the component adds another handler each time.
+		// Contact processing must be enabled or onImpact is not raised. OnDisable removes the
+		// handler that OnEnable adds here.
 		m_vehicle.disableContactProcessing = false;
 		m_vehicle.onImpact += DoSparks;
 
 
+	}
+
+	private void OnDisable() {
+		if (m_vehicle != null)
+			m_vehicle.onImpact -= DoSparks;
 	}
 
 	void DoSparks() {

@@ -261,6 +261,10 @@ public class SplineSpawner : MonoBehaviour
                     hitPoint = hit.point;
                     hitNormal = hit.normal;
                 }
+                else
+                {
+                    continue;
+                }
 
                 Vector3 currentPoint = hitPoint;
                 Vector3 adjustedNormal = hitNormal;
@@ -322,7 +326,7 @@ public class SplineSpawner : MonoBehaviour
             {
                 Transform t = _instances[i].transform;
 
-                for(int j = 0; j < _positions.Count; j++)
+                for(int j = 0; j < _positions.Count && j < _normals.Count; j++)
                 {
                     Gizmos.color = Color.red;
                     Gizmos.DrawSphere(_positions[j], 0.25f);

@@ -238,9 +238,9 @@ public class SplineVisibility : MonoBehaviour, TrackUserEventListneer
                 {
                     if (checkPointDistance > SplinePosition)
                     {
-                        // This branch measures the distance from the far end of the vision window
-                        // rather than from the user, unlike the track-point branch.
-                        diff = (SplinePosition + visionDistance) - checkPointDistance; ;
+                        // This branch measures the distance from the user, like the track-point
+                        // branch.
+                        diff = checkPointDistance - SplinePosition;
                     }
                     else
                     {

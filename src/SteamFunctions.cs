@@ -68,12 +68,18 @@ public static class SteamFunctions
 			success = SteamUtils.GetImageRGBA(imageId, image, length);
 			if (success)
 			{
+				UnityEngine.Object.Destroy(texture);
 				texture = new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false, true);
 				texture.LoadRawTextureData(image);
 				texture.Apply();
 				// Steam rows run top-down while Unity textures are bottom-up, hence the vertical
 				// flip.
+				Texture2D unflipped = texture;
 				texture = texture.FlipTexture();
+				if (!ReferenceEquals(texture, unflipped))
+				{
+					UnityEngine.Object.Destroy(unflipped);
+				}
 			}
 		}
 		return texture;

@@ -137,6 +137,11 @@ public class SteamLeaderboards : MonoBehaviour, ILeaderboards
         SteamAPICall_t hSteamAPICall = SteamUserStats.FindLeaderboard(leaderboardName);
         OnLeaderboardFindResultCallResult.Set(hSteamAPICall, (result, failure) =>
         {
+            if (failure)
+            {
+                Debug.LogError("Find leaderboard failed with I/O failure for level named " + leaderboardName);
+                return;
+            }
             if (result.m_bLeaderboardFound != 0)
             {
                 var hSteamLeaderboard = result.m_hSteamLeaderboard;

@@ -81,6 +81,7 @@ public class SteamPlayersController : MonoBehaviour
                         {
                             Debug.LogError("File Read Async Complete Failed");
                             LoadDefaultDataForPlayer(playerID);
+                            RefreshSteamPlayers();
                         }
 
                         OnLoadEnded(playerID);
@@ -89,6 +90,7 @@ public class SteamPlayersController : MonoBehaviour
                     {
                         Debug.LogError("File Read Async Failed " + t.m_eResult);
                         LoadDefaultDataForPlayer(playerID);
+                        RefreshSteamPlayers();
                         OnLoadEnded(playerID);
                     }
                 });
@@ -99,6 +101,7 @@ public class SteamPlayersController : MonoBehaviour
                 // Creates an empty cloud file, so on the next start FileExists is true and the
                 // async read path is taken.
                 Save(accountID, new byte[] { });
+                RefreshSteamPlayers();
             }
         }
         else
@@ -171,6 +174,7 @@ public class SteamPlayersController : MonoBehaviour
         SteamPlayerProfile profile = new SteamPlayerProfile();
         CSteamID steamID = SteamUser.GetSteamID();
 
+        if (steamID.m_SteamID == id)
         StartCoroutine(SteamFunctions.GetAvatarUrl(steamID, (x) =>
         {
             System.Uri url = new System.Uri(x);

@@ -82,6 +82,11 @@ public class SteeringWheelForceFeedback : MonoBehaviour
                         LogitechGSDK.LogiStopSlipperyRoadEffect(0);
                     }
                 }
+                else if (player.inGame && player.input.HasWheel)
+                {
+                    LogitechGSDK.LogiStopDirtRoadEffect(0);
+                    LogitechGSDK.LogiStopSlipperyRoadEffect(0);
+                }
             }
         }
     }

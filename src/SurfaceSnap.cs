@@ -27,6 +27,7 @@ public class SurfaceSnap : MonoBehaviour
         RaycastHit result;
 
         var colliders = GetComponents<Collider>();
+        var wasEnabled = new bool[colliders.Length];
 
         _normals.Clear();
         _positions.Clear();
@@ -34,19 +35,27 @@ public class SurfaceSnap : MonoBehaviour
 
         // This object's own colliders are switched off while casting so the rays cannot hit the
         // object itself.
-        foreach (var coll in colliders) coll.enabled = false;
+        for (int i = 0; i < colliders.Length; i++)
+        {
+            wasEnabled[i] = colliders[i].enabled;
+            colliders[i].enabled = false;
+        }
 
         if (SphereCheck)
         {
             Vector3 avgPos = Vector3.zero;
             Vector3 avgNormal = Vector3.zero;
 
-            // Casts only against layer 9. If this first ray misses, the ring below is cast from
-            // the world origin.
+            // Casts only against layer 9. If this first ray misses, nothing is moved.
             if (Physics.Raycast(positionTarget.position + transform.up * CheckSurfaceOffset, -transform.up, out result, float.MaxValue, 1 << 9))
             {
                 avgPos = result.point;
                 avgNormal = result.normal;
+            }
+            else
+            {
+                for (int i = 0; i < colliders.Length; i++) colliders[i].enabled = wasEnabled[i];
+                return;
             }
 
             Vector3 avgPositions = avgPos;
@@ -99,21 +108,21 @@ public class SurfaceSnap : MonoBehaviour
             rotationTarget.rotation = Quaternion.LookRotation(Vector3.Cross(result.normal, Vector3.Cross(rotationTarget.forward, result.normal)), result.normal);
         }
 
-        foreach (var coll in colliders) coll.enabled = true;
+        for (int i = 0; i < colliders.Length; i++) colliders[i].enabled = wasEnabled[i];
     }
 
     private void OnDrawGizmos()
     {
         if (DrawGizmos)
         {
-            for (int i = 0; i < _positions.Count; i++)
+            for (int i = 0; i < _positions.Count && i < _normals.Count; i++)
             {
                 Gizmos.color = Color.red;
                 Gizmos.DrawSphere(_positions[i], 0.25f);
                 Gizmos.DrawLine(_positions[i], _positions[i] + _normals[i]);
                 Gizmos.color = Color.blue;
 
-                Gizmos.DrawLine(_positions[i], _positions[i] + RotationTarget.up);
+                Gizmos.DrawLine(_positions[i], _positions[i] + (RotationTarget == null ? transform : RotationTarget).up);
             }
         }
     }

@@ -20,7 +20,7 @@ namespace Torvivio.Gameplay.Track
     [Serializable]
     class UserDataPool
     {
-        List<TrackUserData> _active;
+        List<TrackUserData> _active = new List<TrackUserData>();
         [SerializeField] List<TrackUserData> _stored;
         int _size;
 

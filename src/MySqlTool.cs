@@ -58,7 +58,7 @@ public class MySqlTool : MonoBehaviour {
 	[ContextMenu("Read")]
 	public void Read()
 	{
-			_connector = _connector ?? GetComponent<TorvivioMySQL> ();
+			_connector = _connector != null ? _connector : GetComponent<TorvivioMySQL> ();
 		CheckStatus();
 
 		// Remove entries
@@ -84,7 +84,7 @@ public class MySqlTool : MonoBehaviour {
 	{
 
 		string classToBuild =  ServerPath + "/interface.php";
-		_connector = _connector ?? GetComponent<TorvivioMySQL> ();
+		_connector = _connector != null ? _connector : GetComponent<TorvivioMySQL> ();
 
 		Debux.Log("Creating Classfile: " + classToBuild);
 		

@@ -60,9 +60,9 @@ public class TrackController : MonoBehaviour
 
     public void OnValidate()
     {
-        _spawner = _spawner ?? GetComponentInParent<SplineSpawner>();
-        _manager = _manager ?? GetComponentInParent<TrackManager>();
-        _model = _model ?? GetComponent<TrackModel>();
+        _spawner = _spawner != null ? _spawner : GetComponentInParent<SplineSpawner>();
+        _manager = _manager != null ? _manager : GetComponentInParent<TrackManager>();
+        _model = _model != null ? _model : GetComponent<TrackModel>();
     }
 
     public void Init()
@@ -218,6 +218,25 @@ public class TrackController : MonoBehaviour
         }
     }
 
+    private void RefillUserLap(TrackUserData userData)
+    {
+        userData.LeftPoints.Clear();
+        userData.LeftPoints.AddRange(TrackPoints);
+
+        userData.LeftCheckPoints.Clear();
+        userData.LeftCheckPoints.AddRange(CheckPoints);
+
+        userData.CollectedPoints.Clear();
+
+        if (userData.TrackScores != null)
+        {
+            for (int j = 0; j < userData.TrackScores.Length; j++)
+            {
+                userData.TrackScores[j] = 0;
+            }
+        }
+    }
+
     internal void Reset()
     {
         for (int i = 0; i < _activeUsers; i++)
@@ -288,7 +307,7 @@ public class TrackController : MonoBehaviour
             // Moving backwards in parameter on a loop is read as crossing the start line.
             if (LoopTrack && lastSplinePosition < userData.LastSplinePosition)
             {
-                NextLap();
+                RefillUserLap(userData);
             }
 
             userData.LastSplinePosition = lastSplinePosition;
@@ -300,10 +319,10 @@ public class TrackController : MonoBehaviour
 
                 if (userData.LastSplinePosition + offset >= userData.LeftPoints[i].SplinePosition)
                 {
-                    // Collect removes the point from LeftPoints during this loop, so the next
-                    // element is skipped for this frame.
+                    // Collect removes the point from LeftPoints during this loop, so the index
+                    // is stepped back to visit the next element.
                     Collect(userData, userData.LeftPoints[i], error);
-
+                    i--;
                 }
             }
 
@@ -314,6 +333,7 @@ public class TrackController : MonoBehaviour
                 if (userData.LastSplinePosition + offset > userData.LeftCheckPoints[i].SplinePosition)
                 {
                     CheckPointAchieved(userData, userData.LeftCheckPoints[i], error);
+                    i--;
                 }
             }
 

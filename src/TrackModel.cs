@@ -76,8 +76,8 @@ public class TrackModel : MonoBehaviour
 
     public void OnValidate()
     {
-        _spawner = _spawner ?? GetComponentInParent<SplineSpawner>();
-        _controller = _controller ?? GetComponent<TrackController>();
+        _spawner = _spawner != null ? _spawner : GetComponentInParent<SplineSpawner>();
+        _controller = _controller != null ? _controller : GetComponent<TrackController>();
     }
 
     private void OnDrawGizmos()

@@ -117,9 +117,8 @@ public class VPArcadeController : MonoBehaviour
 			spinLimiterForce = SingletonBehaviour<GameplayPsychicsSettings>.instance.arcade_spinLimiterForce;
 		}
 
-		// Scaled after torque was already computed, so spinLimiterForce does not reach the applied
-		// torque.
-		slowAroundYTorqueKinematic *= spinLimiterForce;
+		// Counter torque is scaled by the spin limiter force of the current mode.
+		torque *= spinLimiterForce;
 
 		// Counter torque fades in with speed and is full from 50 m/s.
 		torque *= Mathf.Clamp01(vehicleRigidBody.velocity.magnitude / 50f);

@@ -16,6 +16,7 @@ public class VPExhaustController : MonoBehaviour
 
    
     private EngineSound engineSound;
+    private bool reparented;
     private void OnEnable()
     {
         if (GetComponent<CarTransforms>() != null)
@@ -23,22 +24,34 @@ public class VPExhaustController : MonoBehaviour
             pivots = GetComponent<CarTransforms>().exhaustParticleSpawners;
         }
         
-        initialPosition = new List<Vector3>();
         // The list is replaced on enable, so Exhausts registered in Awake before this are dropped.
         exhausts = new List<Exhaust>();
-        foreach (var pivot in pivots)
+        if (!reparented && pivots.Count > 0)
         {
-            // Swaps each pivot with its parent so the former parent now hangs under the pivot;
-            // doing this again on a second enable swaps them again.
-            var bind = pivot.transform.parent;
-            pivot.transform.parent = bind.parent;
-            bind.parent = pivot;
-            initialPosition.Add(pivot.transform.localPosition);
+            reparented = true;
+            initialPosition = new List<Vector3>();
+            foreach (var pivot in pivots)
+            {
+                // Swaps each pivot with its parent so the former parent now hangs under the pivot;
+                // this is done only on the first enable.
+                var bind = pivot.transform.parent;
+                pivot.transform.parent = bind.parent;
+                bind.parent = pivot;
+                initialPosition.Add(pivot.transform.localPosition);
+            }
         }
 
         engineSound = GetComponentInChildren<EngineSound>();
-        // Throws if no EngineSound is among the children; a second enable subscribes Emit again.
+        // Throws if no EngineSound is among the children; OnDisable removes the subscription.
         engineSound.played += Emit;
+    }
+
+    private void OnDisable()
+    {
+        if (engineSound != null)
+        {
+            engineSound.played -= Emit;
+        }
     }
 
     void Emit(float intensity)

@@ -69,7 +69,7 @@ public class VertexColorTuner : MonoBehaviour
     {
         if (previousOrginalMesh != orginalMesh)
         {
-            ResetCopyMesh();
+            if (orginalMesh != null) ResetCopyMesh();
             previousOrginalMesh = orginalMesh;
         }
 

@@ -78,9 +78,12 @@ public class WheelVariablesEditor : MonoBehaviour
 
     public void UpdateVariables()
     {
-        // Every click writes all four values back, not just the one that changed.
-        wheel.MaxWheelRotationAngle = float.Parse(Variables[0].text);
-        wheel.BrakeMultiplier = float.Parse(Variables[1].text);
+        // Every click writes all available values back, not just the one that changed.
+        if (wheel != null)
+        {
+            wheel.MaxWheelRotationAngle = float.Parse(Variables[0].text);
+            wheel.BrakeMultiplier = float.Parse(Variables[1].text);
+        }
         GameplayBalance.instance.minDriftAngle = float.Parse(Variables[2].text);
         GameplayBalance.instance.minDriftVelocity = float.Parse(Variables[3].text);
     }

@@ -119,7 +119,11 @@ public class XboxConsoleUtils : Singleton<XboxConsoleUtils>
             // Only the language part of a code such as "pl-PL" is used to look up the name.
             string a = languageCode.Substring(0, 2);
 
-            this.languages.TryGetValue(a, out language);
+            string name;
+            if (this.languages.TryGetValue(a, out name))
+            {
+                language = name;
+            }
         }
                
         return language;

@@ -770,12 +770,12 @@ public class XboxDataPlatformAndLiveServices : SingletonBehaviour<XboxDataPlatfo
             return;
         }
 
-        lastStatisticNameToGet = statisticName;
-
         // Only one social request runs at a time. The flag is cleared in the callback before any
         // follow-up request.
         if (!requestingLeaderboardData)
         {
+            lastStatisticNameToGet = statisticName;
+
             // Notify that leaderboards call started to clear all bids in tables and show loading
             if (OnGetLeaderboardCallStarted != null)
                 OnGetLeaderboardCallStarted();
@@ -811,10 +811,10 @@ public class XboxDataPlatformAndLiveServices : SingletonBehaviour<XboxDataPlatfo
             return;
         }
 
-        lastStatisticNameToGet = statisticName;
-
         if(!requestingLeaderboardData)
         {
+            lastStatisticNameToGet = statisticName;
+
             // Notify that leaderboards call started to clear all bids in tables and show loading
             if (OnGetLeaderboardCallStarted != null)
                 OnGetLeaderboardCallStarted();
@@ -873,6 +873,10 @@ public class XboxDataPlatformAndLiveServices : SingletonBehaviour<XboxDataPlatfo
             requestingLeaderboardData = false; // Require another web service call
             GetLeaderboards (trackName, true);
 	    }
+	    else
+	    {
+	        requestingLeaderboardData = false;
+	    }
 	}
 
 	void OnGetMoreLeaderboardsForSocialGroupWithSkipToRank(LeaderboardResults leaderboard, GetObjectAsyncOp<LeaderboardResults> op)
@@ -920,6 +924,10 @@ public class XboxDataPlatformAndLiveServices : SingletonBehaviour<XboxDataPlatfo
 				ListLeaderboards (trackName, true);
 			}
 
+	    }
+	    else
+	    {
+	        requestingLeaderboardData = false;
 	    }
 	}
 
@@ -1119,6 +1127,10 @@ public class XboxDataPlatformAndLiveServices : SingletonBehaviour<XboxDataPlatfo
 				// both strings are still null.
 				if (stringData != null) {
                     OnDataReceivedFromServer (stringData);
+                } else {
+                    webServiceCallStarted = false;
+                    if (OnGetLeaderboardCallFinished != null)
+                        OnGetLeaderboardCallFinished();
                 }
 			}
 		}

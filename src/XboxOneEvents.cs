@@ -87,6 +87,7 @@ public class UpdateCarLevelEvent : NotSentEvent
 public class EventsContainer : SingletonBehaviour<EventsContainer>
 {
     public List<NotSentEvent> notSentEvents = new List<NotSentEvent>();
+    bool isSending = false;
 
     public void CacheEventInConnectedStorage(NotSentEvent eventName)
     {
@@ -107,20 +108,28 @@ public class EventsContainer : SingletonBehaviour<EventsContainer>
     {
         // Stops when the queue is empty or the user is not signed in to Live; queued events stay
         // until this is called again while online.
-        if (IsCahcedEventsContainerEmpty() || XboxConsoleUtils.Instance.GetOnlineState() != ConsoleUtils.XboxOneOnlineState.SignedInToLive)
+        if (isSending || IsCahcedEventsContainerEmpty() || XboxConsoleUtils.Instance.GetOnlineState() != ConsoleUtils.XboxOneOnlineState.SignedInToLive)
             return;
 
+        isSending = true;
         NotSentEvent nse = GetFirstEventFromList();
         StartCoroutine(SendEvent(nse));
+    }
+
+    // Disabling stops the send's coroutine, so the next call may send again.
+    void OnDisable()
+    {
+        isSending = false;
     }
 
     IEnumerator SendEvent(NotSentEvent nse)
     {
         nse.SendEvent();
-        // Waits 2 seconds between sends, and only removes the event after the wait. Calling this
-        // again during the wait sends the head event a second time.
+        // Waits 2 seconds between sends, and only removes the event after the wait. Calls made
+        // during the wait are ignored while a send is in progress.
         yield return new UnityEngine.WaitForSeconds(2.0f);
         notSentEvents.RemoveAt(0);
+        isSending = false;
         SendCachedEventsToServer();
     }
 }

@@ -79,6 +79,8 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
                     }
                     else
                     {                        
+                        Debux.LogError("Couldnt submit save data to storage");
+                        connectedStorage.Dispose();
                     }
                 }, null);
             }
@@ -125,6 +127,7 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
                             OnLoadFailed.Invoke(playerID);
                         }
                     }
+                    connectedStorage.Dispose();
                 });
             }
             else
@@ -154,6 +157,11 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
 
                 connectedStorage.SubmitUpdatesAsync(dataMap, null, delegate (ContainerContext stor, SubmitDataMapUpdatesAsyncOp operation)
                 {
+                    if (!operation.Success)
+                    {
+                        Debux.LogError("Couldnt reset player settings buffer");
+                    }
+                    connectedStorage.Dispose();
                 }, null);
             }
             else
@@ -179,7 +187,9 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
                     }
                     else
                     {
+                        Debux.LogError("Couldnt delete container for player ID: " + playerId);
                     }
+                    storage.Dispose();
                 });
             }
             else
@@ -207,7 +217,9 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
                     }
                     else
                     {
+                        Debux.LogError("Couldnt delete blob: " + blobToRemove);
                     }
+                    connectedStorage.Dispose();
                 });
             }
             else
@@ -229,7 +241,11 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
             {
                 connectedStorage = storage;
                 activeContainer = connectedStorage.OpenOrCreateContainer(defaultContainerName.ToString());
-                activeContainer.QueryBlobInfoAsync(string.Empty, QueryBlobInfoReturns);
+                activeContainer.QueryBlobInfoAsync(string.Empty, delegate (ContainerContext container, BlobInfoQueryAsyncOp o)
+                {
+                    QueryBlobInfoReturns(container, o);
+                    connectedStorage.Dispose();
+                });
             }
         });
     }

@@ -42,6 +42,9 @@ public class XboxVideoPlayer : MonoBehaviour
 		m_issuePluginEvent, m_isPlaying, m_isPaused,
 		m_playbackJustFinished, m_initialized;
 
+	Texture2D
+		m_videoTexture;
+
 	private XboxVideoPlayer()
 	{
 	}
@@ -52,6 +55,12 @@ public class XboxVideoPlayer : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if (m_videoTexture != null)
+		{
+			HardwareVideoPlugin.Video_Shutdown();
+			Destroy(m_videoTexture);
+			m_videoTexture = null;
+		}
 	}
 
 	[MonoPInvokeCallback(typeof(OnPlaybackShutdownDelegate))]
@@ -65,6 +74,7 @@ public class XboxVideoPlayer : MonoBehaviour
 		Texture2D newTex = new Texture2D(m_movieWidth, m_movieHeight, TextureFormat.BGRA32, false);
 		newTex.filterMode = FilterMode.Point;
 		newTex.Apply();
+		m_videoTexture = newTex;
 
 		GetComponent<Renderer>().material.color    = Color.black;
 		GetComponent<Renderer>().material.mainTexture      = newTex;

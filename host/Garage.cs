@@ -1,4 +1,4 @@
-// The garage (issue 8): the players' customization car prefab (RaceCar's car plus a part slot with two parts, each
+// The garage: the players' customization car prefab (RaceCar's car plus a part slot with two parts, each
 // with two paint sockets, a body slot whose panels hold the body's paint socket with two paints, and two engine
 // upgrades), the garage and presets panels opened by the main menu's "Garage" button with its presets, performance
 // (engines, buying, gears, differential, steering), suspension and paints panels, the menu and garage cameras, and

@@ -1,4 +1,4 @@
-// The rows of the lobby's leaderboard tables (job 17): a row prefab with a cell per column (rank, avatar, name, laps,
+// The rows of the lobby's leaderboard tables: a row prefab with a cell per column (rank, avatar, name, laps,
 // time, engine, score, stars) and a count of rows per table, as the table's prefab data holds them.
 using LannoRen.Functionality;
 using LannoRen.Functionality.LeaderboardLayout;

@@ -1,4 +1,4 @@
-// The main menu's GUI root and the panels the jobs open: main menu, play lobby with the career browser (MenuLobby),
+// The main menu's GUI root and the panels a user opens: main menu, play lobby with the career browser (MenuLobby),
 // settings with its sub-panels (MenuSettings), the debug popup, the resources and players widgets, hints.
 using System.Collections.Generic;
 using AILocalization;

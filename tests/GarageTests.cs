@@ -23,7 +23,7 @@ public class GarageTests : EngineTest
 		return Run(lines);
 	}
 
-	/// <summary>Jobs 20/23: in the garage a preset is switched, an affordable engine bought and a dear one refused, the
+	/// <summary>In the garage a preset is switched, an affordable engine bought and a dear one refused, the
 	/// differential raised on the pad, the part switched; leaving saves, and a restarted host finds them on the car and in the next race's baked car.</summary>
 	[Fact]
 	public void GarageBuysAffordableEngineRefusesDearOneAndKeepsIt()
@@ -50,7 +50,7 @@ public class GarageTests : EngineTest
 		Assert.Equal(4.9f, player.playerCar.vehicleControler.GetComponent<VPVehicleController>().differential.gearRatio, 2);
 	}
 
-	/// <summary>Job 25: the main camera glides from the menu view to the garage's as the garage opens, its flash fading; there the pad's
+	/// <summary>The main camera glides from the menu view to the garage's as the garage opens, its flash fading; there the pad's
 	/// camera axes orbit the garage view around the car and its zoom buttons move it away.</summary>
 	[Fact]
 	public void CameraGlidesIntoTheGarageAndOrbitsOnThePad()
@@ -78,7 +78,7 @@ public class GarageTests : EngineTest
 		Assert.True(Camera.main.fieldOfView > fieldOfView, Camera.main.fieldOfView.ToString());
 	}
 
-	/// <summary>Job 22: the pad's slider axis sets the rear camber and height in the suspension panel; leaving saves them,
+	/// <summary>The pad's slider axis sets the rear camber and height in the suspension panel; leaving saves them,
 	/// and the panel opened again after a restart starts from them.</summary>
 	[Fact]
 	public void SuspensionPanelSetsCamberAndHeightAndKeepsThem()
@@ -89,7 +89,7 @@ public class GarageTests : EngineTest
 		Assert.Contains("car: camber 0.00/0.30, height 0.50/0.30", Boot("key Space", "frames 300", "click Garage", "click Suspension", "garage car"));
 	}
 
-	/// <summary>Job 21: the paints panel's socket list, the spoiler's two sockets and the body's, picks a socket from its
+	/// <summary>The paints panel's socket list, the spoiler's two sockets and the body's, picks a socket from its
 	/// row and its next paint; leaving saves them.</summary>
 	[Fact]
 	public void PaintsPanelPaintsTheSpoilerStandAndTheBodyAndKeepsThem()

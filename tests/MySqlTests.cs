@@ -1,4 +1,4 @@
-// MySqlTool with TorvivioMySQL on the MariaDB server that .ci/run starts (job 29); MYSQLTOOL_TEST holds
+// MySqlTool with TorvivioMySQL on the MariaDB server that .ci/run starts; MYSQLTOOL_TEST holds
 // "server:port database user password".
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Ghosts, the online rival and the leaderboards (issue 7, jobs 15-17) through the host: the ghost recorded at a race's
+// Ghosts, the online rival and the leaderboards through the host: the ghost recorded at a race's
 // end and saved beside the level, the PHP server stand-in taking the upload and giving a rival's car and ghost back,
 // Steam's leaderboards in the lobby's tables; then the rules of the ghost file and the rival choice.
 using System.IO;
@@ -40,7 +40,7 @@ namespace DriftTests
 	public class OnlineTests : OnlineTest
 	{
 		[Fact]
-		public void Job17_TheLobbyTablesShowTheSteamScoresOfTheSelectedLevel()
+		public void TheLobbyTablesShowTheSteamScoresOfTheSelectedLevel()
 		{
 			Start();
 			Level level = GameData.Levels.First(l => l.careerMode == CareerMode.CircuitDrift);
@@ -55,7 +55,7 @@ namespace DriftTests
 			Assert.Contains("text Score: 4321", shown);
 		}
 		[Fact]
-		public void Job17_TheTableScrollsThroughMoreScoresThanRowsAndReloadsWhenAPlayerLeaves()
+		public void TheTableScrollsThroughMoreScoresThanRowsAndReloadsWhenAPlayerLeaves()
 		{
 			Level level = GameData.Levels.First(l => l.careerMode == CareerMode.CircuitDrift);
 			// Twelve players' scores on Steam's board (kept in its stand-in's store), more than the table's rows.
@@ -77,7 +77,7 @@ namespace DriftTests
 			Assert.Contains("text Score: 1001", shown);
 		}
 		[Fact]
-		public void Job17_OnTheXboxPathTheReloadFillsTheTableFromTheLiveServicesReply()
+		public void OnTheXboxPathTheReloadFillsTheTableFromTheLiveServicesReply()
 		{
 			// The native LiveServices stand-in answers from ./LiveServices/<leaderboard>.json (its getenv misses .NET's env).
 			string replies = Path.Combine(Directory.GetCurrentDirectory(), "LiveServices");
@@ -148,11 +148,11 @@ namespace DriftTests
 		}
 
 		/// <summary>
-		/// Job 16: a finished Tracks race uploads score, car and ghost with the avatar address the Steam web API answered;
+		/// A finished Tracks race uploads score, car and ghost with the avatar address the Steam web API answered;
 		/// the Multiplayer lobby then offers another player's run near that score as the rival, never the player's own, with his picture.
 		/// </summary>
 		[Fact]
-		public void Job16_AFinishedRaceIsUploadedWithItsAvatarAndTheLobbyOffersAnotherPlayerAsRival()
+		public void AFinishedRaceIsUploadedWithItsAvatarAndTheLobbyOffersAnotherPlayerAsRival()
 		{
 			Start();
 			Level level = FinishATracksRace();
@@ -189,7 +189,7 @@ namespace DriftTests
 			Assert.DoesNotContain("panel SearchingRival", shown);
 		}
 
-		/// <summary>Jobs 12 and 16: with the avatar known but no PHP server active the race still ends and saves; only the upload is skipped.</summary>
+		/// <summary>With the avatar known but no PHP server active the race still ends and saves; only the upload is skipped.</summary>
 		[Fact]
 		public void WithNoActiveServerAFinishedRaceStillEndsAndSavesItsGhost()
 		{

@@ -210,7 +210,7 @@ namespace DriftTests
 		}
 
 		/// <summary>
-		/// Job 15: a Tracks race finished from the lobby records its ghost and saves it beside the level; with the lobby's
+		/// A Tracks race finished from the lobby records its ghost and saves it beside the level; with the lobby's
 		/// ghost switch on, the next race on that level races against it.
 		/// </summary>
 		[Fact]
@@ -281,7 +281,7 @@ namespace DriftTests
 			Assert.Contains("race player 1: InGame", Show());
 		}
 
-		/// <summary>Job 14: in a split-screen Freestyle race (its level opened with reputation) each car starts at the level's start plus its own offset.</summary>
+		/// <summary>In a split-screen Freestyle race (its level opened with reputation) each car starts at the level's start plus its own offset.</summary>
 		[Fact]
 		public void SplitScreenFreestyleCarsStartEachAtItsOwnOffsetFromTheLevelsStart()
 		{
@@ -297,7 +297,7 @@ namespace DriftTests
 		}
 
 		/// <summary>
-		/// Jobs 6 and 13: with manual shifting chosen in the settings the pad's gear buttons shift; its time shift button
+		/// With manual shifting chosen in the settings the pad's gear buttons shift; its time shift button
 		/// slows time in a race until it is pressed again.
 		/// </summary>
 		[Fact]
@@ -351,7 +351,7 @@ namespace DriftTests
 			}
 		}
 
-		/// <summary>Job 27: the pause menu's debug panel hides the race's car and shows it again, sets a graphics preset and closes.</summary>
+		/// <summary>The pause menu's debug panel hides the race's car and shows it again, sets a graphics preset and closes.</summary>
 		[Fact]
 		public void TheDebugPanelInARaceHidesAndShowsTheCarAndSetsAGraphicsPreset()
 		{

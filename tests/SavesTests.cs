@@ -61,7 +61,7 @@ namespace DriftTests
 			return achieved;
 		}
 
-		/// <summary>Job 18: the calls a finished race (three stars), a purchase and a season unlock make.</summary>
+		/// <summary>The calls a finished race (three stars), a purchase and a season unlock make.</summary>
 		[Fact]
 		public void ThreeStarsABoughtCarAndAnUnlockedSeasonSetSteamStatsAndAchievements()
 		{
@@ -90,7 +90,7 @@ namespace DriftTests
 			Assert.True(Player0.preffsController.Bool.Get("DriftStats.Levels.ThreeStars.zone_5_1", false));
 		}
 
-		/// <summary>Job 18: a level's three-star mark, saved at the race's end, counts with the next level's after a restart.</summary>
+		/// <summary>A level's three-star mark, saved at the race's end, counts with the next level's after a restart.</summary>
 		[Fact]
 		public void AThreeStarMarkSavedAtTheRacesEndCountsWithTheNextLevelsAfterARestart()
 		{
@@ -110,7 +110,7 @@ namespace DriftTests
 			Assert.True(Achieved("ACH_FIRST_STEPS"));
 		}
 
-		/// <summary>Job 19: cash, reputation, inventory and a preset saved on leaving the settings come back after a restart.</summary>
+		/// <summary>Cash, reputation, inventory and a preset saved on leaving the settings come back after a restart.</summary>
 		[Fact]
 		public void CashReputationInventoryAndPresetsComeBackFromSteamCloudOnTheNextStart()
 		{
@@ -130,7 +130,7 @@ namespace DriftTests
 			Assert.Equal(7, Player0.GetPresetPreffs(2).Int.Get("paint", 0));
 		}
 
-		/// <summary>Job 19: the first start writes an empty cloud file; the next start reads it and is like the first.</summary>
+		/// <summary>The first start writes an empty cloud file; the next start reads it and is like the first.</summary>
 		[Fact]
 		public void AStartAfterOneThatSavedNothingKeepsTheDefaultsAndTheGarageCar()
 		{
@@ -142,7 +142,7 @@ namespace DriftTests
 			Assert.Contains("car: preset 0", output.ToString());
 		}
 
-		/// <summary>Job 19 without the Steam client: the editor path keeps the preferences as text in PlayerPrefs.</summary>
+		/// <summary>Without the Steam client: the editor path keeps the preferences as text in PlayerPrefs.</summary>
 		[Fact]
 		public void WithoutSteamTheProfileGoesToPlayerPrefsAndComesBack()
 		{
@@ -162,7 +162,7 @@ namespace DriftTests
 			}
 		}
 
-		/// <summary>Job 19 on the Xbox path: the preferences' bytes go to the one blob of the player's container and back.</summary>
+		/// <summary>On the Xbox path: the preferences' bytes go to the one blob of the player's container and back.</summary>
 		[Fact]
 		public void TheXboxStorageKeepsThePreferencesOfASignedInUser()
 		{

@@ -1,5 +1,5 @@
 // The editor tools, called as the Unity editor calls them: [ContextMenu] items, OnValidate, inspector buttons and
-// the lifecycle (jobs 28, 30, 31, 32).
+// the lifecycle.
 using System;
 using System.IO;
 using System.Linq;

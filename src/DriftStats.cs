@@ -101,8 +101,8 @@ public class DriftStats
 
 		// Collector
 		StatRules collector = new StatRules(() => {
-			foreach (var VARIABLE in AllCarsIDs) {
-				bool isCarUnlocked = preffsController.Bool.Get(statsPrefix + carsPrefix + VARIABLE, false);
+			foreach (var carId in AllCarsIDs) {
+				bool isCarUnlocked = preffsController.Bool.Get(statsPrefix + carsPrefix + carId, false);
 				if (!isCarUnlocked)
 				{
 					return false;
@@ -129,11 +129,11 @@ public class DriftStats
 
 		// FIRST STEPS ACHIEVEMENT
 		StatRules firstSteps = new StatRules(() => {
-			// This reads the season key, not the three-star key, despite the variable name. It is
-			// set by UpdateSeasonUnlocked("ZoneDriftZoneI").
+			// This reads the season key, not the three-star key. It is set by
+			// UpdateSeasonUnlocked("ZoneDriftZoneI").
 			var seasonName = "ZoneDriftZoneI";
-			bool hasThreeStarsInLevel = preffsController.Bool.Get(statsPrefix + seasonsPrefix + seasonName, false);
-			return hasThreeStarsInLevel;
+			bool isSeasonUnlocked = preffsController.Bool.Get(statsPrefix + seasonsPrefix + seasonName, false);
+			return isSeasonUnlocked;
 		}, () => achievementInterface.UnlockFirstStepAchievement()
 		);
 		_stats.Add(firstSteps);
@@ -142,8 +142,8 @@ public class DriftStats
 		StatRules everythingSeen = new StatRules(() => {
 			foreach (var season in AllSeasons)
 			{
-				bool hasThreeStarsInLevel = preffsController.Bool.Get(statsPrefix + seasonsPrefix + season, false);
-				if (!hasThreeStarsInLevel)
+				bool isSeasonUnlocked = preffsController.Bool.Get(statsPrefix + seasonsPrefix + season, false);
+				if (!isSeasonUnlocked)
 				{
 					return false;
 				}
@@ -217,8 +217,8 @@ public class DriftStats
 
 		// ROCKEFELLER ACHIEVEMENT
 		StatRules rockefeller = new StatRules(() => {
-			foreach (var VARIABLE in AllExtremeCarIDs) {
-				bool isCarUnlocked = preffsController.Bool.Get(statsPrefix + extremeCarsPrefix + VARIABLE, false);
+			foreach (var extremeCarId in AllExtremeCarIDs) {
+				bool isCarUnlocked = preffsController.Bool.Get(statsPrefix + extremeCarsPrefix + extremeCarId, false);
 				if (!isCarUnlocked)
 				{
 					return false;
@@ -352,22 +352,22 @@ public class DriftStats
 		// Counting starts at 1 to include the starter car. With all 9 listed cars unlocked this
 		// reports 10.
 		int carUnlocked = 1;// Starter always unlocked
-		foreach (var VARIABLE in AllCarsIDs) {
-			carUnlocked += preffsController.Bool.Get(statsPrefix + carsPrefix + VARIABLE, false) ? 1 : 0;
+		foreach (var carId in AllCarsIDs) {
+			carUnlocked += preffsController.Bool.Get(statsPrefix + carsPrefix + carId, false) ? 1 : 0;
 		}
 		// Each count is recomputed from prefs and fully resent, not incremented. Calling this
 		// repeatedly is idempotent.
 		statsInterface.CarsUnlocked(carUnlocked);
 
 		int extremeCarUnlocked = 0;
-		foreach (var VARIABLE in AllExtremeCarIDs) {
-			extremeCarUnlocked += preffsController.Bool.Get(statsPrefix + extremeCarsPrefix + VARIABLE, false) ? 1 : 0;
+		foreach (var extremeCarId in AllExtremeCarIDs) {
+			extremeCarUnlocked += preffsController.Bool.Get(statsPrefix + extremeCarsPrefix + extremeCarId, false) ? 1 : 0;
 		}
 		statsInterface.ExtremeLevelsUnlocked(extremeCarUnlocked);
 
 		int fujilevelsUnlocked = 0;
-		foreach (var VARIABLE in AllFujiLevels) {
-			fujilevelsUnlocked += preffsController.Bool.Get(statsPrefix + threeStarsPrefix + VARIABLE, false) ? 1 : 0;
+		foreach (var fujiLevel in AllFujiLevels) {
+			fujilevelsUnlocked += preffsController.Bool.Get(statsPrefix + threeStarsPrefix + fujiLevel, false) ? 1 : 0;
 		}
 		statsInterface.FujiLevelsUnlocked(fujilevelsUnlocked);
 

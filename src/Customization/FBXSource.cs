@@ -234,8 +234,8 @@ namespace Customization
         {
             chunks_buffor.Clear();
 
-            string[] foo = nameToSimplify.Split('_');
-            foreach (string item in foo)
+            string[] parts = nameToSimplify.Split('_');
+            foreach (string item in parts)
             {
                 if (item.ToUpper() != item)
                 {

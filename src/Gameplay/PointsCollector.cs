@@ -388,14 +388,13 @@ namespace Gameplay
                     {
                         float myScore = stats.score;
                         int rivalScore = SingletonBehaviour<GhostController>.instance.Rival.Score;
-                        // Despite its name, this flag is true only when the player beats the
-                        // rival. A tie counts as a loss.
-                        bool playerId = false;
+                        // True only when the player beats the rival. A tie counts as a loss.
+                        bool playerWon = false;
                         if( myScore > rivalScore )
                         {
-                            playerId = true;
+                            playerWon = true;
                         }
-                        Singleton<AchievementStatsProxy>.Instance.UpdateMultiplayerWinsAndLosses( _player.profile.UID, playerId );
+                        Singleton<AchievementStatsProxy>.Instance.UpdateMultiplayerWinsAndLosses( _player.profile.UID, playerWon );
                     }
                 }
             }

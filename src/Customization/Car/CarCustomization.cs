@@ -520,11 +520,11 @@ namespace Customization.Car {
 		/// happens once for all cars until set again.
 		/// </summary>
 		void RefreshBodykit() {
-			var deleimos = AiTransformUtilities.FindChildInHierarhy(transform, "bodykit");
+			var bodykit = AiTransformUtilities.FindChildInHierarhy(transform, "bodykit");
 		
-			if (deleimos != null) {
-				deleimos.gameObject.SetActive(false);
-				deleimos.gameObject.SetActive(true);
+			if (bodykit != null) {
+				bodykit.gameObject.SetActive(false);
+				bodykit.gameObject.SetActive(true);
 			}
 			refresh = false;
 		}

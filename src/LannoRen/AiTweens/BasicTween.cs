@@ -14,10 +14,10 @@ namespace LannoRen.AiTweens
 		public Vector3 offseted_position
 		{
 			get{
-				Vector2 latsO=simpleLoop.translate;
+				Vector2 loopTranslate=simpleLoop.translate;
 				return 
 				simpleTween.GetOffset(Vector2.zero, uniformValue)
-				+latsO*uniformValue;
+				+loopTranslate*uniformValue;
 				
 			}
 		}

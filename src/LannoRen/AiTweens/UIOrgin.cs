@@ -473,10 +473,10 @@ namespace LannoRen.AiTweens
 				m.DisableKeyword(Direction.TOP.ToString());
 				m.EnableKeyword(direction.ToString());
 			}
-			Dictionary<string,float> mfin=new Dictionary<string,float>();
-			foreach(string k in mfin.Keys)
+			Dictionary<string,float> materialFactors=new Dictionary<string,float>();
+			foreach(string k in materialFactors.Keys)
 			{
-				mfin[k]=1;
+				materialFactors[k]=1;
 			}
 			
 			// Tweens targeting the same property multiply from 1. For example, 0.5 and 0.4 give
@@ -485,14 +485,14 @@ namespace LannoRen.AiTweens
 				if(uiTween.materialTween.use)
 				{
 					string name=uiTween.materialTween.propertyName;
-					if(!mfin.ContainsKey(name))
-						mfin.Add(name, 1);
-					mfin[name]*=uiTween.materialTween.evaluatedValue;
+					if(!materialFactors.ContainsKey(name))
+						materialFactors.Add(name, 1);
+					materialFactors[name]*=uiTween.materialTween.evaluatedValue;
 				}
 			}
-			foreach(string k in mfin.Keys)
+			foreach(string k in materialFactors.Keys)
 			{
-				m.SetFloat(k, mfin[k]);
+				m.SetFloat(k, materialFactors[k]);
 			}
 			return m;
 		}

@@ -334,13 +334,13 @@ namespace LannoRen.Layout
 			if(m_LeaveRegisterActivation==true)
 				return;
 			
-			IRewiredPlayerId ipniu = transform.GetComponentInParent(typeof(IRewiredPlayerId)) as IRewiredPlayerId;
+			IRewiredPlayerId playerIdSource = transform.GetComponentInParent(typeof(IRewiredPlayerId)) as IRewiredPlayerId;
 			IRewiredComponentIpnut gui = transform.GetComponent(typeof(IRewiredComponentIpnut)) as IRewiredComponentIpnut;
 			
 			int id = 0;
-			if(gui==null && ipniu!=null && gameObject.activeSelf)
+			if(gui==null && playerIdSource!=null && gameObject.activeSelf)
 			{
-				id = ipniu.playerId;
+				id = playerIdSource.playerId;
 				ActiavateButtonsManager.RegisterButton(this, id);
 			}
 		}

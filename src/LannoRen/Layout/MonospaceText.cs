@@ -104,7 +104,7 @@ namespace LannoRen.Layout
             // spacing 100 at fontSize 30 gives 30 pixels per slot.
             var spacingPixels = spacing * fontSize * 0.01f;
 
-            var maxWidth = 0f;
+            var alignmentFraction = 0f;
 
             var count = 0;
 
@@ -114,23 +114,23 @@ namespace LannoRen.Layout
             #region alignment
 
 
-            // maxWidth holds the alignment fraction here (0, 0.5 or 1), not a width.
+            // The alignment fraction: 0, 0.5 or 1.
             switch (alignment)
             {
                 case TextAnchor.UpperLeft:
                 case TextAnchor.MiddleLeft:
                 case TextAnchor.LowerLeft:
-                    maxWidth = 0f;
+                    alignmentFraction = 0f;
                     break;
                 case TextAnchor.UpperCenter:
                 case TextAnchor.MiddleCenter:
                 case TextAnchor.LowerCenter:
-                    maxWidth = 0.5f;
+                    alignmentFraction = 0.5f;
                     break;
                 case TextAnchor.UpperRight:
                 case TextAnchor.MiddleRight:
                 case TextAnchor.LowerRight:
-                    maxWidth = 1f;
+                    alignmentFraction = 1f;
                     break;
             }
 
@@ -153,8 +153,8 @@ namespace LannoRen.Layout
 
                 // Start offset of the line. Example: centred, 5 visible characters at 30 pixels: 5
                 // × 30 × 0.5 − 15 = 60, with no rect shift for centre.
-                var xPos = lineLength * spacingPixels * maxWidth - spacingPixels * 0.5f -
-                           (maxWidth - 0.5f) * rectTransform.sizeDelta.x;
+                var xPos = lineLength * spacingPixels * alignmentFraction - spacingPixels * 0.5f -
+                           (alignmentFraction - 0.5f) * rectTransform.sizeDelta.x;
                 var realLength = 0;
 
                 for (var i = 0; i < line.Length; i++)

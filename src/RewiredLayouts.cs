@@ -34,10 +34,10 @@ public class RewiredLayouts : MonoBehaviour
             // The same GUID that RewiredTemplates uses for the dual analog gamepad template.
             Guid tempGuid = new Guid("83b427e4-086f-47f3-bb06-be266abd1ca5");
             int id = ReInput.mapping.JoystickLayouts[i].id;
-            ControllerMap_Editor maps1 = inputManager.userData.GetJoystickMap(6, tempGuid, id);
+            ControllerMap_Editor maps1 = inputManager.userData.GetJoystickMap(RewiredConsts.Category.Vehicle, tempGuid, id);
             // Entries from the category-7 map are appended after the category-6 entries, so
             // elementId keeps counting across both maps.
-            ControllerMap_Editor maps2 = inputManager.userData.GetJoystickMap(7, tempGuid, 0);
+            ControllerMap_Editor maps2 = inputManager.userData.GetJoystickMap(RewiredConsts.Category.GeneralPad, tempGuid, RewiredConsts.Layout.Joystick.Default);
 
             int elementId = 0;
             if (maps1 != null)
@@ -70,8 +70,8 @@ public class RewiredLayouts : MonoBehaviour
             Guid tempGuid = new Guid("104e31d8-9115-4dd5-a398-2e54d35e6c83"); 
             int id = ReInput.mapping.JoystickLayouts[i].id;
 
-            ControllerMap_Editor maps1 = inputManager.userData.GetJoystickMap(6, tempGuid, id);
-            ControllerMap_Editor maps2 = inputManager.userData.GetJoystickMap(7, tempGuid, 0);
+            ControllerMap_Editor maps1 = inputManager.userData.GetJoystickMap(RewiredConsts.Category.Vehicle, tempGuid, id);
+            ControllerMap_Editor maps2 = inputManager.userData.GetJoystickMap(RewiredConsts.Category.GeneralPad, tempGuid, RewiredConsts.Layout.Joystick.Default);
 
 
             int elementId = 0;
@@ -116,35 +116,35 @@ public class RewiredLayouts : MonoBehaviour
     }
 
     /// <summary>
-    /// Maps Rewired action ids to legend terms. Ids 61 and 58 both show Brake, and any unlisted id
+    /// Maps Rewired action ids to legend terms. Both camera axes show Camera Tumble, and any unlisted id
     /// shows None.
     /// </summary>
     private string GetActionName(int action)
     {
         switch (action)
         {
-            case 25:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Throttle];
-            case 61:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Brake];
-            case 58:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Brake];
-            case 24:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Steerer];
-            case 8:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Accept];
-            case 65:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Chancel];
-            case 20:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.ShowDetails]; 
-            case 19:
+            case RewiredConsts.Action.Steer:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Steering];
+            case RewiredConsts.Action.CameraHorizontal:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.CameraTumble];
+            case RewiredConsts.Action.CameraVertical:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.CameraTumble];
+            case RewiredConsts.Action.HandBreak:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Handbrake];
+            case RewiredConsts.Action.Time_Shift:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.TimeShift];
+            case RewiredConsts.Action.Clutch:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Clutch];
+            case RewiredConsts.Action.Gear_Up:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.ShiftUp]; 
+            case RewiredConsts.Action.Gear_Down:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.ShiftDown]; 
+            case RewiredConsts.Action.Start_Button:
                 return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Pause]; 
-            case 51:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.FrontView]; 
-            case 22:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.ReverseView]; 
-            case 23:
-                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.HandBreak]; 
+            case RewiredConsts.Action.Throttle:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Gas]; 
+            case RewiredConsts.Action.Brake:
+                return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.Brake]; 
             default:
                 return XBoxButtonLegendUtilities.XBoxButtonFunctionLegendTerms[(int)XBoxButtonLegendUtilities.Functions.None];
         }

@@ -30,16 +30,16 @@ namespace Gameplay
 		public enum Functions
 		{
 			None,
-			Throttle,
-			Brake,
-			Steerer,
-			Accept,
-			Chancel,
-			ShowDetails,
+			Steering,
+			CameraTumble,
+			Handbrake,
+			TimeShift,
+			Clutch,
+			ShiftUp,
+			ShiftDown,
 			Pause,
-			FrontView,
-			ReverseView,
-			HandBreak
+			Gas,
+			Brake
 		}
 
 

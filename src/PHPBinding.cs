@@ -110,7 +110,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			country = this.Country;
 		}
-		string text = this.Md5Sum(fbid + userName + country + "123456789");
+		string text = this.Md5Sum(fbid + userName + country + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("FBId", fbid);
 		wwwform.AddField("UserName", userName);
@@ -132,7 +132,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchUser(string userId, string levelId, PHPBinding.ServerEventHandler callback)
 	{
-		string text = this.Md5Sum(userId + "123456789");
+		string text = this.Md5Sum(userId + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("Hash", text);
@@ -152,7 +152,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchLeaderboard(int offset, int count, int? levelId, int trackId, string locale, string ids, PHPBinding.ServerEventHandler callback,string userId=null)
 	{
-		string text = this.Md5Sum(string.Empty + (offset + count) + "123456789");
+		string text = this.Md5Sum(string.Empty + (offset + count) + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("Offset", offset);
 		wwwform.AddField("Count", count);
@@ -186,7 +186,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchFriendsData(string ids, string userId, PHPBinding.ServerEventHandler callback)
 	{
-		string text = this.Md5Sum(ids + "123456789");
+		string text = this.Md5Sum(ids + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("FriendsIds", ids);
 		wwwform.AddField("Hash", text);
@@ -248,7 +248,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchOponents(string userId, int score, int spread, int levelId, int trackId, ServerEventHandler callback, Action<float> onUpdate)
 	{
-		string text = this.Md5Sum(score.ToString() + levelId.ToString() + "123456789");
+		string text = this.Md5Sum(score.ToString() + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("Score", score);
 		wwwform.AddField("LevelId", levelId);
@@ -297,7 +297,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void UpdateScore(string userId, int levelId, int trackId, int score, byte[] ghostData, string carSettings, PHPBinding.ServerEventHandler callback)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
@@ -348,7 +348,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void GetLevelGhost(string userId, int levelId, int trackId, Action<byte[]> dataCallback)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
@@ -369,7 +369,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void GetLevelGhostCar(string userId, int levelId, int trackId, Action<bool, string> onFinish, Action<float> onUpdate)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
@@ -389,7 +389,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void GetLevelGhost(string userId, int levelId, int trackID, Action<bool, string, byte[]> onFinish, Action<float> onUpdate)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
@@ -476,7 +476,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchDuels(int userId , Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId.ToString() + "123456789");
+		string text = this.Md5Sum(userId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "GAD");
 		wwwform.AddField("UserId", userId);
@@ -502,7 +502,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchDuelsToAcceptEnd(int userId , Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId.ToString() + "123456789");
+		string text = this.Md5Sum(userId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "GTA");
 		wwwform.AddField("UserId", userId);
@@ -528,7 +528,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void GetDuelGhost(int userId, int duelId, Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "GDG");
 		wwwform.AddField("UserId", userId);
@@ -563,7 +563,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void UpdateDuel(int userId, int duelId, int score, string carSettings, byte[] ghostData)
 	{
-		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "UDD");
 		wwwform.AddField("UserId", userId);
@@ -591,7 +591,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void StartDuel(int userId, int levelId, int trackId)
 	{
-		string text = this.Md5Sum(userId.ToString() + levelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId.ToString() + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "SDU");
 		wwwform.AddField("UserId", userId);
@@ -615,7 +615,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void AcceptDuelEnd(int userId, int duelId)
 	{
-		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "ADE");
 		wwwform.AddField("UserId", userId);
@@ -641,7 +641,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void StartDuelWithFriend(int userId1, int userId2, int levelId, int trackId, Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId1.ToString() + levelId.ToString() + "123456789");
+		string text = this.Md5Sum(userId1.ToString() + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "SDF");
 		wwwform.AddField("UserId1", userId1);

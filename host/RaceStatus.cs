@@ -68,7 +68,7 @@ namespace DriftHost
 					Mathf.Abs(ahead), ahead < 0f ? "behind" : "ahead of", player.playerId, Vector3.Distance(line.GetPositionOnSpline(param), car));
 			}
 			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "ghost: {0}, {1:0} km/h, score {2}, {3}",
-				where, SceneKit.Get<float>(ghost, "_coreVelocity") * 3.6f, ghosts.PlayerScore, ghost.IsPlaying ? "playing" : "stopped"));
+				where, SceneKit.Get<float>(ghost, "_coreVelocity") * PlayerCar.RigInfo.mps_to_kmph, ghosts.PlayerScore, ghost.IsPlaying ? "playing" : "stopped"));
 		}
 
 		static void Road(TextWriter output, Player player)

@@ -157,7 +157,7 @@ namespace DriftTests
 			PlayerCar.RigInfo rig = player.playerCar.rigInfo;
 			Assert.Equal(player.stats.score, int.Parse(Regex(@"text Score: (\d+)").Match(show).Groups[1].Value), 10f);
 			Assert.Contains("text Gear: " + rig.gearBox, show);
-			Assert.Equal((int)(rig.speedMPS * 2.236936f), int.Parse(Regex(@"text Speed: (\d+)").Match(show).Groups[1].Value));
+			Assert.Equal((int)(rig.speedMPS * PlayerCar.RigInfo.mps_to_mph), int.Parse(Regex(@"text Speed: (\d+)").Match(show).Groups[1].Value));
 			Assert.Matches(@"race player 0: InGame, .* \d{4} rpm, gear " + rig.gearBox, show);
 		}
 

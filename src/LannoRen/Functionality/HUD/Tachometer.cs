@@ -49,7 +49,7 @@ namespace LannoRen.Functionality.HUD
             {
                 // Converts metres per second: ×3.6 for km/h or ×2.236936 for mph, truncated; e.g.
                 // 10 m/s shows 36 km/h.
-                m_speedText.Value = (int)(value * (speedLocalization == GameplaySettings.SpeedLocalization.KMPH ? 3.6f : 2.236936f));
+                m_speedText.Value = (int)(value * (speedLocalization == GameplaySettings.SpeedLocalization.KMPH ? PlayerCar.RigInfo.mps_to_kmph : PlayerCar.RigInfo.mps_to_mph));
             }
         }
 

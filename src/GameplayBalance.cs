@@ -72,9 +72,8 @@ public class GameplayBalance : SingletonBehaviour<GameplayBalance>
 	/// </summary>
 	public float EvaluateZone(float distance, float timer, float levelScaleFactor)
 	{
-		float Formula = 1f / (1f + timer * zoneRationalTimeScale);
-		var Return = globalTimeScale * Formula * distance * distanceScale * zoneTimeScale * fastTime * (levelScaleFactor + 1); 
-		return Return;
+		float timeFactor = 1f / (1f + timer * zoneRationalTimeScale);
+		return globalTimeScale * timeFactor * distance * distanceScale * zoneTimeScale * fastTime * (levelScaleFactor + 1); 
 	}
 
 	/// <summary>
@@ -82,8 +81,7 @@ public class GameplayBalance : SingletonBehaviour<GameplayBalance>
 	/// </summary>
 	public float EvaluateTrack(float perfectTime, float levelScaleFactor)
 	{
-		var Return = (levelScaleFactor + 1)* globalTimeScale * trackTimeScale * perfectTime + 5; 
-		return Return;
+		return (levelScaleFactor + 1)* globalTimeScale * trackTimeScale * perfectTime + 5; 
 	}
 
 	[Header("Warmap")]

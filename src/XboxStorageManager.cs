@@ -145,7 +145,7 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
 
         ConnectedStorage connectedStorage = null;
 
-        ConnectedStorage.CreateAsync((int)playerId, defaultContainerName, delegate (ConnectedStorage storage, CreateConnectedStorageOp op)
+        ConnectedStorage.CreateAsync(playerId, defaultContainerName, delegate (ConnectedStorage storage, CreateConnectedStorageOp op)
         {
             if (op.Success)
             {
@@ -176,7 +176,7 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
         if (!Initialized)
             return;
         //This container will create it and delete it just to have a clean sheet when we are adding new players.
-        ConnectedStorage.CreateAsync((int)playerId, defaultContainerName, delegate (Storage.ConnectedStorage storage, Storage.CreateConnectedStorageOp op)
+        ConnectedStorage.CreateAsync(playerId, defaultContainerName, delegate (Storage.ConnectedStorage storage, Storage.CreateConnectedStorageOp op)
         {
             if (op.Success)
             {
@@ -204,7 +204,7 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
     {
         ConnectedStorage connectedStorage = null;
 
-        ConnectedStorage.CreateAsync((int)playerId, defaultContainerName, delegate (Storage.ConnectedStorage storage, Storage.CreateConnectedStorageOp op)
+        ConnectedStorage.CreateAsync(playerId, defaultContainerName, delegate (Storage.ConnectedStorage storage, Storage.CreateConnectedStorageOp op)
         {
             if (op.Success)
             {
@@ -235,7 +235,7 @@ public class XboxStorageManager : SingletonBehaviour<XboxStorageManager>
         ContainerContext activeContainer = null;
 
         //Only if I open sesions successfully, we are connected!
-        ConnectedStorage.CreateAsync((int)playerId, defaultContainerName, delegate (Storage.ConnectedStorage storage, Storage.CreateConnectedStorageOp op)
+        ConnectedStorage.CreateAsync(playerId, defaultContainerName, delegate (Storage.ConnectedStorage storage, Storage.CreateConnectedStorageOp op)
         {
             if (op.Success)
             {

@@ -50,7 +50,7 @@ namespace CameraFlowSystem
             Vector3 vector2 = a.position - a.targetPosition;
             Vector3 vector3 = b.position - b.targetPosition;
             Quaternion q = Quaternion.FromToRotation(vector2.normalized, vector3.normalized);
-            Vector3 vector5 = (Vector3) ((((Quaternion.Slerp(Quaternion.identity, q, time) * vector2.normalized) * Mathf.Lerp(vector2.magnitude, vector3.magnitude, time)) + Vector3.Lerp(a.targetPosition, b.targetPosition, time)));
+            Vector3 vector5 = ((Quaternion.Slerp(Quaternion.identity, q, time) * vector2.normalized) * Mathf.Lerp(vector2.magnitude, vector3.magnitude, time)) + Vector3.Lerp(a.targetPosition, b.targetPosition, time);
             return Vector3.Lerp(vector, vector5, Mathf.Clamp01((vector2 - vector3).magnitude));
         }
 

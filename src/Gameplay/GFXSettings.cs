@@ -33,8 +33,7 @@ namespace Gameplay
             // Index 0 is the last entry of Screen.resolutions, so the order matches
             // GetAllScreenResolution. An out-of-range index gives a default Resolution instead of
             // throwing.
-            Resolution res = Screen.resolutions.Reverse().ElementAtOrDefault(i);
-            return res;
+            return Screen.resolutions.Reverse().ElementAtOrDefault(i);
         }
 
         public string[] GetAllScreenResolution()

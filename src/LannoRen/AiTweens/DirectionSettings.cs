@@ -43,12 +43,12 @@ namespace LannoRen.AiTweens
         /// </summary>
         public void DecrementDelay()
         {
-            currentDelay = Mathf.Clamp((float)(currentDelay - GlobalTimer.realDeltaTime), (float)0f, (float)delay);
+            currentDelay = Mathf.Clamp(currentDelay - GlobalTimer.realDeltaTime, 0f, delay);
         }
 
         public void IncreseDelay()
         {
-            currentDelay = Mathf.Clamp((float)(currentDelay + GlobalTimer.realDeltaTime), (float)0f, (float)delay);
+            currentDelay = Mathf.Clamp(currentDelay + GlobalTimer.realDeltaTime, 0f, delay);
         }
 
         /// <summary>

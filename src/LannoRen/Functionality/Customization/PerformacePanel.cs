@@ -32,11 +32,10 @@ namespace LannoRen.Functionality.Customization
         public static float GetHP(CarPerformanceItem item)
         {
             VPVehicleController physicPrefab = item.physicPrefab;
-            float rpmToTorque = item.rpmToTorque;
             float rpmToPower = item.rpmToPower;
             // This is 2π/60, which converts rev/min to rad/s.
             double rpmToRadPerSec = 0.10471975511965977;
-            double powerKW = ((GetMaxPowerTorque((float) rpmToPower, physicPrefab) - GetFrictionTorque(rpmToPower, physicPrefab)) * rpmToPower) * rpmToRadPerSec;
+            double powerKW = ((GetMaxPowerTorque(rpmToPower, physicPrefab) - GetFrictionTorque(rpmToPower, physicPrefab)) * rpmToPower) * rpmToRadPerSec;
             powerKW *= 0.001f;
             return (float) (powerKW * 1.34f);
         }
@@ -61,7 +60,7 @@ namespace LannoRen.Functionality.Customization
                     float rpmToTorque = carCustomization.performanceSelectionController.currentTemplateItem.rpmToTorque;
                     float rpmToPower = carCustomization.performanceSelectionController.currentTemplateItem.rpmToPower;
                     double rpmToRadPerSec = 0.10471975511965977;
-                    double powerKW = ((GetMaxPowerTorque((float) rpmToPower, physicPrefab) - GetFrictionTorque(rpmToPower, physicPrefab)) * rpmToPower) * rpmToRadPerSec;
+                    double powerKW = ((GetMaxPowerTorque(rpmToPower, physicPrefab) - GetFrictionTorque(rpmToPower, physicPrefab)) * rpmToPower) * rpmToRadPerSec;
                     powerKW *= 0.001f;
                     double powerHP = powerKW * 1.34f;
                     // Torque is read at rpmToTorque with full throttle, so friction is already
@@ -70,8 +69,8 @@ namespace LannoRen.Functionality.Customization
                     this.label.text = carCustomization.monoItem.itemCore.itemName.termName.ToUpper() + " – " + performanceName.ToUpper();
                     // Abs stops negative power showing when friction exceeds engine torque at
                     // rpmToPower.
-                    this.maxPower_KW.Value = Mathf.Abs((float) ((float) powerKW));
-                    this.maxPower_HP.Value = Mathf.Abs((float) ((float) powerHP));
+                    this.maxPower_KW.Value = Mathf.Abs((float) powerKW);
+                    this.maxPower_HP.Value = Mathf.Abs((float) powerHP);
                     this.maxTorque_Nm.Value = torque;
                     this.mass_kg.Value = physicPrefab.GetComponent<Rigidbody>().mass;
                     this.revLimiter_Rmp.Value = physicPrefab.engine.rpmLimiterMax;

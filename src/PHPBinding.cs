@@ -110,7 +110,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		{
 			country = this.Country;
 		}
-		string text = this.Md5Sum(fbid + userName + country + SecretKey);
+		string hash = this.Md5Sum(fbid + userName + country + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("FBId", fbid);
 		wwwform.AddField("UserName", userName);
@@ -120,22 +120,22 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 		wwwform.AddField("Picture", pictureUrl);
 		wwwform.AddField("Score", score);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + AddUserUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
-			callback(succeed, text2, data);
+			callback(succeed, response, data);
 		});
 	}
 
 	public void FetchUser(string userId, string levelId, PHPBinding.ServerEventHandler callback)
 	{
-		string text = this.Md5Sum(userId + SecretKey);
+		string hash = this.Md5Sum(userId + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		if (!string.IsNullOrEmpty(levelId))
 		{
 			wwwform.AddField("LevelId", levelId);
@@ -143,20 +143,20 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		this.Execute(ActiveServerAddress + GetUserUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 			
-			callback(succeed, text2, data);
+			callback(succeed, response, data);
 		});
 	}
 
 	public void FetchLeaderboard(int offset, int count, int? levelId, int trackId, string locale, string ids, PHPBinding.ServerEventHandler callback,string userId=null)
 	{
-		string text = this.Md5Sum(string.Empty + (offset + count) + SecretKey);
+		string hash = this.Md5Sum(string.Empty + (offset + count) + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("Offset", offset);
 		wwwform.AddField("Count", count);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		if (levelId != null)
 		{
 			wwwform.AddField("LevelId", levelId.ToString());
@@ -177,27 +177,27 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		this.Execute(ActiveServerAddress + GetUserUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 
-			callback(succeed, text2, data);
+			callback(succeed, response, data);
 		});
 	}
 
 	public void FetchFriendsData(string ids, string userId, PHPBinding.ServerEventHandler callback)
 	{
-		string text = this.Md5Sum(ids + SecretKey);
+		string hash = this.Md5Sum(ids + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("FriendsIds", ids);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		wwwform.AddField("UID", userId);
 
         this.Execute(ActiveServerAddress + GetUserUrl, wwwform, delegate (float value)
         {
             Debux.Log("Progress: " + value);
-        }, delegate (bool succeed, string text2, byte[] data)
+        }, delegate (bool succeed, string response, byte[] data)
         {
-            callback(succeed, text2, data);
+            callback(succeed, response, data);
         });
     }
 
@@ -248,21 +248,21 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchOponents(string userId, int score, int spread, int levelId, int trackId, ServerEventHandler callback, Action<float> onUpdate)
 	{
-		string text = this.Md5Sum(score.ToString() + levelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(score.ToString() + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("Score", score);
 		wwwform.AddField("LevelId", levelId);
 		wwwform.AddField("ScoreUser", userId);
 		wwwform.AddField("Spread", spread);
 		wwwform.AddField("Track", trackId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		Debux.Log("Url: " + ActiveServerAddress + GetUserUrl);
 		this.Execute(ActiveServerAddress + GetUserUrl, wwwform, delegate (float progress)
 		{
 			Debux.Log("Progress: " + progress);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
-			callback(succeed, text2, data);
+			callback(succeed, response, data);
 		});
 	}
 
@@ -297,7 +297,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void UpdateScore(string userId, int levelId, int trackId, int score, byte[] ghostData, string carSettings, PHPBinding.ServerEventHandler callback)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
@@ -305,14 +305,14 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		wwwform.AddField("Track", trackId);
 		wwwform.AddField("CarSettings", carSettings);
 		wwwform.AddBinaryData("RideData", ghostData);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 
 		this.Execute(ActiveServerAddress + UpdateDataUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
-			callback(succeed, text2, data);
+			callback(succeed, response, data);
 		});
 		Debux.Log(ActiveServerAddress + UpdateDataUrl);
 	}
@@ -348,19 +348,19 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void GetLevelGhost(string userId, int levelId, int trackId, Action<byte[]> dataCallback)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
 		wwwform.AddField("Track", trackId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + LevelGetDataUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 			Debux.Log("GetLevelGhost: " + succeed);
-			Debux.Log("GetLevelGhost content: " + text2);
+			Debux.Log("GetLevelGhost content: " + response);
 			Debux.Log("GetLevelGhost: " + (data != null ? data.Length : 0));
 
 			dataCallback(data);
@@ -369,49 +369,49 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void GetLevelGhostCar(string userId, int levelId, int trackId, Action<bool, string> onFinish, Action<float> onUpdate)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
 		wwwform.AddField("Track", trackId);
 		wwwform.AddField("CarSettings", "Car");
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + LevelGetDataUrl, wwwform, 
 			onUpdate,
-			delegate (bool succeed, string text2, byte[] data)
+			delegate (bool succeed, string response, byte[] data)
 		{
 			Debux.Log("GetLevelGhost: " + succeed);
-			Debux.Log("GetLevelGhost content: " + text2);
+			Debux.Log("GetLevelGhost content: " + response);
 			Debux.Log("GetLevelGhost: " + (data != null ? data.Length : 0));
-			onFinish(succeed, text2);
+			onFinish(succeed, response);
 		});
 	}
 
 	public void GetLevelGhost(string userId, int levelId, int trackID, Action<bool, string, byte[]> onFinish, Action<float> onUpdate)
 	{
-		string text = this.Md5Sum(userId + levelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
 		wwwform.AddField("Track", trackID);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		Debux.Log(levelId + "_" + trackID + "_" + userId);
 		this.Execute(ActiveServerAddress + LevelGetDataUrl, wwwform, 
 			onUpdate,
-			delegate (bool succeed, string text2, byte[] data)
+			delegate (bool succeed, string response, byte[] data)
 			{
 			Debux.Log("GetLevelGhost: " + succeed);
-			Debux.Log("GetLevelGhost content: " + text2);
-				if (!succeed || data == null || string.IsNullOrEmpty(text2) || text2.IndexOf('*') < 0)
+			Debux.Log("GetLevelGhost content: " + response);
+				if (!succeed || data == null || string.IsNullOrEmpty(response) || response.IndexOf('*') < 0)
 				{
 					onFinish(false, string.Empty, null);
 				}
 				else
 				{
-					int num = text2.IndexOf('*') + 1;
+					int num = response.IndexOf('*') + 1;
 					byte[] array = new byte[data.Length - num];
 					Array.Copy(data, num, array, 0, data.Length - num);
-					onFinish(succeed, text2.Substring(0, num - 1), array);
+					onFinish(succeed, response.Substring(0, num - 1), array);
 				}
 			});
 	}
@@ -476,19 +476,19 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchDuels(int userId , Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "GAD");
 		wwwform.AddField("UserId", userId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + DuelUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 			Debux.Log ("Fetch duels: " + succeed);
-			Debux.Log ("Fetch duels content: " + text2);
-			onFinish(succeed, text2, data);
+			Debux.Log ("Fetch duels content: " + response);
+			onFinish(succeed, response, data);
 		});
 	}
 
@@ -502,19 +502,19 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void FetchDuelsToAcceptEnd(int userId , Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "GTA");
 		wwwform.AddField("UserId", userId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + DuelUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 			Debux.Log ("Fetch duels to acept end: " + succeed);
-			Debux.Log ("Fetch duels to acept end content: " + text2);
-			onFinish(succeed, text2, data);
+			Debux.Log ("Fetch duels to acept end content: " + response);
+			onFinish(succeed, response, data);
 		});
 	}
 
@@ -528,30 +528,30 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void GetDuelGhost(int userId, int duelId, Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "GDG");
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("DuelId", duelId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + DuelUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 			Debux.Log("GetLevelGhost: " + succeed);
-			Debux.Log("GetLevelGhost content: " + text2);
+			Debux.Log("GetLevelGhost content: " + response);
 			Debux.Log("GetLevelGhost: " + (data != null ? data.Length : 0));
-			if(succeed && data != null && text2.IndexOf('*') >= 0)
+			if(succeed && data != null && response.IndexOf('*') >= 0)
 			{
-				int num = text2.IndexOf('*') + 1;
+				int num = response.IndexOf('*') + 1;
 				byte[] array = new byte[data.Length - num];
 				Array.Copy(data, num, array, 0, data.Length - num);
-				onFinish(succeed, text2.Substring(0, num - 1), array);
+				onFinish(succeed, response.Substring(0, num - 1), array);
 			}
 			else
 			{
-				onFinish(false, text2, null);
+				onFinish(false, response, null);
 			}
 		});
 	}
@@ -563,7 +563,7 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void UpdateDuel(int userId, int duelId, int score, string carSettings, byte[] ghostData)
 	{
-		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "UDD");
 		wwwform.AddField("UserId", userId);
@@ -571,15 +571,15 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 		wwwform.AddField("Score", score);
 		wwwform.AddField("CarSettings", carSettings);
 		wwwform.AddBinaryData("RideData", ghostData);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 
 		this.Execute(ActiveServerAddress + DuelUrl, wwwform, delegate (float value)
 		{
 			Debux.Log("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 			Debux.Log ("Update duel: " + succeed);
-			Debux.Log ("Update duel: " + text2);
+			Debux.Log ("Update duel: " + response);
 			Debux.Log ("Update duel: " + (data != null ? data.Length : 0));
 		});
 	}
@@ -591,20 +591,20 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void StartDuel(int userId, int levelId, int trackId)
 	{
-		string text = this.Md5Sum(userId.ToString() + levelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId.ToString() + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "SDU");
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("LevelId", levelId);
 		wwwform.AddField("TrackId", trackId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + DuelUrl, wwwform, delegate (float value)
 		{
 			Debux.Log ("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 				Debux.Log ("Start duel: " + succeed);
-				Debux.Log ("Start duel: " + text2);
+				Debux.Log ("Start duel: " + response);
 		});
 	}
 
@@ -615,19 +615,19 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void AcceptDuelEnd(int userId, int duelId)
 	{
-		string text = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId.ToString() + duelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "ADE");
 		wwwform.AddField("UserId", userId);
 		wwwform.AddField("DuelId", duelId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + DuelUrl, wwwform, delegate (float value)
 		{
 			Debux.Log ("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 				Debux.Log ("Accept duel end: " + succeed);
-				Debux.Log ("Accept duel end content: " + text2);
+				Debux.Log ("Accept duel end content: " + response);
 		});
 	}
 
@@ -641,22 +641,22 @@ public partial class PHPBinding : SingletonBehaviour<PHPBinding>
 
 	public void StartDuelWithFriend(int userId1, int userId2, int levelId, int trackId, Action<bool, string, byte[]> onFinish)
 	{
-		string text = this.Md5Sum(userId1.ToString() + levelId.ToString() + SecretKey);
+		string hash = this.Md5Sum(userId1.ToString() + levelId.ToString() + SecretKey);
 		WWWForm wwwform = new WWWForm();
 		wwwform.AddField("method", "SDF");
 		wwwform.AddField("UserId1", userId1);
 		wwwform.AddField("UserId2", userId2);
 		wwwform.AddField("LevelId", levelId);
 		wwwform.AddField("TrackId", trackId);
-		wwwform.AddField("Hash", text);
+		wwwform.AddField("Hash", hash);
 		this.Execute(ActiveServerAddress + DuelUrl, wwwform, delegate (float value)
 		{
 			Debux.Log ("Progress: " + value);
-		}, delegate (bool succeed, string text2, byte[] data)
+		}, delegate (bool succeed, string response, byte[] data)
 		{
 				Debux.Log ("Start duel with friend: " + succeed);
-				Debux.Log ("Start duel with friend: " + text2);
-				onFinish(succeed, text2, data);
+				Debux.Log ("Start duel with friend: " + response);
+				onFinish(succeed, response, data);
 		});
 	}
 

@@ -46,12 +46,12 @@ namespace CameraFlowSystem
         /// </summary>
         public static Vector3 LerpCurvePosition(CameraDollyProperties a, CameraDollyProperties b, float time)
         {
-            Vector3 vector = Vector3.Lerp(a.position, b.position, time);
-            Vector3 vector2 = a.position - a.targetPosition;
-            Vector3 vector3 = b.position - b.targetPosition;
-            Quaternion q = Quaternion.FromToRotation(vector2.normalized, vector3.normalized);
-            Vector3 vector5 = ((Quaternion.Slerp(Quaternion.identity, q, time) * vector2.normalized) * Mathf.Lerp(vector2.magnitude, vector3.magnitude, time)) + Vector3.Lerp(a.targetPosition, b.targetPosition, time);
-            return Vector3.Lerp(vector, vector5, Mathf.Clamp01((vector2 - vector3).magnitude));
+            Vector3 straightPosition = Vector3.Lerp(a.position, b.position, time);
+            Vector3 fromOffset = a.position - a.targetPosition;
+            Vector3 toOffset = b.position - b.targetPosition;
+            Quaternion offsetRotation = Quaternion.FromToRotation(fromOffset.normalized, toOffset.normalized);
+            Vector3 arcPosition = ((Quaternion.Slerp(Quaternion.identity, offsetRotation, time) * fromOffset.normalized) * Mathf.Lerp(fromOffset.magnitude, toOffset.magnitude, time)) + Vector3.Lerp(a.targetPosition, b.targetPosition, time);
+            return Vector3.Lerp(straightPosition, arcPosition, Mathf.Clamp01((fromOffset - toOffset).magnitude));
         }
 
         public CameraDollyProperties()

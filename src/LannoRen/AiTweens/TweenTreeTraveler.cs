@@ -152,46 +152,46 @@ namespace LannoRen.AiTweens
             }
             for (int i = 0; i < node.childs.Count; i++)
             {
-                TweenTreeNode node2 = node.childs[i];
-                if ((node2.targetTween != null) && node2.useForward)
+                TweenTreeNode child = node.childs[i];
+                if ((child.targetTween != null) && child.useForward)
                 {
                     bool result = true;
-                    bool flag2 = false;
-                    if (node2.targetTween.timeProvider.timeToEnd != 0)
+                    bool waitsForParent = false;
+                    if (child.targetTween.timeProvider.timeToEnd != 0)
                     {
-                        if ((node2.forwardConnection.type == ConnectionType.DontWaitForTweenEnd) || (timeProvider.timeToEnd == 0))
+                        if ((child.forwardConnection.type == ConnectionType.DontWaitForTweenEnd) || (timeProvider.timeToEnd == 0))
                         {
                             result = true;
                         }
-                        else if ((node2.forwardConnection.type == ConnectionType.WaitForTweenEnd) && (timeProvider.timeToEnd == 0))
+                        else if ((child.forwardConnection.type == ConnectionType.WaitForTweenEnd) && (timeProvider.timeToEnd == 0))
                         {
                             result = true;
                         }
                         else
                         {
                             result = false;
-                            flag2 = true;
+                            waitsForParent = true;
                         }
                     }
-                    // A child that waits for a parent still running is not visited; flag2 would
+                    // A child that waits for a parent still running is not visited; waitsForParent would
                     // send a child straight to recursion, skipping its delay.
                     if (result)
                     {
-                        if (!flag2 && (!node2.forwardConnection.delayStarted))
+                        if (!waitsForParent && (!child.forwardConnection.delayStarted))
                         {
-                            node2.forwardConnection.Delay();
+                            child.forwardConnection.Delay();
                         }
-                        else if (!flag2 && node2.forwardConnection.InDelay)
+                        else if (!waitsForParent && child.forwardConnection.InDelay)
                         {
-                            node2.forwardConnection.DecrementDelay();
-                            if (!node2.forwardConnection.InDelay)
+                            child.forwardConnection.DecrementDelay();
+                            if (!child.forwardConnection.InDelay)
                             {
-                                UpdateForwardPlay(node2);
+                                UpdateForwardPlay(child);
                             }
                         }
                         else
                         {
-                            UpdateForwardPlay(node2);
+                            UpdateForwardPlay(child);
                         }
                     }
                 }
@@ -209,36 +209,36 @@ namespace LannoRen.AiTweens
             {
                 return;
             }
-            bool flag = false;
+            bool childStillRunning = false;
             for (int i = 0; i < node.childs.Count; i++)
             {
-                TweenTreeNode node2 = node.childs[i];
-                if (node2.useBackward && (node2.targetTween != null))
+                TweenTreeNode child = node.childs[i];
+                if (child.useBackward && (child.targetTween != null))
                 {
                     if (node.targetTween.inProgress)
                     {
                     }
-                    if (!node2.backwardConnection.delayStarted)
+                    if (!child.backwardConnection.delayStarted)
                     {
-                        node2.backwardConnection.Delay();
+                        child.backwardConnection.Delay();
                     }
-                    else if (node2.backwardConnection.InDelay)
+                    else if (child.backwardConnection.InDelay)
                     {
-                        node2.backwardConnection.DecrementDelay();
+                        child.backwardConnection.DecrementDelay();
                     }
-                    if (((node2.backwardConnection.type == ConnectionType.WaitForTweenEnd) && (node2.targetTween.timeProvider.time > 0f)) )
+                    if (((child.backwardConnection.type == ConnectionType.WaitForTweenEnd) && (child.targetTween.timeProvider.time > 0f)) )
                     {
-                        flag = true;
+                        childStillRunning = true;
                     }
                     // Recursion happens once the delay ends, so delayed grandchildren keep
                     // counting only while their parent's child delay has finished.
-                    if (!node2.backwardConnection.InDelay)
+                    if (!child.backwardConnection.InDelay)
                     {
-                        UpdateBackwardPlay(node2);
+                        UpdateBackwardPlay(child);
                     }
                 }
             }
-            if (!flag)
+            if (!childStillRunning)
             {
                 node.targetTween.Animate(PlayDirection.Backward, true);
             }

@@ -81,9 +81,9 @@ namespace LannoRen.Functionality
                     }
                     break;
                 case Gameplay.CareerMode.Tracks:
-                    List<Gameplay.Season> seasons2 = Gameplay.LevelsManager.instance.trackSeasonManager.GetPureSeasons(false);
+                    List<Gameplay.Season> trackSeasons = Gameplay.LevelsManager.instance.trackSeasonManager.GetPureSeasons(false);
 
-                    foreach (var s in seasons2)
+                    foreach (var s in trackSeasons)
                     {
                         SeasonPanel temp = InstantiateSeasonPanel();
                         temp.Init(s);
@@ -91,10 +91,10 @@ namespace LannoRen.Functionality
                     }
                     break;
                 case Gameplay.CareerMode.Freestyle:
-                    var temp1 = InstantiateSeasonPanel();
+                    var freestylePanel = InstantiateSeasonPanel();
                     // Freestyle has no season list and gets exactly one panel.
-                    temp1.InitForFrystyle();
-                    seasonPanels.Add(temp1);
+                    freestylePanel.InitForFrystyle();
+                    seasonPanels.Add(freestylePanel);
                     break;
                 default:
                     break;

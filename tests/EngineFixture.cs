@@ -30,8 +30,7 @@ namespace DriftTests
 			foreach (Type manager in new[] { typeof(Gameplay.CareerModeManager), typeof(Gameplay.GameplayModeManager), typeof(Gameplay.RideModeManager) })
 				manager.GetField("loaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 			Gameplay.GhostController.OnlineGame = false;
-			// and no player's inventory is mapped yet (a level's ProxyPopulation reseeds Random, so a later test's player
-			// may draw a session key an earlier one drew).
+			// and no player's inventory is mapped yet.
 			((System.Collections.IDictionary)typeof(Gameplay.Inventory).GetField("inventories", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 		}
 

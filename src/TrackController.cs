@@ -199,22 +199,7 @@ public class TrackController : MonoBehaviour
     {
         for (int i = 0; i < _activeUsers; i++)
         {
-            var userData = _trackUsers[i];
-            userData.LeftPoints.Clear();
-            userData.LeftPoints.AddRange(TrackPoints);
-
-            userData.LeftCheckPoints.Clear();
-            userData.LeftCheckPoints.AddRange(CheckPoints);
-
-            userData.CollectedPoints.Clear();
-
-            if (userData.TrackScores != null)
-            {
-                for (int j = 0; j < userData.TrackScores.Length; j++)
-                {
-                    userData.TrackScores[j] = 0;
-                }
-            }
+            RefillUserLap(_trackUsers[i]);
         }
     }
 

@@ -126,8 +126,9 @@ public class SROptions
 		{
 			if (item.playerCamera != null)
 			{
-				if (item.playerCamera.GetComponentInChildren<PostProcessingBehaviour>() != null)
-					item.playerCamera.GetComponentInChildren<PostProcessingBehaviour>().profile = GlobalAssets.instance.splitScreenManager.QualityProfiles[level];
+				var postProcessing = item.playerCamera.GetComponentInChildren<PostProcessingBehaviour>();
+				if (postProcessing != null)
+					postProcessing.profile = GlobalAssets.instance.splitScreenManager.QualityProfiles[level];
 				item.playerCamera.GetComponentInChildren<AmplifyMotionEffect>().enabled = motionBlur;
 			}
 		}

@@ -229,22 +229,7 @@ public class TrackController : MonoBehaviour
             var userData = _trackUsers[i];
             userData.LastSplinePosition = 0;
             userData.Locked = false;
-
-            userData.LeftPoints.Clear();
-            userData.LeftPoints.AddRange(TrackPoints);
-
-            userData.LeftCheckPoints.Clear();
-            userData.LeftCheckPoints.AddRange(CheckPoints);
-
-            userData.CollectedPoints.Clear();
-
-            if (userData.TrackScores != null)
-            {
-                for (int j = 0; j < userData.TrackScores.Length; j++)
-                {
-                    userData.TrackScores[j] = 0;
-                }
-            }
+            RefillUserLap(userData);
         }
     }
 

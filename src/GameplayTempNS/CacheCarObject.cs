@@ -152,14 +152,14 @@ namespace GameplayTempNS
 		public static void SetupForGameplay(int playerID)
 		{
 			// Used when no per-player cache exists, for example when gameplay starts without the
-			// menu; the default car is baked and used instead.
+			// menu; the default car is baked unless it already is, and used instead.
 			if (CarCacheManager.gameplayCars.Count == 0) {
 			    if (CarCacheManager.gameplayCar == null || CarCacheManager.gameplayCar.Cache == null) {
 					CarCacheManager.carLoadedWithoutMainMenu = true;
 					CarCacheManager.CacheDefaultCar();
-					GameplayController.MapPlayer(playerID).playerCar.Setup(CarCacheManager.InstantiateCascheVehicle(CarCacheManager.gameplayCar));
-					return;
 				}
+				GameplayController.MapPlayer(playerID).playerCar.Setup(CarCacheManager.InstantiateCascheVehicle(CarCacheManager.gameplayCar));
+				return;
 			}
 			
 			GameplayController.MapPlayer(playerID).playerCar.Setup(CarCacheManager.InstantiateCascheVehicle(CarCacheManager.gameplayCars[playerID]));

@@ -107,7 +107,7 @@ namespace LannoRen.Functionality.Customization
         /// </summary>
         private void OnPresetPreChange(int lastValue)
         {
-            if(this.player != null)
+            if(this.player != null && this.player.customizationRoot != null)
                 this.player.customizationRoot.Save();
         }
 
@@ -118,7 +118,8 @@ namespace LannoRen.Functionality.Customization
                 // The player's preset index must be set before Load so the root reads the newly
                 // chosen preset.
                 this.player.currentPreset = newValue;
-                this.player.customizationRoot.Load();
+                if(this.player.customizationRoot != null)
+                    this.player.customizationRoot.Load();
                 this.UpdateCarSpec();
             }
         }

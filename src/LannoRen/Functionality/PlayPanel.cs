@@ -86,6 +86,8 @@ namespace LannoRen.Functionality
 		protected override void OnAwake()
 		{
 			base.OnAwake();
+			m_PanelPeforePlay.onActivateCalled += MarkPanelBeforePlay;
+			m_PanelPeforePlay.onDeactivateCalled += UnMarkPanelBeforePlay;
 		}
 
 

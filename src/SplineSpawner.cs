@@ -150,10 +150,9 @@ public class SplineSpawner : MonoBehaviour
                 // pn. This keeps the heading while making pn the up direction.
                 Vector3 cross2 = Vector3.Cross(trackPointRotation * Vector3.forward, pn);
 
-                // This returns from the whole method, so this point and every later point keep
-                // their input values.
+                // A point with no ground below it, or a forward along pn, keeps its input values.
                 if (cross2 == Vector3.zero || pn == Vector3.zero)
-                    return;
+                    continue;
 
                 cross2 = Vector3.Cross(pn, cross2);
 

@@ -50,14 +50,14 @@ namespace DriftTests
 			return texture.GetPixel(0, 0);
 		}
 
-		// Edit mode: an open track of 100 m over flat ground, its pools, and one preview user.
+		// Edit mode: an open track of 100 m over flat ground that its first point overhangs, its pools, and one preview user.
 		[Fact]
 		public void TrackToolsLayOutSaveAndPreviewATrackInTheEditor()
 		{
 			EngineHost.playing = false;
 			var ground = new GameObject("ground").AddComponent<BoxCollider>();
-			ground.size = new Vector3(100f, 1f, 300f);
-			ground.transform.position = new Vector3(0f, -0.5f, 50f);
+			ground.size = new Vector3(100f, 1f, 195f);
+			ground.transform.position = new Vector3(0f, -0.5f, 102.5f);
 			var pools = new GameObject("pools").AddComponent<ObjectsPool>();
 			var user = EngineHost.CreatePrefab("track user");
 			var vision = user.AddComponent<SplineVisibility>();
@@ -83,7 +83,7 @@ namespace DriftTests
 			model.OnValidate();
 			controller.OnValidate();
 			model.ShowPoints();
-			Assert.Equal(new[] { 0.1f, 0.1f, 0.1f, 0.1f, 0.1f }, model.TrackPointsObjects.Concat(model.CheckPointsObjects).Select(o => o.transform.position.y));
+			Assert.Equal(new[] { 5f, 0.1f, 0.1f, 0.1f, 0.1f }, model.TrackPointsObjects.Concat(model.CheckPointsObjects).Select(o => o.transform.position.y));
 			Assert.Equal(99f, model.CheckPointsObjects[0].transform.position.z, 1);
 			model.HidePoints();
 			Assert.Empty(model.TrackPointsObjects);

@@ -1,7 +1,8 @@
 /*
  * Copies field values between two objects by reflection. CopyPrimitveTypes copies only value-like
  * fields and gives AnimationCurve fields a fresh curve. Clone visits the fields of T and hands
- * plain class references to a nested Clone call rather than assigning them.
+ * plain class references other than strings and collections to a nested Clone call rather than
+ * assigning them.
  */
 using System;
 using UnityEngine;
@@ -78,22 +79,23 @@ public static class ObjectCopier
     }
 
     /// <summary>
-    /// Only fields of the static type T are visited, not extra fields of source's runtime type;
-    /// non-public fields need SerializableAttribute, and destination is returned.
+    /// Only fields of the static type T are visited (of source's runtime type when T is object);
+    /// non-public fields need SerializeField, and destination is returned.
     /// </summary>
     public static T Clone<T>(T source, T destination)
     {
-        FieldInfo[] myObjectFields = typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public);
+        System.Type type = typeof(T) == typeof(object) ? source.GetType() : typeof(T);
+        FieldInfo[] myObjectFields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
         foreach (FieldInfo fi in myObjectFields)
         {
             if (fi.GetCustomAttributes(typeof(NonSerializedAttribute), false).Length > 0)
             {
                 continue;
             }
-            // A class-typed field whose source value is not a UnityEngine.Object goes to the
-            // nested Clone call and is never assigned, so the destination keeps its own reference;
-            // a null source value takes this path too.
-            if (fi.FieldType.IsClass && !(fi.GetValue(source) is UnityEngine.Object))
+            // A class-typed field whose source value is not a UnityEngine.Object, a string or a
+            // collection goes to the nested Clone call and is never assigned, so the destination
+            // keeps its own reference; a null source value or destination value is assigned.
+            if (IsNestedClass(fi, source, destination))
             {
                 Clone<object>(fi.GetValue(source), fi.GetValue(destination));
             }
@@ -103,12 +105,12 @@ public static class ObjectCopier
             }
         }
 
-        myObjectFields = typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
+        myObjectFields = type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
         foreach (FieldInfo fi in myObjectFields)
         {
-            if (fi.GetCustomAttributes(typeof(SerializableAttribute), false).Length > 0)
+            if (fi.GetCustomAttributes(typeof(SerializeField), false).Length > 0)
             {
-                if (fi.FieldType.IsClass && !(fi.GetValue(source) is UnityEngine.Object))
+                if (IsNestedClass(fi, source, destination))
                 {
                     Clone<object>(fi.GetValue(source), fi.GetValue(destination));
                 }
@@ -120,5 +122,12 @@ public static class ObjectCopier
         }
 
         return destination;
+    }
+
+    static bool IsNestedClass(FieldInfo fi, object source, object destination)
+    {
+        object value = fi.GetValue(source);
+        return fi.FieldType.IsClass && value != null && fi.GetValue(destination) != null
+            && !(value is UnityEngine.Object) && !(value is string) && !(value is System.Collections.ICollection);
     }
 }
